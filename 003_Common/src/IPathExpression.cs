@@ -1,0 +1,3 @@
+using System;using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Text;namespace Common.Interfaces{    public interface IPathExpression<T, U> : IEnumerable<T>        where T:IPathSegment        where U:IPathDelimeter    {        void Combine(IPathExpression<T, U> aPathExpression);        string FullPath { get; }        StringCollection PathCollection { get; }        void AddPathSegmentLast(T aPathSegment);        void AddPathSegmentFirst(T aPathSegment);        bool RemovePathSegment(T aPathSegment);        bool FindPathSegment(T aPathSegment);        T PathSegmentPosition(int aPosition);        T this[int pos] { get;}    }}

@@ -1,0 +1,1 @@
+using System;using System.Xml;namespace Common.Interfaces{    public interface IPathSegment : IEquatable<IPathSegment>    {        IFieldID KeyField { get;}        IPathSegment Parent { get;}        bool IsRoot { get;}        string Value { get;}    }}

@@ -1,0 +1,18 @@
+using System;
+using IxvaTro.DomainViewModel;
+using IxvaTro.SystemMappings.Settings.ProjectConfig.Interfaces;
+
+namespace Services.DomainViewModel.SolutionViewModel
+{
+    /// <summary>
+    /// Fixed header node for a return type.
+    /// </summary>
+    public class ReturnTypeHeaderViewModel : TreeViewModel
+    {
+        public ReturnTypeHeaderViewModel()
+        {
+            ModelType = ViewModelType.RETURNTYPEHEADER;
+            Text = "Return Type";
+        }
+    }
+}
