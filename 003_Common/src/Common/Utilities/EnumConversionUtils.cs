@@ -22,6 +22,7 @@ namespace Common.Utilities
             if (aBasictype == BasicType.Int16) return typeof(Int16);
             if (aBasictype == BasicType.Int32) return typeof(Int32);
             if (aBasictype == BasicType.Int64) return typeof(Int64);
+            if (aBasictype == BasicType.UInt16) return typeof(UInt16);
             if (aBasictype == BasicType.UInt32) return typeof(UInt32);
             if (aBasictype == BasicType.UInt64) return typeof(UInt64);
             if (aBasictype == BasicType.Boolean) return typeof(Boolean);
@@ -53,6 +54,7 @@ namespace Common.Utilities
             if (aBasictype == BasicType.Int16) return isNullable ? typeof(Nullable<Int16>) : typeof(Int16);
             if (aBasictype == BasicType.Int32) return isNullable ? typeof(Nullable<Int32>) : typeof(Int32);
             if (aBasictype == BasicType.Int64) return isNullable ? typeof(Nullable<Int64>) : typeof(Int64);
+            if (aBasictype == BasicType.UInt16) return isNullable ? typeof(Nullable<UInt16>) : typeof(UInt16);
             if (aBasictype == BasicType.UInt32) return isNullable ? typeof(Nullable<UInt32>) : typeof(UInt32);
             if (aBasictype == BasicType.UInt64) return isNullable ? typeof(Nullable<UInt64>) : typeof(UInt64);
             if (aBasictype == BasicType.Boolean) return isNullable ? typeof(Nullable<Boolean>) : typeof(Boolean);
@@ -84,6 +86,7 @@ namespace Common.Utilities
             if (aPrimitiveDotNetType == typeof(Int16) || aPrimitiveDotNetType == typeof(Nullable<Int16>)) return true;
             if (aPrimitiveDotNetType == typeof(Int32) || aPrimitiveDotNetType == typeof(Nullable<Int32>)) return true;
             if (aPrimitiveDotNetType == typeof(Int64) || aPrimitiveDotNetType == typeof(Nullable<Int64>)) return true;
+            if (aPrimitiveDotNetType == typeof(UInt16) || aPrimitiveDotNetType == typeof(Nullable<UInt16>)) return true;
             if (aPrimitiveDotNetType == typeof(UInt32) || aPrimitiveDotNetType == typeof(Nullable<UInt32>)) return true;
             if (aPrimitiveDotNetType == typeof(UInt64) || aPrimitiveDotNetType == typeof(Nullable<UInt64>)) return true;
             if (aPrimitiveDotNetType == typeof(Boolean) || aPrimitiveDotNetType == typeof(Nullable<Boolean>)) return true;
@@ -112,6 +115,7 @@ namespace Common.Utilities
             if (aPrimitiveDotNetType == typeof(Int16) || aPrimitiveDotNetType == typeof(Nullable<Int16>)) return BasicType.Int16;
             if (aPrimitiveDotNetType == typeof(Int32) || aPrimitiveDotNetType == typeof(Nullable<Int32>)) return BasicType.Int32;
             if (aPrimitiveDotNetType == typeof(Int64) || aPrimitiveDotNetType == typeof(Nullable<Int64>)) return BasicType.Int64;
+            if (aPrimitiveDotNetType == typeof(UInt16) || aPrimitiveDotNetType == typeof(Nullable<UInt16>)) return BasicType.UInt16;
             if (aPrimitiveDotNetType == typeof(UInt32) || aPrimitiveDotNetType == typeof(Nullable<UInt32>)) return BasicType.UInt32;
             if (aPrimitiveDotNetType == typeof(UInt64) || aPrimitiveDotNetType == typeof(Nullable<UInt64>)) return BasicType.UInt64;
             if (aPrimitiveDotNetType == typeof(Boolean) || aPrimitiveDotNetType == typeof(Nullable<Boolean>)) return BasicType.Boolean;
