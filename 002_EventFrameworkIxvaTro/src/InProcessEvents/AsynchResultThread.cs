@@ -1,6 +1,6 @@
 using System;
 using log4net;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 namespace EventFramework.IxvaTro.InProcessEvents
 {
     /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EventFramework.IxvaTro.InProcessEvents.Exceptions;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 
 namespace EventFramework.IxvaTro.InProcessEvents
 {

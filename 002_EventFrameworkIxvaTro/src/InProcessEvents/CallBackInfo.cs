@@ -1,5 +1,5 @@
 using System;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 
 namespace EventFramework.IxvaTro.InProcessEvents
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EventFramework.IxvaTro.Interfaces;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 using EventFramework.IxvaTro.InProcessEvents;
 
 namespace EventFramework.IxvaTro.InProcessEvents

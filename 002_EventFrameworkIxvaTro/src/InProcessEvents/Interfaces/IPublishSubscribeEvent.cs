@@ -1,4 +1,4 @@
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 
 using EventFramework.IxvaTro.Interfaces;
 

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 using EventFramework.IxvaTro.Interfaces;
 using EventFramework.IxvaTro.SystemEvents;
 

@@ -1,5 +1,5 @@
 using EventFramework.IxvaTro.SystemEvents;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 
 namespace EventFramework.IxvaTro.SystemEvents.Interfaces
 {

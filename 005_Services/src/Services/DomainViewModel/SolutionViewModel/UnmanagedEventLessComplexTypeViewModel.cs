@@ -5,7 +5,7 @@ using Common;
 using Common.Interfaces;
 using Common.Types;
 using EventFramework.IxvaTro;
-using EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
+using static EventFramework.IxvaTro.InProcessEvents.Interfaces.EnterpriseEventDelegate;
 using EventFramework.IxvaTro.SystemEvents;
 using EventFramework.IxvaTro.SystemEvents.Interfaces;
 using log4net;
