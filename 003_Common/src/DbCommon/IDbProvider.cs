@@ -1,3 +1,5 @@
+using System.Data;
+
 namespace DBCommon.Common
 {
     /// <summary>
@@ -6,5 +8,19 @@ namespace DBCommon.Common
     /// </summary>
     public interface IDbProvider
     {
+        /// <summary>
+        /// The metadata that names the provider and its ADO.NET types.
+        /// </summary>
+        IDbMetadata DbMetadata { get; }
+
+        /// <summary>
+        /// Creates a new command of the provider's command type.
+        /// </summary>
+        IDbCommand CreateCommand();
+
+        /// <summary>
+        /// Creates a new data adapter of the provider's adapter type.
+        /// </summary>
+        IDbDataAdapter CreateDataAdapter();
     }
 }

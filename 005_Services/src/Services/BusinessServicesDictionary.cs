@@ -6,12 +6,8 @@ using Services.Exceptions;
 using Services.Interfaces;
 using Services.SolutionServices;
 using Services.DatabaseServices;
-using CommonValidators = BusinessServices.Validator.Validators;
-using BusinessServices.Validator;
-using BusinessServices.TypeValidator;
 using BusinessServices.CrossDomainService;
 using BusinessServices.StorageService;
-using BusinessServices.SqlStatementParserServices;
 using Services.TypeSelectorServices;
 
 namespace Services
@@ -56,11 +52,11 @@ namespace Services
             RegisterBusinessApplicationService(typeof(SolutionService), "SolutionService");
             RegisterBusinessApplicationService(typeof(DatabaseConnectionService), "DatabaseConnectionService");
             RegisterBusinessApplicationService(typeof(StorageService), "StorageService");
-            RegisterBusinessApplicationService(typeof(TypeSelectorServices), "TypeSelectorService");
-            RegisterBusinessApplicationService(typeof(CrossDomainService), "CrossDomainService");
+            RegisterBusinessApplicationService(typeof(TypeSelectorServices.TypeSelectorServices), "TypeSelectorService");
+            RegisterBusinessApplicationService(typeof(BusinessServices.CrossDomainService.CrossDomainService), "CrossDomainService");
             RegisterBusinessApplicationService(typeof(MappingProjectManager), "MappingProjectManager");
             RegisterBusinessApplicationService(typeof(AppConfigService), "AppConfigService");
-            RegisterBusinessApplicationService(typeof(ManagedTypeService), "ManagedTypeService");
+            RegisterBusinessApplicationService(typeof(ManagedTypeService.ManagedTypeService), "ManagedTypeService");
 
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using DBCommon.Common;
-using Domain;
 using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.SystemEvents;
 using IxvaTro.SystemMappings;
@@ -15,7 +14,6 @@ using IxvaTro.SystemMappings.Mapping;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
-using IxvaTro.SystemMappings.Settings.Validation;
 using Services.CodeGenerationService;
 using Services.CodeGenerationService.CodeGenerator;
 using Services.Interfaces;

@@ -98,6 +98,29 @@ namespace BusinessServices.CrossDomainService
         }
     }
 
+    public delegate void ProgressChangedEventHandler(ProgressChangedEventArgs e);
+
+    public delegate void StatusChangedEventHandler(StatusChangedEventArgs e);
+
+    public delegate void OperationCancelledHandler(OperationCancelledEventArgs e);
+
+    [Serializable]
+    public class ProgressChangedEventArgs : EventArgs
+    {
+
+        private int progress;
+
+        public ProgressChangedEventArgs(int progress)
+        {
+            this.progress = progress;
+        }
+
+        public int Progress
+        {
+            get { return progress; }
+        }
+    }
+
     [Serializable]
     public class StatusChangedEventArgs : EventArgs
     {

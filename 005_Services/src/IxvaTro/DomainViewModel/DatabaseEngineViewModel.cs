@@ -1,6 +1,5 @@
 using System;
 using IxvaTro.DomainViewModel.DatabaseSetupViewModel;
-using Resources.BusinessExceptionResources;
 using Common.Exceptions;
 using System.Xml.Schema;
 using System.Xml.Serialization;

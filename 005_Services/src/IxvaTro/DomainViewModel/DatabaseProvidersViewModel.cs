@@ -3,15 +3,12 @@ using System.ComponentModel;
 using IxvaTro.DomainViewModel;
 using BusinessServices;
 using DBCommon.Common;
-using SystemMappings.UserMappingsBuilder.UserTypeMappings;
 using IxvaTro.DomainViewModel.Interfaces;
 using IxvaTro.SystemMappings.ManagedTypes.Interfaces;
-using IxvaTro.SystemMappings.Fields.Collections;
 using IxvaTro.SystemMappings.Fields.Interfaces;
 using IxvaTro.DomainViewModel.SolutionViewModel;
 using IxvaTro.SystemMappings.ManagedTypes;
 using Services;
-using IxvaTro.SystemMappings.ObjectRelationalMappings.Interfaces;
 using EventFramework.IxvaTro.SystemEvents;
 using Services.DomainViewModel;
 

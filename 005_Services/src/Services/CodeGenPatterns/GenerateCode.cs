@@ -1,13 +1,11 @@
-using Common.Evaluations;
 
 using Services.CodeGenPatterns.Interfaces;
 using Services.CodeGenPatterns.Patterns.Interfaces;
 
-using CodeLib;
-using Common.Constants;
 
 using IxvaTro.SystemMappings.Settings;
 using Services.CrossDomainService.Interfaces;
+using Services.CodeGenerationService.CodeGenerator;
 
 namespace Services.CodeGenPatterns
 {
@@ -40,5 +38,14 @@ namespace Services.CodeGenPatterns
             // Throws if no pattern was set.
             PatternProjectCode.GenerateCode();
         }
+
+        /// <summary>
+        /// Compiles the generated classes of the pattern's project.
+        /// </summary>
+        public bool CompileCode()
+        {
+            return new DatabaseToTypeCodeGenerator(PatternProjectCode.ProjectSetting).CompileCode();
+        }
+
     }
 }

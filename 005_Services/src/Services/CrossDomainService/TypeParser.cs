@@ -7,9 +7,6 @@ using System.IO;
 using System.Text;
 using Common.Types;
 using Common.Utilities;
-using IxvaTro.SystemMappings.UICache;
-using IxvaTro.Framework.Config.Interfaces;
-using IxvaTro.Framework.Config.Enums;
 using DBCommon.Common;
 using IxvaTro.SystemMappings.Collections.Interfaces;
 using IxvaTro.SystemMappings.Fields;
@@ -326,25 +323,8 @@ namespace Services.CrossDomainService {
             foreach(MethodInfo info in methodInfoArray) {
                 try {
                     if(Filter.IsValid(info)) {
-                        // Create a container for all the params of a mehtod
-                        IList<IReflectedParameter> parameters = new List<IReflectedParameter>();
-                        // iterate current method and extract all parameters
-                        foreach(ParameterInfo parameterInfo in info.GetParameters()) {
-                            string parameterShortName = formatter.FormatParameterName(parameterInfo.Name, parameterInfo.ParameterType);
-                            IReflectedParameter curParameter = new ReflectedParameter(parameterShortName,
-                                                                                      parameterInfo.Name,
-                                                                                      parameterInfo.ParameterType.FullName);// use the parameterInfo type, don't include "refrence to" that is found in ByRef types.
-                            parameters.Add(curParameter);
-                        }
-                        // all parameters are now created
-                        string cfname = formatter.FormatMethodName(info);
-                        // get the method visibility
-                        Visibility mvis = Visibility.None;
-                        if(info.IsPublic) mvis = Visibility.Public;
-                        else if(info.IsPrivate) mvis = Visibility.Private;
-                        else if(info.IsFamily) mvis = Visibility.Protected;
-                        IReflectedMethod curField = new ReflectedMethod(cfname, info.Name, parameters, info.ReturnType.FullName,
-                            ReflectedMemberType.Method, mvis);
+                        IReflectedMethod curField;
+                        ParseMethod(info, out curField);
 
                         // Set the specific method summary
                         curField.Summary = CreateSummary(info);
@@ -467,8 +447,82 @@ namespace Services.CrossDomainService {
                 }
             }
         }
+        public void ParseMember(MemberInfo info, out IReflectedMember member) {
+            member = null;
+            IReflectedMethod method;
+            if(info is FieldInfo) ParseField((FieldInfo)info, out member);
+            else if(info is PropertyInfo) ParseProperty((PropertyInfo)info, out member);
+            else if(info is MethodInfo) {
+                ParseMethod((MethodInfo)info, out method);
+                member = method;
+            }
+            else if(info is ConstructorInfo) {
+                ParseConstructor((ConstructorInfo)info, out method);
+                member = method;
+            }
+        }
+
+        public void ParseMethod(MethodInfo info, out IReflectedMethod method) {
+            // Create a container for all the params of a mehtod
+            IList<IReflectedParameter> parameters = new List<IReflectedParameter>();
+            // iterate current method and extract all parameters
+            foreach(ParameterInfo parameterInfo in info.GetParameters()) {
+                IReflectedParameter curParameter;
+                ParseParameter(parameterInfo, out curParameter);
+                parameters.Add(curParameter);
+            }
+            // all parameters are now created
+            string cfname = formatter.FormatMethodName(info);
+            // get the method visibility
+            Visibility mvis = Visibility.None;
+            if(info.IsPublic) mvis = Visibility.Public;
+            else if(info.IsPrivate) mvis = Visibility.Private;
+            else if(info.IsFamily) mvis = Visibility.Protected;
+            method = new ReflectedMethod(cfname, info.Name, parameters, info.ReturnType.FullName,
+                ReflectedMemberType.Method, mvis);
+        }
+
+        public void ParseParameter(ParameterInfo info, out IReflectedParameter param) {
+            string parameterShortName = formatter.FormatParameterName(info.Name, info.ParameterType);
+            param = new ReflectedParameter(parameterShortName,
+                                           info.Name,
+                                           info.ParameterType.FullName);// use the parameterInfo type, don't include "refrence to" that is found in ByRef types.
+        }
+
+        /// <summary>
+        /// The interface entry of the type that declares the method.
+        /// </summary>
+        public void ParseInterface(MethodInfo info, out IReflectedMember iface) {
+            Type t = info.DeclaringType;
+            Visibility mvis = Visibility.None;
+            if(t.IsPublic) mvis = Visibility.Public;
+            else if(t.IsNotPublic) mvis = Visibility.Protected;
+            iface = new ReflectedMember(formatter.FormatInterfaceName(t.Name, t),
+                                        t.Name,
+                                        t.FullName,
+                                        t.Namespace,
+                                        ReflectedMemberType.Interface,
+                                        mvis);
+        }
+
+        public void ParseConstructor(ConstructorInfo info, out IReflectedMethod constructor) {
+            IList<IReflectedParameter> parameters = new List<IReflectedParameter>();
+            foreach(ParameterInfo parameterInfo in info.GetParameters()) {
+                IReflectedParameter curParameter;
+                ParseParameter(parameterInfo, out curParameter);
+                parameters.Add(curParameter);
+            }
+            Visibility mvis = Visibility.None;
+            if(info.IsPublic) mvis = Visibility.Public;
+            else if(info.IsPrivate) mvis = Visibility.Private;
+            else if(info.IsFamily) mvis = Visibility.Protected;
+            constructor = new ReflectedMethod(formatter.FormatConstructorName(info), info.Name, parameters,
+                ReflectedMemberType.Method, mvis);
+        }
+
         /// <summary>
         /// clumsy method to correct an error in msvs assembly.codebase that returns a uri with "file:///" prepended
+
         /// </summary>
         /// <param name="path"></param>
         /// <returns></returns>

@@ -13,7 +13,6 @@ using Common.Types;
 
 using ActiveDatabaseSoftware.ActiveQueryBuilder;
 
-using Spring.Objects;
 using IxvaTro.DomainViewModel.DatabaseSetupViewModel;
 using IxvaTro.DomainViewModel.DatabaseSetupViewModel.Interfaces;
 using IxvaTro.DomainViewModel;
@@ -29,10 +28,8 @@ using EventFramework.IxvaTro.InProcessEvents;
 
 using MySql.Data.MySqlClient;
 
-using Common.Configurations;
 
 using BusinessServices.StorageService.Interfaces;
-using BusinessServices.SolutionManagementService.Interfaces;
 
 using Services.Interfaces;
 

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using IxvaTro.SystemMappings.Entities;
-using gudusoft.gsqlparser.Stmt;
 using gudusoft.gsqlparser;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Fields.Types;
-using gudusoft.gsqlparser.Exprs;
 using Common.Types;
 using Services.Interfaces;
 using System.Data;

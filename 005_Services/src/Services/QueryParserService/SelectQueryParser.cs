@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using ActiveDatabaseSoftware.ActiveQueryBuilder;
 using System.Data;
-using Common.DataAccess;
 using Common.Types;
 using Common.Utilities;
 using System.Data.Common;
 using IxvaTro.SystemMappings.Fields.Interfaces;
 using IxvaTro.SystemMappings.Entities;
 using Services.Interfaces;
-using Common.Logging;
 
 using IxvaTro.SystemMappings.Fields;
 
@@ -60,7 +58,7 @@ namespace Services.QueryParserService
             set{queryParser = value;}
         }
 
-        public override IxvaTro.SystemMappings.Statements.BaseStatement SqlStatement
+        public override BaseStatement SqlStatement
         {
             get
             {

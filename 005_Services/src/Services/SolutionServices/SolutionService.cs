@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
 using BusinessServices.StorageService.Exceptions;
-using DbCommon.Exceptions;
 using DbCommon.Interfaces;
 using IxvaTro.DomainViewModel;
 using IxvaTro.DomainViewModel.Interfaces;
-using IxvaTro.DomainViewModel.Services;
 using IxvaTro.DomainViewModel.SolutionViewModel;
-using IxvaTro.DomainViewModel.SolutionViewModel.Connections;
 using IxvaTro.SystemMappings.Entities;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Exceptions;
@@ -17,20 +14,10 @@ using IxvaTro.SystemMappings.Mapping;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
-using Services.DatabaseService;
-using Services.DatabaseService.Interfaces;
 using Services.DomainViewModel.SolutionViewModel;
-using Services.FileLocationsService.Interfaces;
 using Services.SolutionServices.Interfaces;
-using IxvaTro.SystemMappings.Common.Types;
-using IxvaTro.SystemMappings.Methods;
 using Services.ManagedTypeService;
-using Alleto.Common.Management.Settings;
-using IxvaTro.Management.XmlFileManager;
-using IxvaTro.Management.XmlFileManager.Interfaces;
-using Services.FileOutputService.Interfaces;
 using Services;
-using IxvaTro.Management.XmlConfigFileService.Interfaces;
 using BusinessServices.StorageService.Interfaces;
 
 namespace Services.SolutionServices

@@ -3,13 +3,9 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
-using Common.Settings;
-using Common.Settings.Interfaces;
 using Common.Types;
 
 using IxvaTro.DomainViewModel;
-using IxvaTro.DBSource;
-using IxvaTro.DBSource.TypeMappers;
 
 using IxvaTro.SystemMappings;
 using IxvaTro.SystemMappings.Settings;
@@ -19,9 +15,6 @@ using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.SystemEvents;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 
-using Common.Persistence.Adapter.Interface;
-using BusinessServices.DomainAdapterService.Interfaces;
-using DBServices;
 using Services;
 
 namespace IxvaTro.DomainViewModel.SolutionViewModel

@@ -1,4 +1,3 @@
-using EventFramework.IxvaTro.PresentationEvents;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.DomainViewModel;

@@ -3,7 +3,6 @@ using System.IO;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using EventFramework;
 using EventFramework.IxvaTro;
-using Common.Settings;
 using Services.Interfaces;
 using Services;
 

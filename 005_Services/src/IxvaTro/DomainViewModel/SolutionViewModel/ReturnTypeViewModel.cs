@@ -1,7 +1,6 @@
 using IxvaTro.DomainViewModel;
 using Services.DomainViewModel.SolutionViewModel;
 
-using IxvaTro.CrossDomainMapping.Controller.Interfaces;
 
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Entities.Interfaces;

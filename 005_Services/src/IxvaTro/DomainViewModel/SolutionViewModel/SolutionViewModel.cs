@@ -5,11 +5,8 @@ using BusinessServices.StorageService;
 using BusinessServices.StorageService.Exceptions;
 using BusinessServices.StorageService.Interfaces;
 using EventFramework.IxvaTro;
-using EventFramework.IxvaTro.PresentationEvents;
 using EventFramework.IxvaTro.SystemEvents;
-using IxvaTro.Common.PublishSubscribeEvents.Interfaces;
 using IxvaTro.DomainViewModel;
-using IxvaTro.SystemMappings.Entities.QueryBuilders;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using log4net;
 

@@ -9,25 +9,15 @@ using Common;
 using Common.Interfaces;
 using Common.Types;
 using DBCommon;
-using DBCommon.Interfaces;
 using EventFramework.EventsUtil;
 
-using IxvaTro.SystemMappings.Database.Interfaces;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Fields;
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Generators;
-using IxvaTro.SystemMappings.Generators.Interfaces;
-using IxvaTro.SystemMappings.Generators.Persistence;
-using IxvaTro.SystemMappings.Mappings;
-using IxvaTro.SystemMappings.Mappings.Interfaces;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
-using IxvaTro.SystemMappings.Tables.Interfaces;
-using IxvaTro.SystemMappings.TypeMapping;
 
 
-using IxvaTro.SystemMappings.UnitTests;
 using System.Reflection;
 using Services.CodeGenerationService.CodeGenerator.Interfaces;
 

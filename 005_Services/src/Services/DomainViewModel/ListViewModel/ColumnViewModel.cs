@@ -1,5 +1,6 @@
+using IxvaTro.DomainViewModel;
 using IxvaTro.SystemMappings.Entities.Interfaces;
-using IxvaTro.SystemMappings.Relationships.Interfaces;
+
 using Services.DomainViewModel.ListViewModel.Interfaces;
 using Services.DomainViewModel.SolutionViewModel;
 

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using IxvaTro.DomainViewModel;
+using IxvaTro.DomainViewModel.Interfaces;
+
 using Services.DomainViewModel.ListViewModel.Interfaces;
 
 namespace Services.DomainViewModel.ListViewModel
@@ -15,6 +17,7 @@ namespace Services.DomainViewModel.ListViewModel
         private bool allowEdit;
         private bool allowDelete;
         private IList<IColumnViewModel> columns = new List<IColumnViewModel>();
+        private IMenuItemsViewModel menuItems = new MenuItemsViewModel();
 
         /// <summary>
         /// The setter replaces the whole list, so callers holding the previous Columns reference no
@@ -24,6 +27,11 @@ namespace Services.DomainViewModel.ListViewModel
         {
             get { return columns; }
             set { columns = value; }
+        }
+
+        public IMenuItemsViewModel MenuItems
+        {
+            get { return menuItems; }
         }
 
         /// <summary>

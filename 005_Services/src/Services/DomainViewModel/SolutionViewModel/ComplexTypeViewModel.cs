@@ -21,7 +21,6 @@ using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services.ManagedTypeService.Interfaces;
 using System.Windows.Forms;
-using Common.Types.Internal;
 namespace Services.DomainViewModel.SolutionViewModel
 {
     /// <summary>

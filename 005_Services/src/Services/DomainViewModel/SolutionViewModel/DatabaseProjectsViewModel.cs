@@ -1,18 +1,12 @@
 using System;
 using IxvaTro.DomainViewModel;
 using Services.DatabaseServices;
-using Common.Enumeration;
-using Resources.LoggerResources;
 using Common;
 using System.Windows;
-using Services.DomainViewModel.ControlPresenter;
 using Services.Interfaces;
 using Services.SolutionServices;
 using BusinessServices.StorageService;
-using IxvaTro.SystemMappings.Database.Interfaces;
 using EventFramework.IxvaTro;
-using IxvaTro.SystemMappings.Transformation.Interfaces;
-using IxvaTro.SystemMappings.Transformation.Source;
 
 namespace Services.DomainViewModel.SolutionViewModel
 {

@@ -3,16 +3,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using IxvaTro.DomainViewModel;
-using IxvaTro.DomainViewModel.MementoOriginator;
-using IxvaTro.DomainViewModel.MementoOriginator.Memento;
 
-using BusinessServices.DomainAdapterService.Interfaces;
-using DBServices;
 
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 
-using Common.Persistence.Adapter.Interface;
 using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.SystemEvents;
 

@@ -1,27 +1,19 @@
 using System;
 using System.Collections.Generic;
-using Common.ObservableObject;
-using Common.Util;
 using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
-using EventFramework.IxvaTro.PresentationEvents;
 using EventFramework.IxvaTro.SystemEvents;
 using IxvaTro;
-using IxvaTro.Common.PublishSubscribeEvents.Interfaces;
-using IxvaTro.Domain.DomainServices.StorageService.Interfaces;
 using IxvaTro.DomainViewModel;
 using IxvaTro.DomainViewModel.Interfaces;
-using IxvaTro.SystemMappings.Entities.QueryBuilders;
 using IxvaTro.SystemMappings.Fields;
 using IxvaTro.SystemMappings.Fields.Interfaces;
 using IxvaTro.SystemMappings.ManagedTypes.Interfaces;
 using IxvaTro.SystemMappings.Settings;
-using IxvaTro.SystemMappings.Settings.ProjectConfig;
 using log4net;
 using System.Windows.Forms;
 using IxvaTro.SystemMappings.Mapping;
 using IxvaTro.SystemMappings.Entities;
-using BusinessServices.ServiceLocator;
 using Services;
 using Services.ManagedTypeService;
 

@@ -1,20 +1,13 @@
 using System;
 using System.Windows.Forms;
 
-using Common.Settings.Interfaces;
-using Common.Persistence.Adapter.Interface;
 
-using DBServices;
-using BusinessServices.DomainAdapterService.Interfaces;
 using BusinessServices.StorageService.Exceptions;
 using BusinessServices.StorageService.Interfaces;
 
 using IxvaTro.DomainViewModel;
 
-using IxvaTro.DBSource;
-using IxvaTro.DBSource.TypeMappers;
 
-using IxvaTro.Languages;
 using IxvaTro.SystemMappings;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 using IxvaTro.DomainViewModel;
-using IxvaTro.SystemMappings.Settings.ProjectConfig.Interfaces;
 
 namespace Services.DomainViewModel.SolutionViewModel
 {

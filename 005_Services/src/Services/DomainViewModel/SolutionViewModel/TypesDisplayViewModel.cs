@@ -1,6 +1,5 @@
 using System;
 using IxvaTro.DomainViewModel;
-using Common.Converters;
 using IxvaTro.SystemMappings.Fields;
 
 namespace Services.DomainViewModel.SolutionViewModel

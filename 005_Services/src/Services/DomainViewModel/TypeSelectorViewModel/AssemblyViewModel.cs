@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using IxvaTro.DomainViewModel.Exceptions;
 using IxvaTro.DomainViewModel.Interfaces;
-using IxvaTro.Logging;
-using Common.UI;
 using Common.Utilities;
 using IxvaTro.DomainViewModel;
 using Services.TypeSelectorServices.ReflectedMembers.Interfaces;

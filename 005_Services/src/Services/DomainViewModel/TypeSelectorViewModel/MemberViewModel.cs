@@ -1,5 +1,4 @@
 using IxvaTro.DomainViewModel;
-using Common.Converters;
 using IxvaTro.SystemMappings.Fields;
 using Services.TypeSelectorServices.ReflectedMembers.Interfaces;
 using Common.Types;

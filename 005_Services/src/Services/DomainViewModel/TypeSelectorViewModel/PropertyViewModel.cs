@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using IxvaTro.DomainViewModel;
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Mappings.Interfaces;
-using Services.TypeSelectorServices.ReflectedMembers.Delegates;
 using Services.TypeSelectorServices.ReflectedMembers.Interfaces;
 
 namespace Services.DomainViewModel.TypeSelectorViewModel

@@ -1,12 +1,8 @@
-using IxvaTro.DomainViewModel.TypeSelectorViewModel.Interfaces;
 using Services.TypeSelectorServices.ReflectedMembers.Interfaces;
-using IxvaTro.DomainViewModel.TypeSelectorViewModel;
 using Common.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using SystemMappings.UserMappingsBuilder.UserTypeMappings;
 using EventFramework.IxvaTro.SystemEvents;
-using EventFramework.ErrorHandlerApp;
 using System.Windows.Forms;
 using log4net;
 

@@ -1,4 +1,3 @@
-using IxvaTro.SystemMappings.DataMappers;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 

@@ -3,7 +3,6 @@ using IxvaTro.SystemMappings.Fields.Interfaces;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Entities;
-using IxvaTro.SystemMappings.Queries;
 using IxvaTro.SystemMappings.Mapping;
 using IxvaTro.SystemMappings.Fields;
 using Common.Types;

@@ -4,10 +4,7 @@ using EventFramework.IxvaTro;
 using IxvaTro.SystemMappings.Fields.Interfaces;
 using IxvaTro.SystemMappings.Fields;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
-using IxvaTro.SystemMappings.Transformation.Target;
-using IxvaTro.SystemMappings.Transformation.Source;
 using EventFramework.IxvaTro.SystemEvents;
-using IxvaTro.SystemMappings.Transformation.Interfaces;
 
 namespace Services.DomainViewModel.SolutionViewModel.GroupNodes
 {

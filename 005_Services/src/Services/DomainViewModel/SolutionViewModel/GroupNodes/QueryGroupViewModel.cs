@@ -2,9 +2,7 @@
 using System;
 using IxvaTro.SystemMappings.Fields;
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Queries;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
-using IxvaTro.SystemMappings.Queries.Interfaces;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Entities;
 using Common.Types;

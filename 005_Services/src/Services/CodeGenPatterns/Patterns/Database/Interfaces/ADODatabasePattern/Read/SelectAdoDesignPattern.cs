@@ -14,7 +14,17 @@ namespace Services.CodeGenPatterns.Patterns.Database.Interfaces.ADODatabasePatte
     public class SelectAdoDesignPattern : AdoMethodCodePattern, ISelectAdoDatabasePattern
     {
         public SelectAdoDesignPattern(IAdoDatabasePattern anAdoDesignPattern, IMethodSettings aMethodSetting) :
-            base(anAdoDesignPattern, aMethodSetting, new List<IxvaTro.SystemMappings.Settings.ProjectType>() { IxvaTro.SystemMappings.Settings.ProjectType.App })
-        { }
+            base(aMethodSetting, "SelectAdoDesignPattern", new List<IxvaTro.SystemMappings.Settings.ProjectType>() { IxvaTro.SystemMappings.Settings.ProjectType.App }, anAdoDesignPattern.ProjectSetting)
+        {
+            ADODatabasePattern = anAdoDesignPattern;
+        }
+
+        /// <summary>
+        /// Generates nothing, like the ADO database pattern it belongs to.
+        /// </summary>
+        public override void GenerateCode()
+        {
+        }
+
     }
 }
