@@ -57,6 +57,8 @@ namespace Studio.Tests.Common
             Assert.Equal(typeof(string), EnumConversionUtils.ConvertBasicTypeToType(BasicType.String, true));
             foreach (BasicType basicType in Enum.GetValues(typeof(BasicType)))
             {
+                // The members after Object (such as Undefined) stand for no .NET type.
+                if (basicType > BasicType.Object) continue;
                 Type type = EnumConversionUtils.ConvertBasicTypeToType(basicType);
                 Assert.True(EnumConversionUtils.IsBasicType(type));
                 Assert.Equal(basicType, EnumConversionUtils.ConvertTypeToBasicType(type));

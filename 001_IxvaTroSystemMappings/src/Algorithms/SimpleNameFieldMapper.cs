@@ -93,25 +93,25 @@ namespace IxvaTro.SystemMappings.Algorithms
 		{
 			switch (source.MappableFieldType)
 			{
-				case MappableFieldType.Column:
-					if (destination.MappableFieldType == MappableFieldType.SimpleProperty)
+				case MappableFieldType.QueryColumn:
+					if (destination.MappableFieldType == MappableFieldType.SimpleTypeProperty)
 					{
 						return new ColumnToSimpleProperty(source as IColumnField, destination as ISimplePropertyField);
 					}
-					if (destination.MappableFieldType == MappableFieldType.SimpleMember)
+					if (destination.MappableFieldType == MappableFieldType.SimpleTypeMemberfield)
 					{
 						return new ColumnToSimpleMember(source as IColumnField, destination as ISimpleMemberField);
 					}
 					break;
-				case MappableFieldType.DatabaseParameter:
+				case MappableFieldType.QueryParameter:
 					break;
-				case MappableFieldType.SimpleProperty:
-					if (destination.MappableFieldType == MappableFieldType.DatabaseParameter)
+				case MappableFieldType.SimpleTypeProperty:
+					if (destination.MappableFieldType == MappableFieldType.QueryParameter)
 					{
 						return new SimplePropertyToDatabaseParameter(source as ISimplePropertyField, destination as IDatabaseParameterField);
 					}
 					break;
-				case MappableFieldType.SimpleMember:
+				case MappableFieldType.SimpleTypeMemberfield:
 					break;
 			}
 

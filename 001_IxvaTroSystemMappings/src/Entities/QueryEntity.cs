@@ -180,8 +180,8 @@ namespace IxvaTro.SystemMappings.Entities
         {
             get
             {
-                // A query supports only function and class field types.
-                return new MappableFieldType[] { MappableFieldType.Function, MappableFieldType.Class };
+                // A query supports only column and parameter field types.
+                return new MappableFieldType[] { MappableFieldType.QueryColumn, MappableFieldType.QueryParameter };
             }
         }
 

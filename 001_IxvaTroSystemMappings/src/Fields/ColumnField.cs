@@ -24,7 +24,7 @@ namespace IxvaTro.SystemMappings.Fields
 
         #region Constructors
         public ColumnField(string aFieldName, BasicType aFieldType, bool isNullable, string aRelativePathName)
-            : base(aFieldName, MappableFieldType.column, isNullable, aRelativePathName)
+            : base(aFieldName, MappableFieldType.QueryColumn, isNullable, aRelativePathName)
         {
             CopyMembers(aFieldType);
         }
@@ -36,7 +36,7 @@ namespace IxvaTro.SystemMappings.Fields
         /// Defaults are no name, no relative path, boolean type and not nullable.
         /// </summary>
         public ColumnField()
-            : this(null, BasicType.aBOOLEAN, false, null)
+            : this(null, BasicType.Boolean, false, null)
         {
         }
         /// <summary>

@@ -6,7 +6,6 @@ using System.Reflection;
 using log4net;
 
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Entities.Utilities;
 
 using Common.Types;
 
@@ -139,7 +138,7 @@ namespace IxvaTro.SystemMappings.Fields
         {
         }
         public DatabaseParameterField(string aFieldName, BasicType aFieldType, bool isNullable, string relativePath, int orderIndex, string aDelimeter, string compareOperator, string comparedField, string comparedObject)
-            : base(aFieldName, MappableFieldType.DatabaseParameterFieldType, isNullable, relativePath)
+            : base(aFieldName, MappableFieldType.QueryParameter, isNullable, relativePath)
         {
             CopyMembers(aFieldType, orderIndex, aDelimeter, compareOperator, comparedField, comparedObject);
         }

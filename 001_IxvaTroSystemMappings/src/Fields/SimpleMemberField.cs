@@ -20,7 +20,7 @@ namespace IxvaTro.SystemMappings.Fields
 		/// Constructor
 		/// </summary>
 		public SimpleMemberField()
-			: this(null, BasicType.THIS_TYPE_DOESNT_HAVE_A_BASIC_TYPE, true, null)
+			: this(null, BasicType.Undefined, true, null)
 		{
 		}
 
@@ -35,7 +35,7 @@ namespace IxvaTro.SystemMappings.Fields
 		/// Constructor
 		/// </summary>
 		public SimpleMemberField(string aFieldName, BasicType aFieldType, bool isNullable, string aRelativePath)
-			: base(aFieldName, MappableFieldType.mtFIELD, isNullable, aRelativePath)
+			: base(aFieldName, MappableFieldType.SimpleTypeMemberfield, isNullable, aRelativePath)
 		{
 			// The BasicType is kept apart from MappableFieldType, which is always mtFIELD for this
 			// class.

@@ -6,8 +6,6 @@ using System.Xml.Serialization;
 using log4net;
 
 using IxvaTro.SystemMappings.Fields.Interfaces;
-using IxvaTro.SystemMappings.Fields.Descriptions;
-using IxvaTro.SystemMappings.Fields.Entries;
 using IxvaTro.SystemMappings.Exceptions;
 
 using Common.Types;
@@ -19,7 +17,7 @@ namespace IxvaTro.SystemMappings.Fields
 	{
 		#region Constructors
 		public SimplePropertyField(string aFieldName, BasicType aFieldType, bool isNullable, string aRelativePath)
-		    :base(aFieldName, MappableFieldType.SIMPLE_PROPERTY, isNullable, aRelativePath)
+		    :base(aFieldName, MappableFieldType.SimpleTypeProperty, isNullable, aRelativePath)
 		{
 		    // The base constructor takes no type, so it is stored here afterwards.
 		    CopyMembers(aFieldType);
@@ -38,7 +36,7 @@ namespace IxvaTro.SystemMappings.Fields
 		/// Name and path start null and the type starts as UNDEF until set.
 		/// </summary>
 		public SimplePropertyField()
-		    :this(null, BasicType.UNDEF, true, null)
+		    :this(null, BasicType.Undefined, true, null)
 		{ }
 		
 		/// <summary>

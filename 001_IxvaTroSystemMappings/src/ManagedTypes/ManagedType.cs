@@ -55,7 +55,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
 
         }
 
-        private Common.Types.EntityMappingType mappingType = EntityMappingType.EntityClassFields;
+        private Common.Types.EntityMappingType mappingType = EntityMappingType.QueryToType;
         public EntityMappingType MappingType
         {
             get

@@ -15,7 +15,6 @@ using Common.Interfaces;
 using IxvaTro.SystemMappings.Entities.Interfaces;
 using IxvaTro.SystemMappings.Mapping;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
-using IxvaTro.SystemMappings.Mapping.Collections.Interfaces;
 using System.IO;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Exceptions;
@@ -160,7 +159,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
             {
                 IComplexTypeField complexType = null;
                 IQueryEntity query = null;
-                if (mapping.EntityMappingType == EntityMappingType.QueryEntityToComplexType)
+                if (mapping.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     // The as casts assume the mapping type flag matches the interface; a mismatch
                     // gives null and the property read throws.
@@ -169,7 +168,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
                     complexType = complexType2Entity.DestinationComplexType;
                     query = complexType2Entity.SourceQuery;
                 }
-                else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQueryEntity)
+                else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     IComplexTypeToQuery complexType2Entity = mapping as IComplexTypeToQuery;
 
@@ -190,7 +189,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
                         IDotNetRuntime implementedType = complexType.FieldRuntimeInfo;
 
                         // Any language other than CSHARP is written with a "vb" extension.
-                        string extension = (ProjectSettings.Language == LanguageType.CSHARP) ? "cs" : "vb";
+                        string extension = (ProjectSettings.Language == LanguageType.CSharp) ? "cs" : "vb";
 
                         // The file path is OutputPath plus the field name, for example
                         // "C:\Proj\Objects\Order.cs", so two mappings with the same field name
@@ -336,14 +335,14 @@ namespace IxvaTro.SystemMappings.ManagedTypes
             {
                 IComplexTypeField complexType = null;
                 IQueryEntity query = null;
-                if (mapping.EntityMappingType == EntityMappingType.QueryEntityToComplexType)
+                if (mapping.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     IQueryToComplexType complexType2Entity = mapping as IQueryToComplexType;
 
                     complexType = complexType2Entity.DestinationComplexType;
                     query = complexType2Entity.SourceQuery;
                 }
-                else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQueryEntity)
+                else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     IComplexTypeToQuery complexType2Entity = mapping as IComplexTypeToQuery;
                     complexType = complexType2Entity.SourceComplexType;
@@ -516,7 +515,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
             IDotNetRuntime runtime = new DotNetRuntime(ProjectSettings.ManagedTypeManagement.TypesLibrary.Name,
                                                                     ProjectSettings.ManagedTypeManagement.Namespace + "." + aClassName);
 
-            string extension = (aLanguageType == LanguageType.CSHARP) ? "cs" : "vb";
+            string extension = (aLanguageType == LanguageType.CSharp) ? "cs" : "vb";
             CodeFileSettings cfs = new CodeFileSettings(aClassName, string.Empty, string.Empty, extension, new FileInfo(OutputPath + "\\" + aClassName + "." + extension), true);
             IClassSettings classInfo = new ClassSettings(aClassName, "", ProjectSettings.ManagedTypeManagement.Namespace, cfs);
                         

@@ -12,7 +12,7 @@ namespace IxvaTro.SystemMappings.Mapping
 		/// The mapping names become the base source and destination keys.
 		/// </summary>
 		public ColumnToSimpleMember(string aColumnMappingName, string aPropertyMappingName)
-			: base(FieldMappingType.DbColumnToSimpleMember, aColumnMappingName, aPropertyMappingName)
+			: base(FieldMappingType.QueryColumnToSimpleTypeMember, aColumnMappingName, aPropertyMappingName)
 		{}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace IxvaTro.SystemMappings.Mapping
 		}
 
 		public ColumnToSimpleMember()
-			: base(FieldMappingType.DbColumnToSimpleMember)
+			: base(FieldMappingType.QueryColumnToSimpleTypeMember)
 		{}
 
 		/// <summary>

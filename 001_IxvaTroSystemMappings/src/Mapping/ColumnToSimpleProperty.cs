@@ -14,7 +14,7 @@ namespace IxvaTro.SystemMappings.Mapping
 		#region Constructors
 
 		public ColumnToSimpleProperty(string aColumnMappingName, string aPropertyMappingName) 
-			: base(Common.Types.FieldMappingType.ColumnToSimple, aColumnMappingName, aPropertyMappingName)
+			: base(Common.Types.FieldMappingType.QueryColumnToSimpleTypeProperty, aColumnMappingName, aPropertyMappingName)
 		{}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace IxvaTro.SystemMappings.Mapping
 		}		
 
 		public ColumnToSimpleProperty()
-			: base(Common.Types.FieldMappingType.ColumnToSimple)
+			: base(Common.Types.FieldMappingType.QueryColumnToSimpleTypeProperty)
 		{}
 
 		/// <summary>

@@ -128,7 +128,7 @@ namespace IxvaTro.SystemMappings.Mapping
         public ComplexTypeToQuery(string aMappingName, IQueryEntity aQuery, IComplexTypeField aComplexType,
             IFieldMappingsCollection<ISimplePropertyToDatabaseParameter> aSimplePropertyToDatabaseParametersCollection,
             IFieldMappingsCollection<ISimpleMemberToDatabaseParameter> aSimpleMemberToDatabaseParametersCollection) :
-            base(EntityMappingType.COMPLEX_TYPE_TO_QUERY, aMappingName)
+            base(EntityMappingType.TypeToQuery, aMappingName)
         {
             if (aSimpleMemberToDatabaseParametersCollection == null)
                 throw new ArgumentNullException("Argument aSimpleMemberToDatabaseParametersCollection cannot be null.");
@@ -321,9 +321,9 @@ namespace IxvaTro.SystemMappings.Mapping
         {
             base.AddFieldMapping(aFieldMapping);
 
-            if (aFieldMapping.FieldMappingType == FieldMappingType.SIMPLE_PROPERTY_TO_DATABASE_PARAMETER)
+            if (aFieldMapping.FieldMappingType == FieldMappingType.PropertyToQueryParameter)
                 SimplePropertyToDatabaseParametersCollection.AddFieldMapping(aFieldMapping as ISimplePropertyToDatabaseParameter);
-            else if (aFieldMapping.FieldMappingType == FieldMappingType.SIMPLE_MEMBER_TO_DATABASE_PARAMETER)
+            else if (aFieldMapping.FieldMappingType == FieldMappingType.MemberToQueryParameter)
                 SimpleMemberToDatabaseParametersCollection.AddFieldMapping(aFieldMapping as ISimpleMemberToDatabaseParameter);
             else throw new Exception("Field Mapping not supported: " + Enum.GetName(typeof(FieldMappingType), aFieldMapping.FieldMappingType));
         }

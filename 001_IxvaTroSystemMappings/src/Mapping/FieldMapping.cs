@@ -56,7 +56,7 @@ namespace IxvaTro.SystemMappings.Mapping
 		/// <summary>
 		/// fieldMappingType
 		/// </summary>
-		private FieldMappingType fieldMappingType = FieldMappingType.NULL;
+		private FieldMappingType fieldMappingType = FieldMappingType.None;
 
 		#endregion
 		#region Properties

@@ -76,7 +76,7 @@ namespace IxvaTro.SystemMappings.Mapping
         /// an instance never starts with a null query, type or list.
         /// </summary>
         public QueryToComplexType(string aMappingName, IQueryEntity aSourceQuery, IComplexTypeField aDestinationComplexType, IFieldMappingsCollection<IColumnToSimpleMember> aColumnToSimpleMemberCollection, IFieldMappingsCollection<IColumnToSimpleProperty> aColumnToSimplePropertyCollection)
-            : base(EntityMappingType.Query2ComplexType, aMappingName)
+            : base(EntityMappingType.QueryToType, aMappingName)
         {
             if (aColumnToSimplePropertyCollection == null)
             {
@@ -235,11 +235,11 @@ namespace IxvaTro.SystemMappings.Mapping
         {
             base.AddFieldMapping(aFieldMapping);
             
-            if (aFieldMapping.FieldMappingType == FieldMappingType.Property)
+            if (aFieldMapping.FieldMappingType == FieldMappingType.QueryColumnToSimpleTypeProperty)
             {
                 ColumnToSimplePropertiesCollection.AddFieldMapping(aFieldMapping as IColumnToSimpleProperty);
             }
-            else if (aFieldMapping.FieldMappingType == FieldMappingType.Member)
+            else if (aFieldMapping.FieldMappingType == FieldMappingType.QueryColumnToSimpleTypeMember)
             {
                 ColumnToSimpleMembersCollection.AddFieldMapping(aFieldMapping as IColumnToSimpleMember);
             }

@@ -23,7 +23,7 @@ namespace IxvaTro.SystemMappings.Mapping
         /// </summary>
         /// <param name="aMemberMappingName">Mapping name of the ISimpleMemberField instance.</param>
         /// <param name="aParameterMappingName">Mapping name of the IDatabaseParameterField instance.</param>
-        public SimpleMemberToDatabaseParameter(string aMemberMappingName, string aParameterMappingName) : base(FieldMappingType.MemberToDatabaseParameter, aMemberMappingName, aParameterMappingName)
+        public SimpleMemberToDatabaseParameter(string aMemberMappingName, string aParameterMappingName) : base(FieldMappingType.MemberToQueryParameter, aMemberMappingName, aParameterMappingName)
         {
         }
 
@@ -42,7 +42,7 @@ namespace IxvaTro.SystemMappings.Mapping
         /// <summary>
         /// Leaves both fields null; hashing then rests on base state only.
         /// </summary>
-        public SimpleMemberToDatabaseParameter() : base(FieldMappingType.MemberToDatabaseParameter)
+        public SimpleMemberToDatabaseParameter() : base(FieldMappingType.MemberToQueryParameter)
         {
         }
 

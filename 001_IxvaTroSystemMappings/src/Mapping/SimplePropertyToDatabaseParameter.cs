@@ -22,12 +22,12 @@ namespace IxvaTro.SystemMappings.Mapping
         private IDatabaseParameterField destinationParameter;
 
         /// <summary>
-        /// Constructor - endures that the mapping is tagged as <c>FieldMappingType.FieldToParameter</c> also.
+        /// Constructor - endures that the mapping is tagged as <c>FieldMappingType.PropertyToQueryParameter</c> also.
         /// </summary>
         /// <param name="aMemberMappingName">The name of the property that's to be mapped to the parameter.</param>
         /// <param name="aParameterMappingName">The name of the parameter that's to be mapped to the property.</param>
         public SimplePropertyToDatabaseParameter(string aMemberMappingName, string aParameterMappingName)
-            : base(FieldMappingType.FieldToParameter, aMemberMappingName, aParameterMappingName)
+            : base(FieldMappingType.PropertyToQueryParameter, aMemberMappingName, aParameterMappingName)
         {
         }
 
@@ -42,10 +42,10 @@ namespace IxvaTro.SystemMappings.Mapping
         }
 
         /// <summary>
-        /// Constructor - endures that the mapping is tagged as <c>FieldMappingType.FieldToParameter</c> also.
+        /// Constructor - endures that the mapping is tagged as <c>FieldMappingType.PropertyToQueryParameter</c> also.
         /// </summary>
         public SimplePropertyToDatabaseParameter()
-            : base(FieldMappingType.FieldToParameter)
+            : base(FieldMappingType.PropertyToQueryParameter)
         {
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IxvaTro.SystemMappings.Settings.Interfaces;
+using DbCommon;
 using DbCommon.Interfaces;
 using Common.Types;
 using IxvaTro.SystemMappings.Collections.Interfaces;
@@ -34,7 +35,7 @@ namespace IxvaTro.SystemMappings.Settings
         /// lists.
         /// </summary>
         public DatabaseProjectSettings(string projectName, IDatabaseConnectionInfo info) : this(projectName,
-            string.Empty, string.Empty, true, LanguageType.SharpLanguage, string.Empty, new DllSettings(),  info,
+            string.Empty, string.Empty, true, LanguageType.CSharp, string.Empty, new DllSettings(),  info,
             new EntityMappingCollection<IQueryToComplexType>(), new EntityMappingCollection<IComplexTypeToQuery>())
         {
         }
@@ -134,9 +135,9 @@ namespace IxvaTro.SystemMappings.Settings
         {
             // A null mapping throws NullReferenceException here. Any kind other than these two
             // throws, and the exception message names that kind.
-            if (aMapping.EntityMappingType == EntityMappingType.QueryToComplexType)
+            if (aMapping.EntityMappingType == EntityMappingType.QueryToType)
                 QueryToComplexTypeMappings.Add(aMapping as IQueryToComplexType);
-            else if (aMapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (aMapping.EntityMappingType == EntityMappingType.TypeToQuery)
                 ComplexTypeToQueryMappings.Add(aMapping as IComplexTypeToQuery);
             else
                 throw new Exception("Mapping type not supported: " + Enum.GetName(typeof(EntityMappingType), aMapping.EntityMappingType));

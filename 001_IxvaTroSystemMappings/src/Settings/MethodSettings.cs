@@ -72,11 +72,11 @@ namespace IxvaTro.SystemMappings.Settings
             ParameterSettings = new SettingsCollection<IParameterSettings>();
             IQueryEntity queryType = null;
 
-            // The query is the source for QueryToObject and the destination for ObjectToQuery. Any
+            // The query is the source for QueryToType and the destination for TypeToQuery. Any
             // other mapping type leaves no parameters.
-            if (mapping.EntityMappingType == Common.Types.EntityMappingType.QueryToObject)
+            if (mapping.EntityMappingType == Common.Types.EntityMappingType.QueryToType)
                 queryType = mapping.Source as IQueryEntity;
-            else if (mapping.EntityMappingType == Common.Types.EntityMappingType.ObjectToQuery)
+            else if (mapping.EntityMappingType == Common.Types.EntityMappingType.TypeToQuery)
                 queryType = mapping.Destination as IQueryEntity;
             else
                 return;

@@ -25,6 +25,7 @@ namespace Common.Types
         Char,
         ByteArray,
         Guid,
-        Object
+        Object,
+        Undefined
     }
 }

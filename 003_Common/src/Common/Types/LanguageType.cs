@@ -6,6 +6,7 @@ namespace Common.Types
     public enum LanguageType
     {
         CSharp,
-        VB
+        VB,
+        NotDefined
     }
 }

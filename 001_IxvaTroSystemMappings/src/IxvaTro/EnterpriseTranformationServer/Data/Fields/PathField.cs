@@ -6,9 +6,7 @@ using IxvaTro.SystemMappings;
 using Common;
 using Common.Types;
 using Common.Interfaces;
-using IxvaTro.EnterpriseTranformationServer.Data.Fields.ResolvedFields;
 
-using ID = IxvaTro.EnterpriseTranformationServer.Data.Fields.FieldID;
 namespace IxvaTro.EnterpriseTranformationServer.Data.Fields
 {
     /// <summary>
