@@ -1,9 +1,12 @@
 #!/usr/bin/env bash
-# Builds the solution and runs every test under Mono (under Xvfb when there is no display).
+# Builds the solution, starts the test database (tests/db.sh) and runs every test under Mono
+# (under Xvfb when there is no display).
 # Ends with the line "N passed, N failed"; exits non-zero when the build or a test fails.
 set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build Studio.sln -nologo -v q -clp:ErrorsOnly || exit 1
+bash tests/db.sh || exit 1
+
 export MONO_IOMAP=all
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 x=""; [ -z "${DISPLAY:-}" ] && x="xvfb-run -a"

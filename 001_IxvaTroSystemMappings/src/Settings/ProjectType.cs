@@ -16,6 +16,11 @@ namespace IxvaTro.SystemMappings.Settings
         /// <summary>
         /// An XML Project
         /// </summary>
-        XMLProject
+        XMLProject,
+        /// <summary>
+        /// An application project
+        /// </summary>
+        App
     }
+
 }

@@ -28,6 +28,15 @@ namespace DBCommon.Common
 
         Type DataAdapterType { get; }
 
+        Type CommandBuilderType { get; }
+
+        /// <summary>
+        /// The static method of the command builder type that fills a stored procedure command with
+        /// the procedure's parameters.
+        /// </summary>
+        string CommandBuilderDeriveParametersMethod { get; }
+
+
         /// <summary>
         /// The prefix that marks a parameter in the provider's SQL, e.g. "@".
         /// </summary>

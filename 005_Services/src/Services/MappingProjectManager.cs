@@ -155,7 +155,7 @@ namespace Services
             bool isConnected = false;
             // Only database projects connect; for any other project this returns false without
             // trying.
-            if (CurrentProject != null && CurrentProject.ProjectSettingsType == ProjectType.Database)
+            if (CurrentProject != null && CurrentProject.ProjectSettingsType == ProjectType.DatabaseProject)
             {
                 DatabaseProjectSettings databaseProjectSettings = CurrentProject as DatabaseProjectSettings;
                 if (DatabaseConnectionService != null && databaseProjectSettings != null)
@@ -170,7 +170,7 @@ namespace Services
         {
             // For query-to-type mappings the type is the destination; otherwise it is the source.
             // Nested auto-mapping only runs when that side is a ComplexTypeField.
-            IMappableEntity to = mapping.EntityMappingType == EntityMappingType.QueryToComplextype ? mapping.Destination : mapping.Source;
+            IMappableEntity to = mapping.EntityMappingType == EntityMappingType.QueryToType ? mapping.Destination : mapping.Source;
             if(to is ComplexTypeField)
             {
                 ICrossDomainService crossDomainService = ServiceManager.GetService<ICrossDomainService>("CrossDomainService");
@@ -190,20 +190,20 @@ namespace Services
 
             IQueryEntity complexQuery;
 
-            if (mapping.EntityMappingType == EntityMappingType.QueryToComplextype)
+            if (mapping.EntityMappingType == EntityMappingType.QueryToType)
             {
                 complexQuery = mapping.Source as IQueryEntity;
                 if (complexQuery != null)
                 {
-                    newManagedType = ManagedTypeService.CreateComplexType(complexQuery, ((QueryToComplexType)mapping).DestinationComplexType.FieldName, EntityMappingType.QueryToComplextype);
+                    newManagedType = ManagedTypeService.CreateComplexType(complexQuery, ((QueryToComplexType)mapping).DestinationComplexType.FieldName, EntityMappingType.QueryToType);
                 }
             }
-            else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
             {
                 complexQuery = mapping.Destination as IQueryEntity;
                 if (complexQuery != null)
                 {
-                    newManagedType = ManagedTypeService.CreateComplexType(complexQuery, ((ComplexTypeToQuery)mapping).SourceComplexType.FieldName, EntityMappingType.ComplexTypeToQuery);
+                    newManagedType = ManagedTypeService.CreateComplexType(complexQuery, ((ComplexTypeToQuery)mapping).SourceComplexType.FieldName, EntityMappingType.TypeToQuery);
                 }
             }
 
@@ -278,7 +278,7 @@ namespace Services
             {
                 string error = "";
 
-                if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (m.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     IQueryToComplexType mapping = m as IQueryToComplexType;
                     //Parse Query...
@@ -289,7 +289,7 @@ namespace Services
                         mapping.SourceQuery = (IQueryEntity)qp.ParseQuery(mapping.SourceQuery.QueryText, out error);
                     }
                 }
-                else if (m.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (m.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     IComplexTypeToQuery mapping = m as IComplexTypeToQuery;
                     //Parse Query...
@@ -396,7 +396,7 @@ namespace Services
                     stream = info.Create();
                     newSetting.ClassCodeFileSettings = new CodeFileSettings(newSetting.Name, string.Empty, string.Empty, "cs", info, false);
                 }
-                else if (language == Common.Types.LanguageType.VisualBasic)
+                else if (language == Common.Types.LanguageType.VB)
                 {
                     info = new FileInfo(outputPath + "\\" + newSetting.Name + ".vb");
                     stream = info.Create();
@@ -435,11 +435,11 @@ namespace Services
 
         private IComplexTypeField GetComplexType(IEntityMapping m)
         {
-            if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+            if (m.EntityMappingType == EntityMappingType.QueryToType)
             {
                 return ((QueryToComplexType) m).DestinationComplexType;
             }
-            else if (m.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (m.EntityMappingType == EntityMappingType.TypeToQuery)
             {
                 return ((ComplexTypeToQuery)m).SourceComplexType;
             }
@@ -563,7 +563,7 @@ namespace Services
             // before anything is added.
             if (CurrentProject.FindMappingByName(aMapping.FieldName) == null)
             {
-                if (aMapping.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (aMapping.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     CurrentProject.QueryToComplexTypeMappings.Add(aMapping as IQueryToComplexType);
                     if (!((IQueryToComplexType)aMapping).DestinationComplexType.IsAutogenerated)
@@ -571,7 +571,7 @@ namespace Services
                         AddReferenceToProject(((IQueryToComplexType)aMapping).DestinationComplexType.FieldRuntimeInfo.AssemblyName);
                     }
                 }
-                else if (aMapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (aMapping.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     CurrentProject.ComplexTypeToQueryMappings.Add(aMapping as IComplexTypeToQuery);
                     if (!((IComplexTypeToQuery)aMapping).SourceComplexType.IsAutogenerated)
@@ -678,13 +678,13 @@ namespace Services
             IEntityMapping mapping = CurrentProject.FindMappingById(aMapping.IdField.Value);
             if (mapping != null)
             {
-                if (mapping.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (mapping.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     // Removal uses the caller's instance, while the existence check uses the
                     // instance found by id; both must be the same object for Remove to work.
                     CurrentProject.QueryToComplexTypeMappings.Remove(aMapping as IQueryToComplexType);
                 }
-                else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     CurrentProject.ComplexTypeToQueryMappings.Remove(aMapping as IComplexTypeToQuery);
                 }
@@ -1067,7 +1067,7 @@ namespace Services
             {
                 string error="";
                 
-                if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (m.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     IQueryToComplexType mapping = m as IQueryToComplexType;
                     //Parse Query...
@@ -1084,7 +1084,7 @@ namespace Services
                         }
                     }
                 }
-                else if (m.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (m.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     IComplexTypeToQuery mapping = m as IComplexTypeToQuery;
                     //Parse Query...
@@ -1223,11 +1223,11 @@ namespace Services
         private bool IsManagedComplexType(IEntityMapping e, out IComplexTypeField complexType)
         {
             complexType = null;
-            if (e.EntityMappingType == EntityMappingType.QueryToComplextype)
+            if (e.EntityMappingType == EntityMappingType.QueryToType)
             {
                 complexType = ((QueryToComplexType)e).DestinationComplexType;
             }
-            else if (e.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (e.EntityMappingType == EntityMappingType.TypeToQuery)
             {
                 complexType = ((ComplexTypeToQuery)e).SourceComplexType;
             }
@@ -1280,7 +1280,7 @@ namespace Services
                     bool found = false;
                     // The key on the type side is used: the destination for query-to-type
                     // mappings, otherwise the source.
-                    string fieldKey = mapping.EntityMappingType == EntityMappingType.QueryToComplextype ? fieldMapping.DestinationFieldKey : fieldMapping.SourceFieldKey;
+                    string fieldKey = mapping.EntityMappingType == EntityMappingType.QueryToType ? fieldMapping.DestinationFieldKey : fieldMapping.SourceFieldKey;
                     IMappableField[] fields = newComplexTypeField.GetAllMappableFields();
                     foreach (IMappableField field in fields)
                     {
@@ -1312,11 +1312,11 @@ namespace Services
             foreach(IEntityMapping m in allMappings)
             {
                 IComplexTypeField ctf = null;
-                if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (m.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     ctf = ((QueryToComplexType) m).DestinationComplexType;
                 }
-                else if (m.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (m.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     ctf = ((ComplexTypeToQuery) m).SourceComplexType;
                 }
@@ -1341,11 +1341,11 @@ namespace Services
             if (m != null)
             {
                 IComplexTypeField ct = null;
-                if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (m.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     ct = ((QueryToComplexType) m).DestinationComplexType;
                 }
-                else if (m.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+                else if (m.EntityMappingType == EntityMappingType.TypeToQuery)
                 {
                     ct = ((ComplexTypeToQuery) m).SourceComplexType;
                 }
@@ -1431,12 +1431,12 @@ namespace Services
         {
             IEntityMapping mapping = CurrentProject.FindMappingById(mappingId);
             if (mapping == null) return;
-            if(mapping.EntityMappingType == EntityMappingType.QueryToComplextype)
+            if(mapping.EntityMappingType == EntityMappingType.QueryToType)
             {
                 IQueryToComplexType qtc = (IQueryToComplexType)mapping;
                 qtc.SourceQuery = iQueryEntity;
             }
-            else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
             {
                 IComplexTypeToQuery ctq = (IComplexTypeToQuery) mapping;
                 ctq.DestinationQuery = iQueryEntity;
@@ -1518,7 +1518,7 @@ namespace Services
             IEntityMapping mapping = CurrentProject.FindMappingById(mappingId);
             if(mapping == null) return false;
             
-            if (mapping.EntityMappingType == EntityMappingType.QueryToComplextype)
+            if (mapping.EntityMappingType == EntityMappingType.QueryToType)
             {
                 ((IQueryToComplexType)mapping).DestinationComplexType = ct;
                 // Only query-to-type mappings have a method return type, so only this branch
@@ -1530,7 +1530,7 @@ namespace Services
                 ev.AddArgument("ComplexTypeField", ct);
                 PublishSubscribeManager.GetService().Publish(ev);
             }
-            else if (mapping.EntityMappingType == EntityMappingType.ComplexTypeToQuery)
+            else if (mapping.EntityMappingType == EntityMappingType.TypeToQuery)
             {
                 ((IComplexTypeToQuery) mapping).SourceComplexType = ct;
                 SystemEvent ev = new SystemEvent("Project.Mapping.Source.Assigned");
@@ -1561,7 +1561,7 @@ namespace Services
             foreach (IEntityMapping m in mappings)
             {
                 bool isToBeChanged = false;
-                if (m.EntityMappingType == EntityMappingType.QueryToComplextype)
+                if (m.EntityMappingType == EntityMappingType.QueryToType)
                 {
                     if(((IQueryToComplexType)m).DestinationComplexType.FieldRuntimeInfo.Equals(aComplexType.FieldRuntimeInfo)) isToBeChanged = true;
                 }

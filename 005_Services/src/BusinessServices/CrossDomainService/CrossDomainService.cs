@@ -1142,8 +1142,9 @@ namespace BusinessServices.CrossDomainService
             IComplexTypeField result = (IComplexTypeField)this.manager
                     .ExecuteMethodUnmanaged(
                         CrossDomainManager.SupportedAppDomains.REFLECTION,
-                        this.ReflectComplexTypeField,
+                        new CrossDomainManager.CrossDomainMethod(this.ReflectComplexTypeField),
                         args);
+
             return result;
         }
         public IComplexTypeField PopulateComplexType(IComplexTypeField field)

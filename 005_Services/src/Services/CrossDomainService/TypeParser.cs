@@ -197,7 +197,7 @@ namespace Services.CrossDomainService {
             bool nullable = info.ReflectedType.IsSubclassOf(typeof(System.Nullable));
 
             BasicType ret = EnumConversionUtils.ConvertTypeToBasicType(info.FieldType);
-            if(ret == BasicType.CUSTOM)
+            if(ret == BasicType.Undefined)
             {
                 // so the property is a complex subtype, parse this property
                 IFieldCollection<IPropertyField> PropertyFieldCollection = new FieldCollection<IPropertyField>();

@@ -193,27 +193,27 @@ namespace Services.DatabaseServices
 
                 // A database type not listed here opens no new connection, and the previous
                 // MetadataProvider, or null, is then used below.
-                if (dbConnectionInfo.DatabaseType == DatabaseType.MS_SQL_SERVER)
+                if (dbConnectionInfo.DatabaseType == DatabaseType.MSSql)
                 {
                     ConnectToMSSQL(dbConnectionInfo.ConnectionString);
                 }
-                else if (dbConnectionInfo.DatabaseType == DatabaseType.ACCESS)
+                else if (dbConnectionInfo.DatabaseType == DatabaseType.MSAccess)
                 {
                     ConnectToAccess(dbConnectionInfo.ConnectionString);
                 }
-                else if (dbConnectionInfo.DatabaseType == DatabaseType.ORACLE)
+                else if (dbConnectionInfo.DatabaseType == DatabaseType.Oracle)
                 {
                     ConnectToOracleMS(dbConnectionInfo.ConnectionString);
                 }
-                else if (dbConnectionInfo.DatabaseType == DatabaseType.MY_SQL)
+                else if (dbConnectionInfo.DatabaseType == DatabaseType.MySql)
                 {
                     ConnectToMySql(dbConnectionInfo.ConnectionString);
                 }
-                else if (dbConnectionInfo.DatabaseType == DatabaseType.OLEDB)
+                else if (dbConnectionInfo.DatabaseType == DatabaseType.OleDb)
                 {
                     ConnectToOleDb(dbConnectionInfo.ConnectionString);
                 }
-                else if (dbConnectionInfo.DatabaseType == DatabaseType.ODBC)
+                else if (dbConnectionInfo.DatabaseType == DatabaseType.Odbc)
                 {
                     ConnectToOdbc(dbConnectionInfo.ConnectionString);
                 }
@@ -311,7 +311,7 @@ namespace Services.DatabaseServices
         {
             // The SQL Server connection type comes from provider configuration; the cast below
             // needs an SqlConnection, otherwise it throws and Connect reports failure.
-            DbConnection = ObjectUtils.InstantiateType(DatabaseProvider.DbMetadata.ConnectionType) as DbConnection;
+            DbConnection = Activator.CreateInstance(DatabaseProvider.DbMetadata.ConnectionType) as DbConnection;
             DbConnection.ConnectionString = connectionString;
             DbConnection.Open();
 
@@ -325,7 +325,8 @@ namespace Services.DatabaseServices
         {
             // The Oracle connection type also comes from provider configuration and must be
             // System.Data.OracleClient's OracleConnection for the cast below to succeed.
-            DbConnection = ObjectUtils.InstantiateType(DatabaseProvider.DbMetadata.ConnectionType) as DbConnection;
+            DbConnection = Activator.CreateInstance(DatabaseProvider.DbMetadata.ConnectionType) as DbConnection;
+
             DbConnection.ConnectionString = connectionString;
             DbConnection.Open();
 
@@ -358,37 +359,37 @@ namespace Services.DatabaseServices
 
             DatabaseEngineViewModel supportedOracle = new DatabaseEngineViewModel();
             supportedOracle.DatabaseName = "Oracle";
-            supportedOracle.DatabaseType = DatabaseType.ORACLE;
+            supportedOracle.DatabaseType = DatabaseType.Oracle;
             supportedOracle.DatabaseDescription = "Oracle 8i, 9i, 10g, 11g";
             supportedList.AddViewModel(supportedOracle);
 
             DatabaseEngineViewModel supportedSqlServer = new DatabaseEngineViewModel();
             supportedSqlServer.DatabaseName = "MS SQL Server";
-            supportedSqlServer.DatabaseType = DatabaseType.MS_SQL_SERVER;
+            supportedSqlServer.DatabaseType = DatabaseType.MSSql;
             supportedSqlServer.DatabaseDescription = "SQL Server 2000 and 2005";
             supportedList.AddViewModel(supportedSqlServer);
 
             DatabaseEngineViewModel supportedAccess = new DatabaseEngineViewModel();
             supportedAccess.DatabaseName = "MS Access";
             supportedAccess.DatabaseDescription = "MS Access";
-            supportedAccess.DatabaseType = DatabaseType.ACCESS;
+            supportedAccess.DatabaseType = DatabaseType.MSAccess;
             supportedList.AddViewModel(supportedAccess);
 
             DatabaseEngineViewModel supportedMySql = new DatabaseEngineViewModel();
             supportedMySql.DatabaseName = "MySql";
-            supportedMySql.DatabaseType = DatabaseType.MY_SQL;
+            supportedMySql.DatabaseType = DatabaseType.MySql;
             supportedMySql.DatabaseDescription = "MySql 6.0";
             supportedList.AddViewModel(supportedMySql);
 
             DatabaseEngineViewModel supportedOleDb = new DatabaseEngineViewModel();
             supportedOleDb.DatabaseName = "OleDb";
-            supportedOleDb.DatabaseType = DatabaseType.OLEDB;
+            supportedOleDb.DatabaseType = DatabaseType.OleDb;
             supportedOleDb.DatabaseDescription = "OleDb Data Source";
             supportedList.AddViewModel(supportedOleDb);
 
             DatabaseEngineViewModel supportedSqlOdbc = new DatabaseEngineViewModel();
             supportedSqlOdbc.DatabaseName = "Odbc";
-            supportedSqlOdbc.DatabaseType = DatabaseType.ODBC;
+            supportedSqlOdbc.DatabaseType = DatabaseType.Odbc;
             supportedSqlOdbc.DatabaseDescription = "Odbc Data Source";
             supportedList.AddViewModel(supportedSqlOdbc);
 

@@ -148,7 +148,7 @@ namespace Services.QueryParserService
             }
             catch { }
 
-            return BasicType.VOID;
+            return BasicType.Undefined;
         }
 
         protected MetadataTable GetTable(string tableName)

@@ -62,7 +62,7 @@ namespace Services.QueryParserService
         {
             // The dialect follows the current connection type; ODBC is parsed as MySQL and any
             // other type with the general SQL grammar.
-            if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.SqlServer)
+            if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.MSSql)
             {
                 this.QueryParser = new TGSqlParser(TDbVendor.DbVMssql);
             }
@@ -70,11 +70,11 @@ namespace Services.QueryParserService
             {
                 this.QueryParser = new TGSqlParser(TDbVendor.DbVOracle);
             }
-            else if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.OleDB)
+            else if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.OleDb)
             {
                 this.QueryParser = new TGSqlParser(TDbVendor.DbVAccess);
             }
-            else if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.ODBC)
+            else if (DbConnectionService.DbConnectionInfo.DatabaseType == DatabaseType.Odbc)
             {
                 this.QueryParser = new TGSqlParser(TDbVendor.DbVMysql);
             }

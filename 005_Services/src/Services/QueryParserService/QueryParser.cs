@@ -151,14 +151,14 @@ namespace Services.QueryParserService
         /// </summary>
         public static QueryParser GetQueryParser(QueryParserType queryType)
         {
-            // Update maps to the persist parser; any value not listed throws ArgumentException.
+            // Persist maps to the persist parser; any value not listed throws ArgumentException.
             switch (queryType)
             {
                 case QueryParserType.Select:
                     return new SelectQueryParser();
-                case QueryParserType.StoredProc:
+                case QueryParserType.StoredProcedure:
                     return new StoredProcQueryParser();
-                case QueryParserType.Update:
+                case QueryParserType.Persist:
                     return new PersistQueryParser();
                 default:
                     throw new System.ArgumentException("Invalid QueryType argument in GetQueryParser method.");
@@ -166,15 +166,15 @@ namespace Services.QueryParserService
         }
         public static QueryParser GetQueryParser(QueryType queryType)
         {
-            // All write kinds (Delete, Insert, Persist, Update) share the persist parser, and Base
+            // All write kinds (Delete, Insert, InsertUpdateDelete, Update) share the persist parser, and Select
             // maps to the select parser.
             switch (queryType)
             {
-                case QueryType.Base:
+                case QueryType.Select:
                     return new SelectQueryParser();
                 case QueryType.Delete:
                 case QueryType.Insert:
-                case QueryType.Persist:
+                case QueryType.InsertUpdateDelete:
                 case QueryType.Update:
                     return new PersistQueryParser();
                 case QueryType.StoredProcedure:

@@ -156,7 +156,7 @@ namespace Services.QueryParserService
                     IxvaTro.SystemMappings.Fields.DatabaseParameterField parameter = new IxvaTro.SystemMappings.Fields.DatabaseParameterField();
                     parameter.FieldName = insertStatement.SqlVars.get_Values(j).ValueName;
                     parameter.Delimiter = DbConnectionService.DbConnectionInfo.ConnectionProvider.DbMetadata.ParameterNamePrefix;
-                    parameter.FieldType = Common.Types.BasicType.STRING;
+                    parameter.FieldType = Common.Types.BasicType.String;
                     parameter.OrderIndex = j;
                     this.Parameters.Add(parameter);
                 }

@@ -201,7 +201,7 @@ namespace Services.QueryParserService
                     parameterField.FieldName = UpdateStatement.SqlVars.get_Values(i).ValueName;
                     parameterField.Delimiter = DbConnectionService.DbConnectionInfo.ConnectionProvider.DbMetadata.
                                                ParameterNamePrefix;
-                    parameterField.FieldType = BasicType.Variant;
+                    parameterField.FieldType = BasicType.Object;
                     parameterField.OrderIndex = i;
                     if (Parameters.FindFieldByName(parameterField.FieldName) == null)
                         Parameters.AddField(parameterField);

@@ -60,13 +60,13 @@ namespace Services.SolutionServices
         }
 
         /// <summary>
-        /// Returns null for any project type other than DATABASE. Callers must check for that
+        /// Returns null for any project type other than DatabaseProject. Callers must check for that
         /// before using the result.
         /// </summary>
         internal IxvaTro.DomainViewModel.SolutionViewModel.ProjectViewModel BuildProjectViewModel(IProjectSettings prSet)
         {
             IxvaTro.DomainViewModel.SolutionViewModel.ProjectViewModel projectViewModel = null;
-            if (IxvaTro.SystemMappings.Settings.ProjectType.DATABASE == prSet.ProjectSettingsType)
+            if (IxvaTro.SystemMappings.Settings.ProjectType.DatabaseProject == prSet.ProjectSettingsType)
             {
                 projectViewModel = new Services.DomainViewModel.SolutionViewModel.DatabaseProjectViewModel(prSet as IDatabaseProjectSettings);
                 projectViewModel.UserTrackingInfo = this.UserTrackingInfo;
@@ -260,7 +260,7 @@ namespace Services.SolutionServices
         }
 
         /// <summary>
-        /// Fails with a NullReferenceException for any project that is not DATABASE, because
+        /// Fails with a NullReferenceException for any project that is not DatabaseProject, because
         /// BuildProjectViewModel then returns null.
         /// </summary>
         internal void BuildProjectChildren(IxvaTro.DomainViewModel.SolutionViewModel.SolutionViewModel solutionViewModel, IProjectSettings prSet)
@@ -402,13 +402,13 @@ namespace Services.SolutionServices
             projectVM.UserTrackingInfo = this.UserTrackingInfo;
             projectVM.IsExpanded = true;
 
-            if (aProjectSettings.ProjectSettingsType == ProjectType.DATABASE)
+            if (aProjectSettings.ProjectSettingsType == ProjectType.DatabaseProject)
             {
                 IxvaTro.DomainViewModel.TreeViewModel databasegroup = new IxvaTro.DomainViewModel.TreeViewModel();
                 databasegroup.UserTrackingInfo = this.UserTrackingInfo;
                 databasegroup.Text = "Database";
                 databasegroup.IsExpanded = true;
-                // This cast assumes that a DATABASE project type always means the concrete class
+                // This cast assumes that a DatabaseProject project type always means the concrete class
                 // DatabaseProjectSettings.
                 IDatabaseConnectionInfo db = ((DatabaseProjectSettings)aProjectSettings).DatabaseProperties;
                 IxvaTro.DomainViewModel.SolutionViewModel.DatabaseViewModel databaseNode = new IxvaTro.DomainViewModel.SolutionViewModel.DatabaseViewModel(db);

@@ -31,7 +31,7 @@ namespace Services.TypeSelectorServices
 		public override bool IsValid(System.Type info)
 		{
 			BasicType basictype = EnumConversionUtils.ConvertTypeToBasicType(info);
-			if (basictype == BasicType.OBJECTS)
+			if (basictype == BasicType.Object)
 			{
 				if (info == typeof(System.Collections.IList) || info == typeof(System.Collections.Generic.IList<System.Type>))
 				{

@@ -111,7 +111,7 @@ namespace Services.XsltServices
         }
         /// <summary>
         /// The result is a String.Format template, so any literal brace added to it must be doubled
-        /// or Format throws. Only VS2008 and VS2005 are handled; other values throw
+        /// or Format throws. Only ThreeFive and TwoZero are handled; other values throw
         /// ArgumentException.
         /// </summary>
         private string GetSlnString(VsOutputVersion version, bool hasManagedTypes)
@@ -119,10 +119,10 @@ namespace Services.XsltServices
             StringBuilder sb = new StringBuilder();
             switch (version)
             {
-                case VsOutputVersion.VS2008:
+                case VsOutputVersion.ThreeFive:
                     sb.AppendLine("Microsoft Visual Studio Solution File, Format Version 10.00\r\n# Visual Studio 2008");
                     break;
-                case VsOutputVersion.VS2005:
+                case VsOutputVersion.TwoZero:
                     sb.AppendLine("Microsoft Visual Studio Solution File, Format Version 9.00\r\n# Visual Studio 2005");
                     break;
                 default:

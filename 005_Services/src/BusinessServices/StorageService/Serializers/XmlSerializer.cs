@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Text;
+
 using IxvaTro.SystemMappings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using IxvaTro.SystemMappings.Fields;
@@ -37,7 +39,7 @@ namespace BusinessServices.StorageService.Serializers
 
             XmlNode root = null;
             switch (settings.ProjectSettingsType) {
-                case ProjectType.Database:
+                case ProjectType.DatabaseProject:
                     root = this.CreateDatabaseProjectSettingsNode(doc, (settings as IDatabaseProjectSettings));
                     break;
                 default:
@@ -533,7 +535,7 @@ namespace BusinessServices.StorageService.Serializers
             // parser looks for.
             if (entity.EntityType == MappableEntityType.Query) {
                 source = this.CreateMappableEntityNode(doc, (IQueryEntity)entity);
-            } else if (entity.EntityType == MappableEntityType.ComplexType) {
+            } else if (entity.EntityType == MappableEntityType.Type) {
                 source = this.CreateMappableEntityNode(doc, (IComplexTypeField)entity);
             }
             sourceEntity.AppendChild(source);
@@ -553,7 +555,7 @@ namespace BusinessServices.StorageService.Serializers
             // QueryToComplexType mappings.
             if (entity.EntityType == MappableEntityType.Query) {
                 destination = this.CreateMappableEntityNode(doc, (IQueryEntity)entity);
-            } else if (entity.EntityType == MappableEntityType.ComplexType) {
+            } else if (entity.EntityType == MappableEntityType.Type) {
                 destination = this.CreateMappableEntityNode(doc, (IComplexTypeField)entity);
             }
             destinationNode.AppendChild(destination);
@@ -641,10 +643,10 @@ namespace BusinessServices.StorageService.Serializers
 
             foreach (IPropertyField pField in field.GetAllPropertyFields()) {
                 if (pField is ISimplePropertyField) {
-                    // The tag name is MappableFieldType.Property.ToString(), and ParseComplexType
+                    // The tag name is MappableFieldType.SimpleTypeProperty.ToString(), and ParseComplexType
                     // selects "SimpleTypeProperty". The enum names must produce those tags, or
                     // nested simple fields are not read back.
-                    XmlNode common = this.CreateMappableFieldNode(doc, (ISimplePropertyField)pField, MappableFieldType.Property.ToString());
+                    XmlNode common = this.CreateMappableFieldNode(doc, (ISimplePropertyField)pField, MappableFieldType.SimpleTypeProperty.ToString());
                     root.AppendChild(common);
                 } else if (pField is ComplexPropertyField) {
                     XmlNode common = this.CreateComplexTypeNode(doc, (IComplexPropertyField)pField, "ComplexProperty");
@@ -656,7 +658,7 @@ namespace BusinessServices.StorageService.Serializers
                 if (mField is ISimpleMemberField) {
                     // The double cast picks the ISimpleTypeField overload, so members get Name,
                     // Type and IsNullable but never AliasName.
-                    XmlNode common = this.CreateMappableFieldNode(doc, (ISimpleTypeField)(ISimpleMemberField)mField, MappableFieldType.Member.ToString());
+                    XmlNode common = this.CreateMappableFieldNode(doc, (ISimpleTypeField)(ISimpleMemberField)mField, MappableFieldType.SimpleTypeMemberfield.ToString());
                     root.AppendChild(common);
                 } else if (mField is IComplexMemberField) {
                     XmlNode common = this.CreateComplexTypeNode(doc, (IComplexMemberField)mField, "ComplexMember");
@@ -901,7 +903,7 @@ namespace BusinessServices.StorageService.Serializers
             settings.Comment = comment;
             settings.NameSpace = nameSpace;
             settings.LibrarySettings = dll;
-            settings.ProjectSettingsType = ProjectType.Database;
+            settings.ProjectSettingsType = ProjectType.DatabaseProject;
             settings.UseGenerics = useGenerics;
             // When the schema is older, the file still loads. The project is only flagged with
             // UpdateRequired, for example a file with schema 1.0.2 when the current schema is
@@ -1098,9 +1100,9 @@ namespace BusinessServices.StorageService.Serializers
             string name = node.GetAttribute("Name", string.Empty);
             bool debug = bool.Parse(node.GetAttribute("GenerateDebugSymbols", string.Empty));
  
-            // Net2 is the value used when the attribute is absent. A present but unknown name
+            // TwoZero is the value used when the attribute is absent. A present but unknown name
             // makes Enum.Parse throw.
-            VsOutputVersion outVersion = VsOutputVersion.Net2;
+            VsOutputVersion outVersion = VsOutputVersion.TwoZero;
 
             // Backwards compatibility, older files have no VsOutputVersion attribute
             string outVersionString = node.GetAttribute("VsOutputVersion", string.Empty);
@@ -1131,7 +1133,7 @@ namespace BusinessServices.StorageService.Serializers
             // The mapping type is parsed case-insensitively, unlike the other enums in this file.
             // Any type other than the two handled here makes the method return null.
             EntityMappingType mappingType = (EntityMappingType)Enum.Parse(typeof(EntityMappingType), mappingNavigator.GetAttribute("mappingType", string.Empty), true);
-            if (mappingType == Common.Types.EntityMappingType.QueryToComplexType) {
+            if (mappingType == Common.Types.EntityMappingType.QueryToType) {
                 // SOURCE_QUERY
                 System.Xml.XPath.XPathNavigator sourceQueryNav = mappingNavigator.SelectSingleNode("./SourceEntity/Query");
                 string aString = sourceQueryNav.GetAttribute("QueryType", string.Empty);
@@ -1185,7 +1187,7 @@ namespace BusinessServices.StorageService.Serializers
                 queryToComplexType.IdField.Value = mappingId;
                 return queryToComplexType;
 
-            } else if (mappingType == Common.Types.EntityMappingType.ComplexTypeToQuery) {
+            } else if (mappingType == Common.Types.EntityMappingType.TypeToQuery) {
                 // DESTINATION_QUERY
                 System.Xml.XPath.XPathNavigator destQueryNav = mappingNavigator.SelectSingleNode("./DestinationEntity/Query");
                 string aString = destQueryNav.GetAttribute("QueryType", string.Empty);

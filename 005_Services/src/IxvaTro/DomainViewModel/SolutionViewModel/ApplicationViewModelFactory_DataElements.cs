@@ -188,7 +188,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
                 {
                     return Enum.GetName(typeof(DatabaseType), DatabaseConnectionInfoModel.DatabaseType);
                 }
-                return Enum.GetName(typeof(DatabaseType), DatabaseType.Unknown);
+                return Enum.GetName(typeof(DatabaseType), DatabaseType.None);
             }
         }
         [Description("The Connection String used to connect to the databse")]
@@ -498,7 +498,7 @@ namespace Services.DomainViewModel.SolutionViewModel
                 this.IconIndex = 10;
                 this.SelectedIconIndex = 10;
             }
-            else if (MappingProjectService.CurrentProject.Language == LanguageType.VisualBasic)
+            else if (MappingProjectService.CurrentProject.Language == LanguageType.VB)
             {
                 this.IconIndex = 11;
                 this.SelectedIconIndex = 11;

@@ -174,12 +174,12 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
             // default icon.
             ModelType = ViewModelType.CLASS;
 
-            if (MappingProjectService.CurrentProject.Language == LanguageType.CSHARP)
+            if (MappingProjectService.CurrentProject.Language == LanguageType.CSharp)
             {
                 IconIndex = 10;
                 SelectedIconIndex = 10;
             }
-            else if (MappingProjectService.CurrentProject.Language == LanguageType.VBNET)
+            else if (MappingProjectService.CurrentProject.Language == LanguageType.VB)
             {
                 IconIndex = 11;
                 SelectedIconIndex = 11;
@@ -223,12 +223,12 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
                 // The path is OutputPath + "\" + Name + extension. For example, OutputPath C:\out
                 // and class Customer give C:\out\Customer.cs, and this property returns C:\out.
-                if (MappingProjectService.CurrentProject.Language == LanguageType.CSHARP)
+                if (MappingProjectService.CurrentProject.Language == LanguageType.CSharp)
                 {
                     fileInfo = new FileInfo(
                         MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".cs");
                 }
-                else if (MappingProjectService.CurrentProject.Language == LanguageType.VBNET)
+                else if (MappingProjectService.CurrentProject.Language == LanguageType.VB)
                 {
                     fileInfo = new FileInfo(
                         MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".vb");
@@ -250,12 +250,12 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
                 // This builds the same path as FilePath but returns only the file part, for
                 // example Customer.cs.
-                if (MappingProjectService.CurrentProject.Language == LanguageType.CSHARP)
+                if (MappingProjectService.CurrentProject.Language == LanguageType.CSharp)
                 {
                     fileInfo = new FileInfo(
                         MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".cs");
                 }
-                else if (MappingProjectService.CurrentProject.Language == LanguageType.VBNET)
+                else if (MappingProjectService.CurrentProject.Language == LanguageType.VB)
                 {
                     fileInfo = new FileInfo(
                         MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".vb");
@@ -360,7 +360,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
                 // Check the physical file exists... if it doesnt... generate
                 // the corresponding code.
 
-                if (MappingProjectService.CurrentProject.Language == LanguageType.CSHARP)
+                if (MappingProjectService.CurrentProject.Language == LanguageType.CSharp)
                 {
                     FileInfo fileInfo = new FileInfo(
                         MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".cs");
@@ -368,7 +368,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
                     codeFileSettings = new CodeFileSettings(
                         ClassSettingsModel.Name, String.Empty, String.Empty, "cs", fileInfo, false);
                 }
-                else if (MappingProjectService.CurrentProject.Language == LanguageType.VBNET)
+                else if (MappingProjectService.CurrentProject.Language == LanguageType.VB)
                 {
                     FileInfo fileInfo = new FileInfo(
                             MappingProjectService.CurrentProject.OutputPath + "\\" + ClassSettingsModel.Name + ".vb");

@@ -285,7 +285,7 @@ namespace Services.DomainViewModel.SolutionViewModel
                 LanguageType languageType = MappingProjectService.CurrentProject.Language;
                 string typesLibraryName = MappingProjectService.CurrentProject.ManagedTypeManagement.TypesLibrary.Name;
                 IQueryEntityToComplexManagedType queryResultSet = new QueryEntityToComplexManagedType
-                    (null, classSettings, languageType, typesLibraryName, complexTypeField, EntityMappingType.Destination, null);
+                    (null, classSettings, languageType, typesLibraryName, complexTypeField, EntityMappingType.QueryToType, null);
 
                 MappingProjectManager mpm = ServiceManager.GetService<MappingProjectManager>("MappingProjectManager");
                 // Searches with the old ComplexType, since Initialize has not swapped it yet.

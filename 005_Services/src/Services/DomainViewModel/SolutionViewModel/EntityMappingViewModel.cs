@@ -38,13 +38,13 @@ namespace Services.DomainViewModel.SolutionViewModel
             // node without children, and Data stays unset.
             using(new HourGlass()) 
             {
-                if (anEntityMapping.EntityMappingType == Common.Types.EntityMappingType.QUERY_TO_TYPE)
+                if (anEntityMapping.EntityMappingType == Common.Types.EntityMappingType.QueryToType)
                 {
                     // The "as" cast yields null if the model's type does not match its
                     // EntityMappingType, and the build then fails when dereferencing it.
                     BuildQueryToTypeMapping(this, anEntityMapping as QueryToComplexType);
                 }
-                else if (anEntityMapping.EntityMappingType == Common.Types.EntityMappingType.TYPE_TO_QUERY)
+                else if (anEntityMapping.EntityMappingType == Common.Types.EntityMappingType.TypeToQuery)
                 {
                     BuildComplexTypeToQueryMapping(this, anEntityMapping as ComplexTypeToQuery);
                 }

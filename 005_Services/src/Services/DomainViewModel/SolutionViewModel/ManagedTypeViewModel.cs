@@ -124,7 +124,7 @@ namespace Services.DomainViewModel.SolutionViewModel
                 LanguageType language = MappingProjectService.CurrentProject.Language;
                 string typesLibrary = MappingProjectService.CurrentProject.ManagedTypeManagement.TypesLibrary.Name;
                 IQueryEntityToComplexManagedType managedType = new QueryEntityToComplexManagedType
-                    (null, ClSettings, language, typesLibrary, ComplexType, EntityMappingType.Destination, null);
+                    (null, ClSettings, language, typesLibrary, ComplexType, EntityMappingType.QueryToType, null);
                 // Writes the source file under the new name from the current ComplexType.
                 managedType.WriteSourceFileFromDestination();
             }

@@ -22,11 +22,11 @@ namespace Services.CodeGenPatterns.Patterns.Database
         protected DatabaseCodePattern(string aPatternName,
             IDatabaseProjectSettings projectSettings)
             : base(aPatternName, 
-            new List<ProjectType>() { ProjectType.DATABASE }
+            new List<ProjectType>() { ProjectType.DatabaseProject }
             ,projectSettings)
         {
             // NONE makes validation fail until a real database type is set.
-            DatabaseType = DatabaseType.NONE;
+            DatabaseType = DatabaseType.None;
             DatabaseProjectSetting = projectSettings;
         }
 
@@ -130,7 +130,7 @@ namespace Services.CodeGenPatterns.Patterns.Database
         {
             // Empty strings pass; only null connection values or a NONE type fail.
             if (this.ConnectionString != null &&
-                this.ConnectionName != null && this.DatabaseType != DatabaseType.NONE) 
+                this.ConnectionName != null && this.DatabaseType != DatabaseType.None) 
                 return true;
             else return false;
         }

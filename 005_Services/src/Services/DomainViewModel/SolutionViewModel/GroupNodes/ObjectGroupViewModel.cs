@@ -22,7 +22,7 @@ namespace Services.DomainViewModel.SolutionViewModel.GroupNodes
             IComplexTypeField destinationType;
             // Child mappings take their name from the destination, all others from the source; a
             // field that is not an IComplexTypeField throws a null reference on the next line.
-            if (mapping.EntityMappingType == Common.Types.EntityMappingType.Child)
+            if (mapping.EntityMappingType == Common.Types.EntityMappingType.QueryToType)
             {
                 destinationType = mapping.Destination as IComplexTypeField;
             }
