@@ -379,7 +379,7 @@ namespace IxvaTro.SystemMappings.Collections
             {
                 if (aDestMapping.Source != null)
                 {
-                    if (aDestMapping.Source.Equals((object) aSource))
+                    if (aDestMapping.Source.Equals((object) aSource.Source))
                     {
                         // The return right after removing ends the loop, so the enumerator never
                         // moves over the changed list.
@@ -406,7 +406,7 @@ namespace IxvaTro.SystemMappings.Collections
             {
                 if (aDestMapping.Destination != null)
                 {
-                    if (aDestMapping.Destination.Equals((object) aDestination))
+                    if (aDestMapping.Destination.Equals((object) aDestination.Destination))
                     {
                         // The return right after removing ends the loop, so the enumerator never
                         // moves over the changed list.
@@ -433,7 +433,7 @@ namespace IxvaTro.SystemMappings.Collections
             {
                 if (aDestMapping.Destination != null)
                 {
-                    if (aDestMapping.Destination.Equals((object) aDestination))
+                    if (aDestMapping.Destination.Equals((object) aDestination.Destination))
                     {
                         // The return right after removing ends the loop, so the enumerator never
                         // moves over the changed list.

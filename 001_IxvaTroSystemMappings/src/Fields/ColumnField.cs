@@ -46,6 +46,7 @@ namespace IxvaTro.SystemMappings.Fields
         protected ColumnField(ColumnField aColumnField)
             : this(aColumnField.FieldName != null ? aColumnField.FieldName : string.Empty, aColumnField.FieldType, aColumnField.IsNullable, aColumnField.RelativePathName != null ? aColumnField.RelativePathName : string.Empty)
         {
+            Path = aColumnField.Path;
         }
         #endregion
 

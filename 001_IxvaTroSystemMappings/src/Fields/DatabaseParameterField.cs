@@ -149,6 +149,7 @@ namespace IxvaTro.SystemMappings.Fields
         protected DatabaseParameterField(DatabaseParameterField aDbParameterField)
             : this(aDbParameterField.FieldName != null ? aDbParameterField.FieldName : String.Empty, aDbParameterField.FieldType, aDbParameterField.IsNullable, (aDbParameterField.RelativePathName != null ? aDbParameterField.RelativePathName : ""), aDbParameterField.OrderIndex, aDbParameterField.Delimiter, aDbParameterField.CompareOperator, aDbParameterField.ComparedField, aDbParameterField.ComparedObject)
         {
+            Path = aDbParameterField.Path;
         }
 
  

@@ -41,7 +41,9 @@ namespace IxvaTro.SystemMappings.Fields
 		/// </summary>
 		protected Field(Field aField)
 			: this(aField.IdField, aField.FieldName)
-		{}
+		{
+			Path = aField.Path;
+		}
 
 		/// <summary>
 		/// Constructor

@@ -27,15 +27,17 @@ namespace IxvaTro.SystemMappings.Fields
 		{}
 		
 		/// <summary>
-		/// Goes through Field(string), so the copy gets a new IdField instead of sharing one. Path
-		/// and Value are not copied.
+		/// Goes through Field(string), so the copy gets a new IdField instead of sharing one. Value
+		/// is not copied.
 		/// </summary>
 		protected MappableField(MappableField aMappableField)
 			: this((aMappableField.FieldName != null) ? aMappableField.FieldName : null
 				 , aMappableField.MappableFieldType
 				 , aMappableField.isNullable
 				 , (aMappableField.RelativePathName != null) ? aMappableField.RelativePathName : string.Empty)
-		{}
+		{
+			Path = aMappableField.Path;
+		}
 
 		/// <summary>
 		/// Field(string) sets the name and id first. Type, nullability and relative path are set

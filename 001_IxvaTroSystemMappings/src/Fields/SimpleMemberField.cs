@@ -51,6 +51,7 @@ namespace IxvaTro.SystemMappings.Fields
 				 , aSimpleMemberField.IsNullable
 				 , (aSimpleMemberField.RelativePathName != null) ? aSimpleMemberField.RelativePathName : string.Empty)
 		{
+			Path = aSimpleMemberField.Path;
 		}
 		#endregion
 
@@ -118,8 +119,8 @@ namespace IxvaTro.SystemMappings.Fields
 		{
 			get
 			{
-				// Path and its PathExpression must be set, or this throws. No constructor in this
-				// class sets Path.
+				// Path and its PathExpression must be set, or this throws. Only the copy constructor
+				// of this class sets Path; AddMemberField of the owning type sets it otherwise.
 				return this.Path.PathExpression.FullPath;
 			}
 		}

@@ -33,7 +33,7 @@ namespace IxvaTro.SystemMappings.Fields
 		}
 		
 		/// <summary>
-		/// Name and path start null and the type starts as UNDEF until set.
+		/// Name and path start null and the type starts as Undefined until set.
 		/// </summary>
 		public SimplePropertyField()
 		    :this(null, BasicType.Undefined, true, null)
@@ -47,7 +47,9 @@ namespace IxvaTro.SystemMappings.Fields
 		          aSimplePropertyField.FieldType,
 		          aSimplePropertyField.IsNullable,
       		      aSimplePropertyField.RelativePathName != null ? aSimplePropertyField.RelativePathName : string.Empty)
-		{ }
+		{
+			Path = aSimplePropertyField.Path;
+		}
 		
 		protected void CopyMembers(BasicType aFieldType)
 		{

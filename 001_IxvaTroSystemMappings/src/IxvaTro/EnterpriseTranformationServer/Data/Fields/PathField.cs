@@ -109,9 +109,9 @@ namespace IxvaTro.EnterpriseTranformationServer.Data.Fields
             public override void ProcessPath(IPathSegment aPath)
             {
                 stringPath.Append(aPath.Value);
-                // Appends the delimiter's string form. ToString later strips its first character
-                // from the end of the text.
-                stringPath.Append(dpDelimeter);
+                // Appends the delimiter text. ToString later strips its first character from the
+                // end of the text.
+                stringPath.Append(dpDelimeter.Delimeter);
             }
         }
 
@@ -121,10 +121,10 @@ namespace IxvaTro.EnterpriseTranformationServer.Data.Fields
         {
             if (obj == null) return false;
 
-            IPathedField<PathSegment, DotPathDelimeter> other =
-            obj as IPathedField<PathSegment, DotPathDelimeter>;
+            IPathedField<IPathSegment, DotPathDelimeter> other =
+            obj as IPathedField<IPathSegment, DotPathDelimeter>;
             if (other != null)
-                return Equals((IPathedField<PathSegment, DotPathDelimeter>)obj);
+                return this.GetHashCode() == other.GetHashCode();
             else
                 return false;
         }
