@@ -7,20 +7,16 @@ using System.ComponentModel.Design;
 
 using Kjs.AppLife.Update.Controller;
 
-using EventFramework.IxvaTro.Microsoft;
 using EventFramework.IxvaTro;
-using EventFramework.IxvaTro.InProcessEvents.EventArgs;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 using EventFramework.IxvaTro.SystemEvents;
 using EventFramework.IxvaTro.SystemEvents.Interfaces;
-using EventFramework.IxvaTro.WorkQueues;
 
 using log4net;
 using System.Reflection;
 
 
 using SystemResources;
-using Alleto.DBCommon.Types;
 
 using Studio.Controls;
 using ActiproSoftware.UIStudio.Dock;
