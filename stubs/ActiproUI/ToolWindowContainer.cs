@@ -7,8 +7,8 @@ using System.Windows.Forms;
 namespace ActiproSoftware.UIStudio.Dock
 {
     /// <summary>
-    /// Shows its tool windows as tabs, under a title bar with the selected window's Text. A tool
-    /// window added to Controls goes to a tab of its own.
+    /// Shows its tool windows as tabs (in more rows when they don't fit in one), under a title bar
+    /// with the selected window's Text. A tool window added to Controls goes to a tab of its own.
     /// </summary>
     public class ToolWindowContainer : Control
     {
@@ -19,6 +19,7 @@ namespace ActiproSoftware.UIStudio.Dock
         {
             tabs.Dock = DockStyle.Fill;
             tabs.Alignment = TabAlignment.Bottom;
+            tabs.Multiline = true;
             tabs.SelectedIndexChanged += delegate { ShowTitle(); };
             title.Dock = DockStyle.Top;
             title.Height = 20;

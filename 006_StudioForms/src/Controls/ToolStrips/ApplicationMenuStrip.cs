@@ -64,9 +64,10 @@ namespace Studio.Controls.ToolStrips
 
         public event EventHandler CheckForUpdatesClicked;
 
-        private static ToolStripMenuItem CreateMenu(string text, params ToolStripItem[] items)
+        private ToolStripMenuItem CreateMenu(string text, params ToolStripItem[] items)
         {
             ToolStripMenuItem menu = new ToolStripMenuItem(text);
+            menu.DropDown.ImageList = ImageList;
             menu.DropDownItems.AddRange(items);
             return menu;
         }
