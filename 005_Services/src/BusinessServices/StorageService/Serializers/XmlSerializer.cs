@@ -1362,7 +1362,7 @@ namespace BusinessServices.StorageService.Serializers
 
 
             // Simple Types
-            System.Xml.XPath.XPathNodeIterator members = typeNavigator.Select("./SimpleTypeMember");
+            System.Xml.XPath.XPathNodeIterator members = typeNavigator.Select("./SimpleTypeMemberfield");
             if (members != null) {
                 while (members.MoveNext()) {
                     string membName = members.Current.GetAttribute("Name", string.Empty);
