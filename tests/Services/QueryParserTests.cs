@@ -47,5 +47,19 @@ namespace Studio.Tests.Services
             Assert.Equal(types, string.Join(",", query.GetAllDatabaseParameterFields().Select(p => p.FieldType)));
             Assert.All(query.GetAllDatabaseParameterFields(), p => Assert.Equal("@", p.Delimiter));
         }
+
+        [Fact]
+        public void StoredProcedureParserTakesTheParametersAndTheResultColumnsOfAProcedure()
+        {
+            string errors;
+            QueryEntity query;
+            using (QueryParser parser = QueryParser.GetQueryParser(QueryParserType.StoredProcedure))
+                query = parser.ParseQuery("customers_in_city", out errors);
+
+            Assert.Equal("", errors);
+            Assert.Equal(QueryType.StoredProcedure, query.QueryType);
+            Assert.Equal("city_name:String", string.Join(",", query.GetAllDatabaseParameterFields().Select(p => p.FieldName + ":" + p.FieldType)));
+            Assert.Equal("id:Int32,name:String", string.Join(",", query.GetAllColumnFields().Select(c => c.FieldName + ":" + c.FieldType)));
+        }
     }
 }

@@ -56,12 +56,15 @@ namespace Studio.Tests.Services
                 connection.Open();
                 foreach (string sql in new[]
                 {
+                    "DROP PROCEDURE IF EXISTS customers_in_city",
                     "DROP TABLE IF EXISTS orders",
                     "DROP TABLE IF EXISTS customers",
                     "CREATE TABLE customers (id INT NOT NULL PRIMARY KEY, name VARCHAR(50) NOT NULL, city VARCHAR(50) NULL)",
                     "CREATE TABLE orders (id INT NOT NULL PRIMARY KEY, customer_id INT NOT NULL, amount DECIMAL(10,2) NOT NULL)",
                     "INSERT INTO customers VALUES (1, 'Ada', 'London'), (2, 'Grace', NULL)",
-                    "INSERT INTO orders VALUES (10, 1, 12.50), (11, 2, 7.25)"
+                    "INSERT INTO orders VALUES (10, 1, 12.50), (11, 2, 7.25)",
+                    "CREATE PROCEDURE customers_in_city(IN city_name VARCHAR(50)) SELECT id, name FROM customers WHERE city = city_name"
+
                 })
                 {
                     using (MySqlCommand command = new MySqlCommand(sql, connection))

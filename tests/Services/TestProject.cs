@@ -20,6 +20,17 @@ namespace Studio.Tests.Services
     /// </summary>
     internal static class TestProject
     {
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "studio-tests");
+
+        /// <summary>
+        /// The projects of an earlier run are removed first.
+        /// </summary>
+        static TestProject()
+        {
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+        }
+
         public static MappingProjectManager Manager
         {
             get { return ServiceManager.GetService<MappingProjectManager>("MappingProjectManager"); }
@@ -30,7 +41,8 @@ namespace Studio.Tests.Services
         /// </summary>
         public static IDatabaseProjectSettings Create(string name)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "studio-tests", Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Root, Guid.NewGuid().ToString("N"));
+
             Directory.CreateDirectory(folder);
             DatabaseProjectSettings project = new DatabaseProjectSettings(name, TestDatabase.ConnectionInfo());
             project.Path = Path.Combine(folder, name + ".xmp");
