@@ -300,6 +300,7 @@ namespace Studio.Controls
         {
             if (disposing)
             {
+                ClearControl();
                 PublishSubscribeManager.GetService().UnSubscribe(projectLoaded);
                 PublishSubscribeManager.GetService().UnSubscribe(projectCreated);
                 PublishSubscribeManager.GetService().UnSubscribe(projectClosed);

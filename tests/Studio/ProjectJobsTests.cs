@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+using BusinessServices.StorageService.Interfaces;
+using Common.Types;
+using EventFramework.IxvaTro;
+using EventFramework.IxvaTro.ArgumentNames;
+using EventFramework.IxvaTro.SubjectNames;
+using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.DomainViewModel.Interfaces;
+using IxvaTro.SystemMappings.Settings.Interfaces;
+using Services;
+using Studio.Controls;
+using Studio.Forms;
+using Studio.Tests.Services;
+using Xunit;
+
+namespace Studio.Tests.Studio
+{
+    /// <summary>
+    /// The project jobs of the main window as a user starts them: the menu subjects, the project
+    /// form, the Project Explorer's tree and context menus and the Properties window.
+    /// </summary>
+    public class ProjectJobsTests
+    {
+        [Fact]
+        public void NewProjectFormCreatesAndSavesTheProjectTheExplorerShows()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "studio-project-jobs", Guid.NewGuid().ToString("N"));
+            using (MainForm form = ShowMainForm())
+            using (ProjectForm projectForm = new ProjectForm(null))
+            {
+                projectForm.Show();
+                projectForm.ProjectName = "Shop";
+                projectForm.Folder = folder;
+                projectForm.Namespace = "Shop.Data";
+                projectForm.Language = LanguageType.CSharp;
+                projectForm.DatabaseType = DatabaseType.MySql;
+                projectForm.ConnectionString = TestDatabase.ConnectionString;
+                projectForm.AcceptButton.PerformClick();
+
+                Assert.Equal("", projectForm.Error);
+                string projectFile = Path.Combine(folder, "Shop", "Shop.xmp");
+                Assert.True(File.Exists(projectFile));
+                Assert.Equal(projectFile, TestProject.Manager.CurrentProject.Path);
+                Assert.Equal("Shop", Explorer(form).Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void OpeningASavedProjectFillsTheProjectExplorer()
+        {
+            IDatabaseProjectSettings project = TestProject.Create("Opened");
+            TestProject.AddQueryMapping("Customers", "GetCustomer", "Customer", "SELECT id, name FROM customers WHERE id = @id");
+            ServiceManager.GetService<IStorageService>("StorageService").StoreProject(project);
+            TestProject.Manager.CloseProject();
+
+            using (MainForm form = ShowMainForm())
+            {
+                OpenProjectFile(project.Path);
+
+                Assert.Equal(string.Join("\n",
+                    "Opened",
+                    "  Database",
+                    "    StudioTest",
+                    "  Mappings",
+                    "    GetCustomer",
+                    "      Field Mappings",
+                    "      Customer",
+                    "      Query",
+                    "  References",
+                    "  Generated Code",
+                    "    Data Access Classes",
+                    "      Customers",
+                    "        GetCustomer",
+                    "    Managed Type Classes",
+                    "      Customer", ""), Render(Explorer(form).Nodes[0], ""));
+            }
+        }
+
+        [Fact]
+        public void AddClassFromTheContextMenuAddsAClassNodeAndAClass()
+        {
+            using (MainForm form = ShowMainForm())
+            {
+                TestProject.Create("AddClass");
+                TreeNode classes = Find(Explorer(form).Nodes, "Data Access Classes");
+                ClickMenu(form, classes, "Add Class");
+
+                Assert.Equal("NewClass", classes.Nodes.Cast<TreeNode>().Single().Text);
+                Assert.NotNull(TestProject.Manager.CurrentProject.FindClassSettingByName("NewClass"));
+            }
+        }
+
+        [Fact]
+        public void SelectingANodeShowsItsViewModelInTheProperties()
+        {
+            using (MainForm form = ShowMainForm())
+            {
+                TestProject.Create("Clicked");
+                TreeView explorer = Explorer(form);
+                TreeNode database = Find(explorer.Nodes, "StudioTest");
+                explorer.SelectedNode = database;
+
+                PropertyViewControl properties = (PropertyViewControl)form.ToolWindowProperties.Controls[0];
+                Assert.Same(database.Tag, properties.SelectedObject);
+            }
+        }
+
+        [Fact]
+        public void SaveCloseAndOpenGiveBackTheProject()
+        {
+            using (MainForm form = ShowMainForm())
+            {
+                IDatabaseProjectSettings project = TestProject.Create("Saved");
+                ClickMenu(form, Find(Explorer(form).Nodes, "Data Access Classes"), "Add Class");
+                Publish(new SystemEvent(EventSubjectNames.MainFormSaveClicked));
+                Publish(new SystemEvent(EventSubjectNames.MainFormCloseProjectClicked));
+                Assert.Null(TestProject.Manager.CurrentProject);
+                Assert.Empty(Explorer(form).Nodes);
+
+                OpenProjectFile(project.Path);
+
+                IDatabaseProjectSettings opened = TestProject.Manager.CurrentProject;
+                Assert.NotSame(project, opened);
+                Assert.Equal(new object[] { "Saved", project.NameSpace, project.Language, project.DatabaseProperties.ConnectionString, "NewClass" },
+                    new object[] { opened.Name, opened.NameSpace, opened.Language, opened.DatabaseProperties.ConnectionString,
+                        opened.ClassSettingsCollection.GetAllSettings().Single().Name });
+                Assert.Equal("NewClass", Find(Explorer(form).Nodes, "Data Access Classes").Nodes[0].Text);
+            }
+        }
+
+        private static MainForm ShowMainForm()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            return form;
+        }
+
+        private static TreeView Explorer(MainForm form)
+        {
+            return form.SolutionExplorerControl.Controls.OfType<TreeView>().Single();
+        }
+
+        private static void ClickMenu(MainForm form, TreeNode node, string option)
+        {
+            ContextMenuStrip menu = form.SolutionExplorerControl.CreateContextMenu(node);
+            menu.Items.Cast<ToolStripItem>().Single(item => item.Text == option).PerformClick();
+        }
+
+        private static void OpenProjectFile(string fileName)
+        {
+            SystemEvent open = new SystemEvent(EventSubjectNames.OpenProjectFile);
+            open.AddArgument(Arguments.FileName, fileName);
+            Publish(open);
+        }
+
+        private static void Publish(SystemEvent anEvent)
+        {
+            PublishSubscribeManager.GetService().Publish(anEvent);
+        }
+
+        private static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                TreeNode found = node.Text == text ? node : Find(node.Nodes, text);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        private static string Render(TreeNode node, string indent)
+        {
+            StringBuilder text = new StringBuilder(indent + node.Text + "\n");
+            foreach (TreeNode child in node.Nodes)
+                text.Append(Render(child, indent + "  "));
+            return text.ToString();
+        }
+    }
+}
