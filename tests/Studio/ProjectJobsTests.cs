@@ -9,7 +9,7 @@ using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
-using IxvaTro.DomainViewModel.Interfaces;
+using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services;
 using Studio.Controls;
@@ -129,6 +129,30 @@ namespace Studio.Tests.Studio
                     new object[] { opened.Name, opened.NameSpace, opened.Language, opened.DatabaseProperties.ConnectionString,
                         opened.ClassSettingsCollection.GetAllSettings().Single().Name });
                 Assert.Equal("NewClass", Find(Explorer(form).Nodes, "Data Access Classes").Nodes[0].Text);
+            }
+        }
+
+        [Fact]
+        public void DeletingAMappingRemovesItsNodesFromTheExplorer()
+        {
+            using (MainForm form = ShowMainForm())
+            {
+                TestProject.Create("Deleted");
+                IEntityMapping mapping = TestProject.AddQueryMapping("Customers", "GetCustomer", "Customer", "SELECT id, name FROM customers WHERE id = @id");
+                Assert.NotNull(Find(Explorer(form).Nodes, "GetCustomer"));
+
+                TestProject.Manager.DeleteMappingFromProject(mapping);
+
+                Assert.Equal(string.Join("\n",
+                    "Deleted",
+                    "  Database",
+                    "    StudioTest",
+                    "  Mappings",
+                    "  References",
+                    "  Generated Code",
+                    "    Data Access Classes",
+                    "      Customers",
+                    "    Managed Type Classes", ""), Render(Explorer(form).Nodes[0], ""));
             }
         }
 

@@ -4,6 +4,8 @@ using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.DomainViewModel.Interfaces;
+using Services.DomainViewModel.SystemEvents;
 using Studio.Controls.Base;
 
 namespace Studio.Controls
@@ -53,16 +55,40 @@ namespace Studio.Controls
             get { return grid.SelectedObject; }
         }
 
+        /// <summary>
+        /// Shows the item; the grid is refreshed whenever the item's presentation changes (a
+        /// rename in the tree, for one).
+        /// </summary>
         private void ItemClicked(SystemEvent anEvent)
         {
-            View = anEvent.GetArgument(Arguments.ViewModelInstance);
-            grid.SelectedObject = View;
+            Show(anEvent.GetArgument(Arguments.ViewModelInstance));
+        }
+
+        private void Show(object item)
+        {
+            IViewModel shown = View as IViewModel;
+            if (shown != null)
+            {
+                shown.PresentationModified -= Item_PresentationModified;
+            }
+            View = item;
+            shown = item as IViewModel;
+            if (shown != null)
+            {
+                shown.PresentationModified += Item_PresentationModified;
+            }
+            grid.SelectedObject = item;
+        }
+
+        private void Item_PresentationModified(object sender, PresentationAlteredEvent e)
+        {
+            grid.Refresh();
         }
 
         public override void ClearControl()
         {
+            Show(null);
             base.ClearControl();
-            grid.SelectedObject = null;
         }
 
         protected override void Dispose(bool disposing)

@@ -231,6 +231,7 @@ namespace Studio.Controls
         /// </summary>
         private void Tree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
+            tree.Focus();
             if (tree.SelectedNode == e.Node)
             {
                 ModelOf(e.Node).OnClicked();
