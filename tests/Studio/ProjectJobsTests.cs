@@ -50,6 +50,24 @@ namespace Studio.Tests.Studio
         }
 
         [Fact]
+        public void ProjectFormOnTheOpenProjectRenamesItAndChangesItsNamespace()
+        {
+            IDatabaseProjectSettings project = TestProject.Create("Edited");
+            using (ProjectForm projectForm = new ProjectForm(project))
+            {
+                projectForm.Show();
+                Assert.Equal(TestDatabase.ConnectionString, projectForm.ConnectionString);
+                projectForm.ProjectName = "Renamed";
+                projectForm.Namespace = "Renamed.Data";
+                projectForm.AcceptButton.PerformClick();
+
+                Assert.Equal("", projectForm.Error);
+                Assert.Equal(new[] { "Renamed", "Renamed.xmp", "Renamed.Data" },
+                    new[] { project.Name, Path.GetFileName(project.Path), project.NameSpace });
+            }
+        }
+
+        [Fact]
         public void OpeningASavedProjectFillsTheProjectExplorer()
         {
             IDatabaseProjectSettings project = TestProject.Create("Opened");
