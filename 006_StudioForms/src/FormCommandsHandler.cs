@@ -1,10 +1,17 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using EventFramework.IxvaTro;
+using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.SystemMappings.Entities;
+using IxvaTro.SystemMappings.Fields.Interfaces;
+using IxvaTro.SystemMappings.Settings.Interfaces;
+using Services;
+using Services.DomainViewModel.SolutionViewModel;
 using Studio.Controls;
 
 namespace Studio.Forms
@@ -32,6 +39,14 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormShowQueryResultsWindowClicked, delegate { mainForm.ToolWindowQueryResults.Activate(); });
             Subscribe(EventSubjectNames.ViewMenuEventsWindowClicked, delegate { mainForm.ToolWindowOuptut.Activate(); });
             Subscribe(EventSubjectNames.ApplicationExitSubject, delegate { mainForm.Close(); });
+            // Database and query jobs: connection form, new mapping, query editor and its commands.
+            Subscribe(EventSubjectNames.LaunchDbConnectionStringForm, LaunchDbConnectionStringForm);
+            Subscribe(EventSubjectNames.CreateNewMapping, CreateNewMapping);
+            Subscribe(EventSubjectNames.LaunchQueryEditorSubject, LaunchQueryEditor);
+            Subscribe(EventSubjectNames.MainFormCheckQueryClicked, CheckQuery);
+            Subscribe(EventSubjectNames.ExecuteQueryClicked, ExecuteQuery);
+            Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
+            Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -63,5 +78,205 @@ namespace Studio.Forms
             PublishSubscribeManager.GetService().Subscribe(subscription, callBack);
             subscriptions.Add(subscription);
         }
+
+        #region Database and query jobs
+
+        private static MappingProjectManager MappingProjectManager
+        {
+            get { return ServiceManager.GetService<MappingProjectManager>("MappingProjectManager"); }
+        }
+
+        /// <summary>
+        /// The query editors of the open documents.
+        /// </summary>
+        private IEnumerable<QueryEditorControl> QueryEditors
+        {
+            get
+            {
+                foreach (DocumentWindow document in mainForm.DockManager.DocumentWindows)
+                {
+                    foreach (Control control in document.Controls)
+                    {
+                        if (control is QueryEditorControl)
+                        {
+                            yield return (QueryEditorControl)control;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The query editor of the document in front, or null.
+        /// </summary>
+        private QueryEditorControl ActiveQueryEditor
+        {
+            get
+            {
+                foreach (QueryEditorControl editor in QueryEditors)
+                {
+                    if (editor.Visible)
+                    {
+                        return editor;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Edits the open project's database connection, then connects to it.
+        /// </summary>
+        private void LaunchDbConnectionStringForm(SystemEvent anEvent)
+        {
+            IDatabaseProjectSettings project = MappingProjectManager.CurrentProject;
+            if (project == null)
+            {
+                return;
+            }
+            using (DatabaseConnectionForm form = new DatabaseConnectionForm(project.DatabaseProperties))
+            {
+                if (form.ShowDialog(mainForm) == DialogResult.OK)
+                {
+                    using (new HourGlass())
+                    {
+                        MappingProjectManager.ConnectToDatabase();
+                    }
+                }
+            }
+        }
+
+        private void CreateNewMapping(SystemEvent anEvent)
+        {
+            if (MappingProjectManager.CurrentProject == null)
+            {
+                PublishInfo("Open or create a project before adding a mapping.");
+                return;
+            }
+            using (NewMappingForm form = new NewMappingForm())
+            {
+                if (form.ShowDialog(mainForm) == DialogResult.OK)
+                {
+                    using (new HourGlass())
+                    {
+                        form.CreateMapping();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the query of the node as a document, or brings its open document to the front.
+        /// </summary>
+        private void LaunchQueryEditor(SystemEvent anEvent)
+        {
+            QueryViewModel query = anEvent.GetArgument(Arguments.ViewModelInstance) as QueryViewModel;
+            if (query == null)
+            {
+                return;
+            }
+            string key = "Query." + query.MappingId;
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, query.MappingName + " [Query]");
+                QueryEditorControl editor = new QueryEditorControl(query);
+                editor.Dock = DockStyle.Fill;
+                document.Controls.Add(editor);
+            }
+            document.Activate();
+        }
+
+        private void CheckQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor != null && editor.CheckQuery() != null)
+            {
+                PublishInfo("The query has no errors.");
+            }
+        }
+
+        /// <summary>
+        /// Runs the query in front, with the parameter values the user enters, and shows its rows
+        /// in Query Results. One query runs at a time.
+        /// </summary>
+        private void ExecuteQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor == null)
+            {
+                return;
+            }
+            foreach (QueryEditorControl other in QueryEditors)
+            {
+                if (other.IsRunning)
+                {
+                    PublishInfo("A query is running.");
+                    return;
+                }
+            }
+            QueryEntity query = editor.CheckQuery();
+            if (query == null)
+            {
+                return;
+            }
+            IDictionary<string, object> values = new Dictionary<string, object>();
+            IDatabaseParameterField[] parameters = query.GetAllDatabaseParameterFields();
+            if (parameters.Length > 0)
+            {
+                using (QueryParametersForm form = new QueryParametersForm(parameters))
+                {
+                    if (form.ShowDialog(mainForm) != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    values = form.Values;
+                }
+            }
+            PublishSubscribeManager.GetService().Publish(new SystemEvent(EventSubjectNames.ClearQueryResults));
+            editor.Execute(values, ShowQueryResults);
+        }
+
+        private void ShowQueryResults(DataTable result)
+        {
+            foreach (Control control in mainForm.ToolWindowQueryResults.Controls)
+            {
+                if (control is QueryResultsGridControl)
+                {
+                    ((QueryResultsGridControl)control).ShowResult(result);
+                }
+            }
+            PublishSubscribeManager.GetService().Publish(new SystemEvent(EventSubjectNames.ActivateQueryResults));
+        }
+
+        private void CancelQuery(SystemEvent anEvent)
+        {
+            foreach (QueryEditorControl editor in QueryEditors)
+            {
+                editor.Cancel();
+            }
+        }
+
+        /// <summary>
+        /// Saving with a changed query in front commits the query to its mapping and saves the
+        /// project with it.
+        /// </summary>
+        private void SaveQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor != null && editor.IsModified && editor.Commit())
+            {
+                MappingProjectManager.SaveProject();
+            }
+        }
+
+        private static void PublishInfo(string message)
+        {
+            SystemEvent info = new SystemEvent(EventSubjectNames.Info);
+            info.AddArgument(Arguments.Message, message);
+            PublishSubscribeManager.GetService().Publish(info);
+        }
+
+        #endregion
     }
 }
