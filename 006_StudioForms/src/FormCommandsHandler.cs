@@ -59,6 +59,7 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.ExecuteQueryClicked, ExecuteQuery);
             Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
+            Subscribe(EventSubjectNames.ProjectSet, CloseQueryEditors);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -293,7 +294,10 @@ namespace Studio.Forms
                 {
                     using (new HourGlass())
                     {
-                        form.CreateMapping();
+                        if (form.CreateMapping() == null)
+                        {
+                            mainForm.ToolWindowErrors.Activate();
+                        }
                     }
                 }
             }
@@ -324,9 +328,18 @@ namespace Studio.Forms
         private void CheckQuery(SystemEvent anEvent)
         {
             QueryEditorControl editor = ActiveQueryEditor;
-            if (editor != null && editor.CheckQuery() != null)
+            if (editor == null)
+            {
+                return;
+            }
+            if (editor.CheckQuery() != null)
             {
                 PublishInfo("The query has no errors.");
+                mainForm.ToolWindowOuptut.Activate();
+            }
+            else
+            {
+                mainForm.ToolWindowErrors.Activate();
             }
         }
 
@@ -352,6 +365,7 @@ namespace Studio.Forms
             QueryEntity query = editor.CheckQuery();
             if (query == null)
             {
+                mainForm.ToolWindowErrors.Activate();
                 return;
             }
             IDictionary<string, object> values = new Dictionary<string, object>();
@@ -398,9 +412,28 @@ namespace Studio.Forms
         private void SaveQuery(SystemEvent anEvent)
         {
             QueryEditorControl editor = ActiveQueryEditor;
-            if (editor != null && editor.IsModified && editor.Commit())
+            if (editor == null || !editor.IsModified)
+            {
+                return;
+            }
+            if (editor.Commit())
             {
                 ProjectManager.SaveProject();
+            }
+            else
+            {
+                mainForm.ToolWindowErrors.Activate();
+            }
+        }
+
+        /// <summary>
+        /// The query documents belong to the project that was open: they close when another is set.
+        /// </summary>
+        private void CloseQueryEditors(SystemEvent anEvent)
+        {
+            foreach (QueryEditorControl editor in new List<QueryEditorControl>(QueryEditors))
+            {
+                ((DocumentWindow)editor.Parent).Close();
             }
         }
 
