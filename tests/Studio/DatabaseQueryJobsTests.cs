@@ -30,17 +30,22 @@ namespace Studio.Tests.Studio
             {
                 TreeView tree = explorer.Controls.OfType<TreeView>().Single();
                 IDatabaseConnectionService service = TestDatabase.Connect();
+                try
+                {
+                    TreeNode database = tree.Nodes.Cast<TreeNode>().Single();
+                    Assert.Equal("StudioTest", database.Text);
+                    TreeNode customers = database.Nodes.Cast<TreeNode>().Single(node => node.Text == "customers");
+                    Assert.Equal(new[] { "id (Int32)", "name (String)", "city (String)" }, customers.Nodes.Cast<TreeNode>().Select(node => node.Text));
+                    Assert.Contains(database.Nodes.Cast<TreeNode>(), node => node.Text == "orders");
 
-                TreeNode database = tree.Nodes.Cast<TreeNode>().Single();
-                Assert.Equal("StudioTest", database.Text);
-                TreeNode customers = database.Nodes.Cast<TreeNode>().Single(node => node.Text == "customers");
-                Assert.Equal(new[] { "id (Int32)", "name (String)", "city (String)" }, customers.Nodes.Cast<TreeNode>().Select(node => node.Text));
-                Assert.Contains(database.Nodes.Cast<TreeNode>(), node => node.Text == "orders");
-
-                service.CloseConnection();
-                Assert.Empty(tree.Nodes);
+                    service.CloseConnection();
+                    Assert.Empty(tree.Nodes);
+                }
+                finally
+                {
+                    TestDatabase.Connect();
+                }
             }
-            TestDatabase.Connect();
         }
 
         [Fact]
