@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
@@ -5,6 +6,8 @@ using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.SystemMappings.Fields.Interfaces;
+using IxvaTro.SystemMappings.Mapping.Interfaces;
 using Studio.Controls;
 
 namespace Studio.Forms
@@ -32,6 +35,10 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormShowQueryResultsWindowClicked, delegate { mainForm.ToolWindowQueryResults.Activate(); });
             Subscribe(EventSubjectNames.ViewMenuEventsWindowClicked, delegate { mainForm.ToolWindowOuptut.Activate(); });
             Subscribe(EventSubjectNames.ApplicationExitSubject, delegate { mainForm.Close(); });
+            // Mapping and type jobs: the mapping editor, the type selector and the complex type panel.
+            Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
+            Subscribe(EventSubjectNames.LaunchTypeSelector, LaunchTypeSelector);
+            Subscribe(EventSubjectNames.LaunchComplexTypePanel, LaunchComplexTypePanel);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -56,6 +63,55 @@ namespace Studio.Forms
             }
             startPage.Activate();
         }
+
+        #region Mapping and type jobs
+
+        /// <summary>
+        /// Opens the mapping editor of the event's Mapping as a document, or brings it to the front
+        /// when it is open.
+        /// </summary>
+        public void LaunchMappingEditor(SystemEvent anEvent)
+        {
+            IEntityMapping mapping = (IEntityMapping)anEvent.GetArgument("Mapping");
+            ShowDocument("Mapping." + mapping.IdField.Value, mapping.FieldName + " [Mapping]", delegate { return new MappingEditorControl(mapping); });
+        }
+
+        /// <summary>
+        /// Shows the type selector for the event's MappingId; OK assigns the chosen type.
+        /// </summary>
+        public void LaunchTypeSelector(SystemEvent anEvent)
+        {
+            using (TypeSelectorForm typeSelector = new TypeSelectorForm((string)anEvent.GetArgument("MappingId")))
+            {
+                typeSelector.ShowDialog(mainForm);
+            }
+        }
+
+        /// <summary>
+        /// Opens the panel of the event's ComplexTypeField as a document named "Type [Type]" (the
+        /// name a managed type's View Code closes), or brings it to the front when it is open.
+        /// </summary>
+        public void LaunchComplexTypePanel(SystemEvent anEvent)
+        {
+            IComplexTypeField complexType = (IComplexTypeField)anEvent.GetArgument("ComplexTypeField");
+            string key = complexType.FieldName + " [Type]";
+            ShowDocument(key, key, delegate { return new ComplexTypePanelControl(complexType); });
+        }
+
+        private void ShowDocument(string key, string title, Func<Control> createControl)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, title);
+                Control control = createControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            document.Activate();
+        }
+
+        #endregion
 
         private void Subscribe(string subject, EnterpriseEventDelegate.ProcessEnterpriseEvent callBack)
         {
