@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using BusinessServices.StorageService;
@@ -49,10 +50,12 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveProject);
             Subscribe(EventSubjectNames.MainFormSaveAsClicked, SaveProjectAs);
             Subscribe(EventSubjectNames.MainFormCloseProjectClicked, CloseProject);
-            // Mapping and type jobs: the mapping editor, the type selector and the complex type panel.
+            // Mapping and type jobs: the mapping editor, the type selector, the complex type panel, and
+            // the Types Explorer's clicks shown in Properties.
             Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
             Subscribe(EventSubjectNames.LaunchTypeSelector, LaunchTypeSelector);
             Subscribe(EventSubjectNames.LaunchComplexTypePanel, LaunchComplexTypePanel);
+            Subscribe(EventSubjectNames.TypesTreeItemClickedSubject + ".*", ShowTypeInProperties);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -237,6 +240,14 @@ namespace Studio.Forms
             IComplexTypeField complexType = (IComplexTypeField)anEvent.GetArgument("ComplexTypeField");
             string key = complexType.FieldName + " [Type]";
             ShowDocument(key, key, delegate { return new ComplexTypePanelControl(complexType); });
+        }
+
+        /// <summary>
+        /// Shows the node clicked in the Types Explorer in Properties.
+        /// </summary>
+        private void ShowTypeInProperties(SystemEvent anEvent)
+        {
+            mainForm.ToolWindowProperties.Controls.OfType<PropertyViewControl>().Single().ItemClicked(anEvent);
         }
 
         private void ShowDocument(string key, string title, Func<Control> createControl)

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using IxvaTro.DomainViewModel.Interfaces;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.Sample.DataAccess.Objects;
 using Services.DomainViewModel.SolutionViewModel;
@@ -53,6 +54,25 @@ namespace Studio.Tests.Studio
                 Assert.Equal(typeof(Shipper).FullName, mapping.DestinationComplexType.FieldRuntimeInfo.ClassName);
                 Assert.Equal("Shipper", typeNode.Text);
                 Assert.Equal(new[] { "ShipperID", "CompanyName" }, mapping.GetAllFieldMappings().Select(m => m.DestinationFieldKey));
+            }
+        }
+
+        [Fact]
+        public void TheTypesExplorerListsTheGeneratedTypeOfAnAddedMappingAndAClickShowsItInProperties()
+        {
+            using (MainForm form = new MainForm())
+            {
+                new FormCommandsHandler(form);
+                TypesControl types = form.ToolWindowTypesExplorer.Controls.OfType<TypesControl>().Single();
+                TestProject.Create("TypesExplorer");
+
+                TestProject.AddQueryMapping("Orders", "GetOrders", "Order", "SELECT id, amount FROM orders WHERE customer_id = @customer");
+
+                ITreeViewModel type = types.Root.Children.Single();
+                Assert.Equal("Order", type.Text);
+                Assert.Equal(new[] { "id", "amount" }, type.Children.Select(property => property.Text));
+                type.OnClicked();
+                Assert.Same(type, form.ToolWindowProperties.Controls.OfType<PropertyViewControl>().Single().SelectedObject);
             }
         }
 

@@ -53,7 +53,10 @@ namespace Studio.Controls
             get { return grid.SelectedObject; }
         }
 
-        private void ItemClicked(SystemEvent anEvent)
+        /// <summary>
+        /// Shows the view model the click event carries.
+        /// </summary>
+        public void ItemClicked(SystemEvent anEvent)
         {
             View = anEvent.GetArgument(Arguments.ViewModelInstance);
             grid.SelectedObject = View;

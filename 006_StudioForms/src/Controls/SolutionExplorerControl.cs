@@ -75,7 +75,7 @@ namespace Studio.Controls
         /// <summary>
         /// Shows the tree of the project the event carries.
         /// </summary>
-        private void ShowProject(SystemEvent anEvent)
+        protected virtual void ShowProject(SystemEvent anEvent)
         {
             IProjectSettings project = anEvent.GetArgument(Arguments.ProjectSettings) as IProjectSettings;
             ISolutionService solutionService = ServiceManager.GetService<ISolutionService>("SolutionService");
@@ -303,6 +303,7 @@ namespace Studio.Controls
                 PublishSubscribeManager.GetService().UnSubscribe(projectLoaded);
                 PublishSubscribeManager.GetService().UnSubscribe(projectCreated);
                 PublishSubscribeManager.GetService().UnSubscribe(projectClosed);
+                ClearControl();
             }
             base.Dispose(disposing);
         }
