@@ -13,7 +13,8 @@ using Xunit;
 namespace Studio.Tests.Studio
 {
     /// <summary>
-    /// The mapping and type jobs as the project tree's menus start them.
+    /// The mapping and type jobs as the project tree's menus start them. Auto Map runs twice: the
+    /// second run pairs fields that are paired already.
     /// </summary>
     public class MappingJobsTests
     {
@@ -29,6 +30,7 @@ namespace Studio.Tests.Studio
                 new FormCommandsHandler(form);
                 node.ConstructMenuOptions();
 
+                node.MenuItems["Auto Map"].MenuCallBack(node, EventArgs.Empty);
                 node.MenuItems["Auto Map"].MenuCallBack(node, EventArgs.Empty);
 
                 MappingEditorControl editor = (MappingEditorControl)form.DockManager.DocumentWindows["Mapping." + mapping.IdField.Value].Controls[0];

@@ -219,22 +219,34 @@ namespace Studio.Controls
 
         /// <summary>
         /// The mapping tells of a change before its lists hold it, so the row is taken from the
-        /// event.
+        /// event; it also tells of a field mapping it already holds, which keeps its one row.
         /// </summary>
         private void Mapping_FieldMappingAdded(object sender, FieldMappingCollectionEventArgs<IFieldMapping> e)
         {
-            AddRow(e.OperatedFieldMapping);
+            if (FindRow(e.OperatedFieldMapping) == null)
+            {
+                AddRow(e.OperatedFieldMapping);
+            }
+        }
+
+        private ListViewItem FindRow(IFieldMapping fieldMapping)
+        {
+            foreach (ListViewItem item in fieldMappings.Items)
+            {
+                if (item.Tag.Equals(fieldMapping))
+                {
+                    return item;
+                }
+            }
+            return null;
         }
 
         private void Mapping_FieldMappingRemoved(object sender, FieldMappingCollectionEventArgs<IFieldMapping> e)
         {
-            foreach (ListViewItem item in fieldMappings.Items)
+            ListViewItem item = FindRow(e.OperatedFieldMapping);
+            if (item != null)
             {
-                if (item.Tag.Equals(e.OperatedFieldMapping))
-                {
-                    fieldMappings.Items.Remove(item);
-                    break;
-                }
+                fieldMappings.Items.Remove(item);
             }
         }
 
@@ -256,12 +268,14 @@ namespace Studio.Controls
         }
 
         /// <summary>
-        /// The field's mapping name and type, e.g. "CompanyName [String]".
+        /// The field's mapping name and type, e.g. "CompanyName [String]", and "(parameter)" after a
+        /// query's parameter.
         /// </summary>
         private static string Describe(IMappableField field)
         {
             ISimpleTypeField simpleField = field as ISimpleTypeField;
-            return simpleField == null ? field.MappingName : field.MappingName + " [" + simpleField.FieldType + "]";
+            string text = simpleField == null ? field.MappingName : field.MappingName + " [" + simpleField.FieldType + "]";
+            return field is IParameterField ? text + " (parameter)" : text;
         }
 
         private static Button CreateButton(string text, EventHandler click)
