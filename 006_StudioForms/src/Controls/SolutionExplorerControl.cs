@@ -304,7 +304,6 @@ namespace Studio.Controls
                 PublishSubscribeManager.GetService().UnSubscribe(projectLoaded);
                 PublishSubscribeManager.GetService().UnSubscribe(projectCreated);
                 PublishSubscribeManager.GetService().UnSubscribe(projectClosed);
-                ClearControl();
             }
             base.Dispose(disposing);
         }
