@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using BusinessServices.StorageService;
@@ -12,6 +13,7 @@ using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
 using IxvaTro.SystemMappings.Entities;
 using IxvaTro.SystemMappings.Fields.Interfaces;
+using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services;
 using Services.DomainViewModel.SolutionViewModel;
@@ -60,6 +62,12 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
             Subscribe(EventSubjectNames.ProjectSet, CloseQueryEditors);
+            // Mapping and type jobs: the mapping editor, the type selector, the complex type panel, and
+            // the Types Explorer's clicks shown in Properties.
+            Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
+            Subscribe(EventSubjectNames.LaunchTypeSelector, LaunchTypeSelector);
+            Subscribe(EventSubjectNames.LaunchComplexTypePanel, LaunchComplexTypePanel);
+            Subscribe(EventSubjectNames.TypesTreeItemClickedSubject + ".*", ShowTypeInProperties);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -208,6 +216,63 @@ namespace Studio.Forms
             {
                 ((StartPageControl)startPage.Controls[0]).ShowRecentProjects();
             }
+        }
+
+        #endregion
+
+        #region Mapping and type jobs
+
+        /// <summary>
+        /// Opens the mapping editor of the event's Mapping as a document, or brings it to the front
+        /// when it is open.
+        /// </summary>
+        public void LaunchMappingEditor(SystemEvent anEvent)
+        {
+            IEntityMapping mapping = (IEntityMapping)anEvent.GetArgument("Mapping");
+            ShowDocument("Mapping." + mapping.IdField.Value, mapping.FieldName + " [Mapping]", delegate { return new MappingEditorControl(mapping); });
+        }
+
+        /// <summary>
+        /// Shows the type selector for the event's MappingId; OK assigns the chosen type.
+        /// </summary>
+        public void LaunchTypeSelector(SystemEvent anEvent)
+        {
+            using (TypeSelectorForm typeSelector = new TypeSelectorForm((string)anEvent.GetArgument("MappingId")))
+            {
+                typeSelector.ShowDialog(mainForm);
+            }
+        }
+
+        /// <summary>
+        /// Opens the panel of the event's ComplexTypeField as a document named "Type [Type]" (the
+        /// name a managed type's View Code closes), or brings it to the front when it is open.
+        /// </summary>
+        public void LaunchComplexTypePanel(SystemEvent anEvent)
+        {
+            IComplexTypeField complexType = (IComplexTypeField)anEvent.GetArgument("ComplexTypeField");
+            string key = complexType.FieldName + " [Type]";
+            ShowDocument(key, key, delegate { return new ComplexTypePanelControl(complexType); });
+        }
+
+        /// <summary>
+        /// Shows the node clicked in the Types Explorer in Properties.
+        /// </summary>
+        private void ShowTypeInProperties(SystemEvent anEvent)
+        {
+            mainForm.ToolWindowProperties.Controls.OfType<PropertyViewControl>().Single().ItemClicked(anEvent);
+        }
+
+        private void ShowDocument(string key, string title, Func<Control> createControl)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, title);
+                Control control = createControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            document.Activate();
         }
 
         #endregion
