@@ -432,9 +432,8 @@ namespace IxvaTro.SystemMappings.ManagedTypes
                 CompilerResults results = provider.CompileAssemblyFromFile(compilerParams,
                     ((List<String>)filenames).ToArray());
 
-                // Warnings are also counted in Errors, so a build with only warnings is reported
-                // as failed.
-                if (results.Errors.Count > 0)
+                // Errors also holds warnings; only errors fail the build.
+                if (results.Errors.HasErrors)
                 {
                     InfoMessage("Build Failed");
                     retval = false;

@@ -534,15 +534,14 @@ namespace Services.CodeGenerationService.CodeGenerator
 
                         // Nothing is copied when the assembly already sits in BinPath. Otherwise
                         // any existing file there is overwritten.
-                        if (!assmbFileInfo.FullName.Equals(newPath))
+                        if (!assmbFileInfo.FullName.Equals(new FileInfo(newPath).FullName))
                             File.Copy(assmbFileInfo.FullName, newPath, true);
                     }
                 }
 
                 CompilerResults cr = compiler.CompileAssemblyFromFile(compileParams, sourceFiles.ToArray());
-                // Errors also holds warnings, so a build that only produces warnings is still
-                // reported as failed and returns false.
-                if (cr.Errors.Count > 0)
+                // Errors also holds warnings; only errors fail the build.
+                if (cr.Errors.HasErrors)
                 {
                     InfoMessage("Build Failed");
                     result = false;
