@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
@@ -47,6 +48,11 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveProject);
             Subscribe(EventSubjectNames.MainFormSaveAsClicked, SaveProjectAs);
             Subscribe(EventSubjectNames.MainFormCloseProjectClicked, CloseProject);
+            // View code and test jobs: code files open as documents and close by key, a mapping's
+            // method opens in a test bed.
+            Subscribe(EventSubjectNames.LaunchCodeFileEditor, LaunchCodeFileEditor);
+            Subscribe(EventSubjectNames.DocumentDeleted, CloseDocument);
+            Subscribe(EventSubjectNames.RunTesterClicked, RunTester);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -195,6 +201,72 @@ namespace Studio.Forms
             {
                 ((StartPageControl)startPage.Controls[0]).ShowRecentProjects();
             }
+        }
+
+        #endregion
+
+        #region Build, view code and test jobs
+
+        /// <summary>
+        /// Shows the code file of the class the event carries (argument "ClassSettings") as a
+        /// document keyed by the class's full name, its text read again when it is open.
+        /// </summary>
+        private void LaunchCodeFileEditor(SystemEvent anEvent)
+        {
+            IClassSettings classSettings = anEvent.GetArgument(Arguments.ClassSettings) as IClassSettings;
+            FileInfo file = classSettings.ClassCodeFileSettings.CodeFileDiskAttribute;
+            if (!file.Exists)
+            {
+                MessageBox.Show(mainForm, "The code file " + file.FullName + " does not exist: build the project first.", "View Code",
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[classSettings.FullName];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, classSettings.FullName, file.Name);
+                CodeFileControl control = new CodeFileControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            ((CodeFileControl)document.Controls[0]).ShowFile(file);
+            document.Activate();
+        }
+
+        /// <summary>
+        /// Closes the document with the key the event carries (argument "DocumentKey").
+        /// </summary>
+        private void CloseDocument(SystemEvent anEvent)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[anEvent.GetArgument(Arguments.DocumentKey) as string];
+            if (document != null)
+            {
+                document.Close();
+            }
+        }
+
+        /// <summary>
+        /// Opens the test bed of the method the event carries (argument "MethodSetting"); the rows
+        /// it reads go to Query Results.
+        /// </summary>
+        private void RunTester(SystemEvent anEvent)
+        {
+            IMethodSettings method = anEvent.GetArgument(Arguments.MethodSetting) as IMethodSettings;
+            string key = "TestBed " + method.MappingReference.IdField.Value;
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, "Test " + method.Name);
+                TestBedControl control = new TestBedControl(method);
+                control.Dock = DockStyle.Fill;
+                control.RowsRead += delegate(DataTable rows)
+                {
+                    ((QueryResultsGridControl)mainForm.ToolWindowQueryResults.Controls[0]).ShowResult(rows);
+                    mainForm.ToolWindowQueryResults.Activate();
+                };
+                document.Controls.Add(control);
+            }
+            document.Activate();
         }
 
         #endregion

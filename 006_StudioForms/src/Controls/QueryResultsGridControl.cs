@@ -1,3 +1,4 @@
+using System.Data;
 using System.Windows.Forms;
 using Studio.Controls.Base;
 
@@ -16,6 +17,15 @@ namespace Studio.Controls
             grid.ReadOnly = true;
             grid.AllowUserToAddRows = false;
             Controls.Add(grid);
+        }
+
+        /// <summary>
+        /// Shows the rows of the result in place of the previous one.
+        /// </summary>
+        public void ShowResult(DataTable result)
+        {
+            grid.DataSource = result;
+            View = result;
         }
     }
 }

@@ -46,8 +46,13 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
         protected void BuildProject(object sender, EventArgs e)
         {
-            // The compile event is published only after CompileCode returns.
-            MappingProjectService.CompileCode();
+            // The compile event is published only after the build returns; nothing is compiled
+            // when code generation fails.
+            if (MappingProjectService.GenerateCode())
+            {
+                MappingProjectService.CompileCode();
+                MappingProjectService.RequiresBuild = false;
+            }
 
             EventFramework.IxvaTro.SystemEvents.SystemEvent sysBuildManagedTypes = new EventFramework.IxvaTro.SystemEvents.SystemEvent("CodeGenerator.CompileCode");
             EventFramework.IxvaTro.PublishSubscribeManager.GetService().Publish(sysBuildManagedTypes);
