@@ -130,7 +130,7 @@ namespace Services.CodeGenerationService.CodeGenerator
                 CodeExpression target = new CodePropertyReferenceExpression(item, FieldMemberName(field));
 
                 CodeConditionStatement notNull = new CodeConditionStatement(
-                    new CodeBinaryOperatorExpression(column, CodeBinaryOperatorType.IdentityInequality, DbNullValue()),
+                    new CodeBinaryOperatorExpression(new CodeMethodInvokeExpression(column, "Equals", DbNullValue()), CodeBinaryOperatorType.ValueEquality, new CodePrimitiveExpression(false)),
                     new CodeAssignStatement(target, new CodeCastExpression(fieldType, new CodeMethodInvokeExpression(
                         new CodeTypeReferenceExpression(typeof(Convert)), "ChangeType", column, new CodeTypeOfExpression(EnumConversionUtils.ConvertBasicTypeToType(field.FieldType))))));
                 if (!fieldType.IsValueType || Nullable.GetUnderlyingType(fieldType) != null)
