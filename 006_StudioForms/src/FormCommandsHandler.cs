@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using BusinessServices.StorageService;
@@ -9,8 +11,12 @@ using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.SystemMappings.Entities;
+using IxvaTro.SystemMappings.Fields.Interfaces;
+using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services;
+using Services.DomainViewModel.SolutionViewModel;
 using Studio.Controls;
 
 namespace Studio.Forms
@@ -47,6 +53,26 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveProject);
             Subscribe(EventSubjectNames.MainFormSaveAsClicked, SaveProjectAs);
             Subscribe(EventSubjectNames.MainFormCloseProjectClicked, CloseProject);
+            // Database and query jobs: connection form, new mapping, query editor and its commands.
+            Subscribe(EventSubjectNames.LaunchDbConnectionStringForm, LaunchDbConnectionStringForm);
+            Subscribe(EventSubjectNames.CreateNewMapping, CreateNewMapping);
+            Subscribe(EventSubjectNames.LaunchQueryEditorSubject, LaunchQueryEditor);
+            Subscribe(EventSubjectNames.MainFormCheckQueryClicked, CheckQuery);
+            Subscribe(EventSubjectNames.ExecuteQueryClicked, ExecuteQuery);
+            Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
+            Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
+            Subscribe(EventSubjectNames.ProjectSet, CloseQueryEditors);
+            // Mapping and type jobs: the mapping editor, the type selector, the complex type panel, and
+            // the Types Explorer's clicks shown in Properties.
+            Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
+            Subscribe(EventSubjectNames.LaunchTypeSelector, LaunchTypeSelector);
+            Subscribe(EventSubjectNames.LaunchComplexTypePanel, LaunchComplexTypePanel);
+            Subscribe(EventSubjectNames.TypesTreeItemClickedSubject + ".*", ShowTypeInProperties);
+            // View code and test jobs: code files open as documents and close by key, a mapping's
+            // method opens in a test bed.
+            Subscribe(EventSubjectNames.LaunchCodeFileEditor, LaunchCodeFileEditor);
+            Subscribe(EventSubjectNames.DocumentDeleted, CloseDocument);
+            Subscribe(EventSubjectNames.RunTesterClicked, RunTester);
             mainForm.Disposed += delegate
             {
                 foreach (SystemEvent subscription in subscriptions)
@@ -199,11 +225,361 @@ namespace Studio.Forms
 
         #endregion
 
+        #region Mapping and type jobs
+
+        /// <summary>
+        /// Opens the mapping editor of the event's Mapping as a document, or brings it to the front
+        /// when it is open.
+        /// </summary>
+        public void LaunchMappingEditor(SystemEvent anEvent)
+        {
+            IEntityMapping mapping = (IEntityMapping)anEvent.GetArgument("Mapping");
+            ShowDocument("Mapping." + mapping.IdField.Value, mapping.FieldName + " [Mapping]", delegate { return new MappingEditorControl(mapping); });
+        }
+
+        /// <summary>
+        /// Shows the type selector for the event's MappingId; OK assigns the chosen type.
+        /// </summary>
+        public void LaunchTypeSelector(SystemEvent anEvent)
+        {
+            using (TypeSelectorForm typeSelector = new TypeSelectorForm((string)anEvent.GetArgument("MappingId")))
+            {
+                typeSelector.ShowDialog(mainForm);
+            }
+        }
+
+        /// <summary>
+        /// Opens the panel of the event's ComplexTypeField as a document named "Type [Type]" (the
+        /// name a managed type's View Code closes), or brings it to the front when it is open.
+        /// </summary>
+        public void LaunchComplexTypePanel(SystemEvent anEvent)
+        {
+            IComplexTypeField complexType = (IComplexTypeField)anEvent.GetArgument("ComplexTypeField");
+            string key = complexType.FieldName + " [Type]";
+            ShowDocument(key, key, delegate { return new ComplexTypePanelControl(complexType); });
+        }
+
+        /// <summary>
+        /// Shows the node clicked in the Types Explorer in Properties.
+        /// </summary>
+        private void ShowTypeInProperties(SystemEvent anEvent)
+        {
+            mainForm.ToolWindowProperties.Controls.OfType<PropertyViewControl>().Single().ItemClicked(anEvent);
+        }
+
+        private void ShowDocument(string key, string title, Func<Control> createControl)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, title);
+                Control control = createControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            document.Activate();
+        }
+
+        #endregion
+
+        #region Build, view code and test jobs
+
+        /// <summary>
+        /// Shows the code file of the class the event carries (argument "ClassSettings") as a
+        /// document keyed by the class's full name, its text read again when it is open.
+        /// </summary>
+        private void LaunchCodeFileEditor(SystemEvent anEvent)
+        {
+            IClassSettings classSettings = anEvent.GetArgument(Arguments.ClassSettings) as IClassSettings;
+            FileInfo file = classSettings.ClassCodeFileSettings.CodeFileDiskAttribute;
+            if (!file.Exists)
+            {
+                MessageBox.Show(mainForm, "The code file " + file.FullName + " does not exist: build the project first.", "View Code",
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return;
+            }
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[classSettings.FullName];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, classSettings.FullName, file.Name);
+                CodeFileControl control = new CodeFileControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            ((CodeFileControl)document.Controls[0]).ShowFile(file);
+            document.Activate();
+        }
+
+        /// <summary>
+        /// Closes the document with the key the event carries (argument "DocumentKey").
+        /// </summary>
+        private void CloseDocument(SystemEvent anEvent)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[anEvent.GetArgument(Arguments.DocumentKey) as string];
+            if (document != null)
+            {
+                document.Close();
+            }
+        }
+
+        /// <summary>
+        /// Opens the test bed of the method the event carries (argument "MethodSetting"); the rows
+        /// it reads go to Query Results.
+        /// </summary>
+        private void RunTester(SystemEvent anEvent)
+        {
+            IMethodSettings method = anEvent.GetArgument(Arguments.MethodSetting) as IMethodSettings;
+            string key = "TestBed " + method.MappingReference.IdField.Value;
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, "Test " + method.Name);
+                TestBedControl control = new TestBedControl(method);
+                control.Dock = DockStyle.Fill;
+                control.RowsRead += delegate(DataTable rows)
+                {
+                    ((QueryResultsGridControl)mainForm.ToolWindowQueryResults.Controls[0]).ShowResult(rows);
+                    mainForm.ToolWindowQueryResults.Activate();
+                };
+                document.Controls.Add(control);
+            }
+            document.Activate();
+        }
+
+        #endregion
+
         private void Subscribe(string subject, EnterpriseEventDelegate.ProcessEnterpriseEvent callBack)
         {
             SystemEvent subscription = new SystemEvent(subject);
             PublishSubscribeManager.GetService().Subscribe(subscription, callBack);
             subscriptions.Add(subscription);
         }
+
+        #region Database and query jobs
+
+        /// <summary>
+        /// The query editors of the open documents.
+        /// </summary>
+        private IEnumerable<QueryEditorControl> QueryEditors
+        {
+            get
+            {
+                foreach (DocumentWindow document in mainForm.DockManager.DocumentWindows)
+                {
+                    foreach (Control control in document.Controls)
+                    {
+                        if (control is QueryEditorControl)
+                        {
+                            yield return (QueryEditorControl)control;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The query editor of the document in front, or null.
+        /// </summary>
+        private QueryEditorControl ActiveQueryEditor
+        {
+            get
+            {
+                foreach (QueryEditorControl editor in QueryEditors)
+                {
+                    if (editor.Visible)
+                    {
+                        return editor;
+                    }
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Edits the open project's database connection, then connects to it.
+        /// </summary>
+        private void LaunchDbConnectionStringForm(SystemEvent anEvent)
+        {
+            IDatabaseProjectSettings project = ProjectManager.CurrentProject;
+            if (project == null)
+            {
+                return;
+            }
+            using (DatabaseConnectionForm form = new DatabaseConnectionForm(project.DatabaseProperties))
+            {
+                if (form.ShowDialog(mainForm) == DialogResult.OK)
+                {
+                    using (new HourGlass())
+                    {
+                        ProjectManager.ConnectToDatabase();
+                    }
+                }
+            }
+        }
+
+        private void CreateNewMapping(SystemEvent anEvent)
+        {
+            if (ProjectManager.CurrentProject == null)
+            {
+                PublishInfo("Open or create a project before adding a mapping.");
+                return;
+            }
+            using (NewMappingForm form = new NewMappingForm())
+            {
+                if (form.ShowDialog(mainForm) == DialogResult.OK)
+                {
+                    using (new HourGlass())
+                    {
+                        if (form.CreateMapping() == null)
+                        {
+                            mainForm.ToolWindowErrors.Activate();
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the query of the node as a document, or brings its open document to the front.
+        /// </summary>
+        private void LaunchQueryEditor(SystemEvent anEvent)
+        {
+            QueryViewModel query = anEvent.GetArgument(Arguments.ViewModelInstance) as QueryViewModel;
+            if (query == null)
+            {
+                return;
+            }
+            string key = "Query." + query.MappingId;
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, query.MappingName + " [Query]");
+                QueryEditorControl editor = new QueryEditorControl(query);
+                editor.Dock = DockStyle.Fill;
+                document.Controls.Add(editor);
+            }
+            document.Activate();
+        }
+
+        private void CheckQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor == null)
+            {
+                return;
+            }
+            if (editor.CheckQuery() != null)
+            {
+                PublishInfo("The query has no errors.");
+                mainForm.ToolWindowOuptut.Activate();
+            }
+            else
+            {
+                mainForm.ToolWindowErrors.Activate();
+            }
+        }
+
+        /// <summary>
+        /// Runs the query in front, with the parameter values the user enters, and shows its rows
+        /// in Query Results. One query runs at a time.
+        /// </summary>
+        private void ExecuteQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor == null)
+            {
+                return;
+            }
+            foreach (QueryEditorControl other in QueryEditors)
+            {
+                if (other.IsRunning)
+                {
+                    PublishInfo("A query is running.");
+                    return;
+                }
+            }
+            QueryEntity query = editor.CheckQuery();
+            if (query == null)
+            {
+                mainForm.ToolWindowErrors.Activate();
+                return;
+            }
+            IDictionary<string, object> values = new Dictionary<string, object>();
+            IDatabaseParameterField[] parameters = query.GetAllDatabaseParameterFields();
+            if (parameters.Length > 0)
+            {
+                using (QueryParametersForm form = new QueryParametersForm(parameters))
+                {
+                    if (form.ShowDialog(mainForm) != DialogResult.OK)
+                    {
+                        return;
+                    }
+                    values = form.Values;
+                }
+            }
+            PublishSubscribeManager.GetService().Publish(new SystemEvent(EventSubjectNames.ClearQueryResults));
+            editor.Execute(values, ShowQueryResults);
+        }
+
+        private void ShowQueryResults(DataTable result)
+        {
+            foreach (Control control in mainForm.ToolWindowQueryResults.Controls)
+            {
+                if (control is QueryResultsGridControl)
+                {
+                    ((QueryResultsGridControl)control).ShowResult(result);
+                }
+            }
+            PublishSubscribeManager.GetService().Publish(new SystemEvent(EventSubjectNames.ActivateQueryResults));
+        }
+
+        private void CancelQuery(SystemEvent anEvent)
+        {
+            foreach (QueryEditorControl editor in QueryEditors)
+            {
+                editor.Cancel();
+            }
+        }
+
+        /// <summary>
+        /// Saving with a changed query in front commits the query to its mapping and saves the
+        /// project with it.
+        /// </summary>
+        private void SaveQuery(SystemEvent anEvent)
+        {
+            QueryEditorControl editor = ActiveQueryEditor;
+            if (editor == null || !editor.IsModified)
+            {
+                return;
+            }
+            if (editor.Commit())
+            {
+                ProjectManager.SaveProject();
+            }
+            else
+            {
+                mainForm.ToolWindowErrors.Activate();
+            }
+        }
+
+        /// <summary>
+        /// The query documents belong to the project that was open: they close when another is set.
+        /// </summary>
+        private void CloseQueryEditors(SystemEvent anEvent)
+        {
+            foreach (QueryEditorControl editor in new List<QueryEditorControl>(QueryEditors))
+            {
+                ((DocumentWindow)editor.Parent).Close();
+            }
+        }
+
+        private static void PublishInfo(string message)
+        {
+            SystemEvent info = new SystemEvent(EventSubjectNames.Info);
+            info.AddArgument(Arguments.Message, message);
+            PublishSubscribeManager.GetService().Publish(info);
+        }
+
+        #endregion
     }
 }

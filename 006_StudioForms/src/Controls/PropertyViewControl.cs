@@ -56,10 +56,10 @@ namespace Studio.Controls
         }
 
         /// <summary>
-        /// Shows the item; the grid is refreshed whenever the item's presentation changes (a
-        /// rename in the tree, for one).
+        /// Shows the view model the click event carries; the grid is refreshed whenever its
+        /// presentation changes (a rename in the tree, for one).
         /// </summary>
-        private void ItemClicked(SystemEvent anEvent)
+        public void ItemClicked(SystemEvent anEvent)
         {
             Show(anEvent.GetArgument(Arguments.ViewModelInstance));
         }
