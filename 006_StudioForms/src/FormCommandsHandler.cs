@@ -22,9 +22,9 @@ using Studio.Controls;
 namespace Studio.Forms
 {
     /// <summary>
-    /// Answers the main window's commands that need nothing but the window: the start page, the View
-    /// menu (each item brings its window to the front) and Exit. It stays subscribed until the main
-    /// window is disposed.
+    /// Answers the main window's commands: the start page, the View menu (each item brings its window
+    /// to the front), Exit, and the project, database, query, mapping, type, code and test jobs, most
+    /// of them in documents or dialogs. It stays subscribed until the main window is disposed.
     /// </summary>
     public class FormCommandsHandler
     {
@@ -87,15 +87,7 @@ namespace Studio.Forms
         /// </summary>
         public void LaunchStartPage(SystemEvent anEvent)
         {
-            DocumentWindow startPage = mainForm.DockManager.DocumentWindows[StartPageKey];
-            if (startPage == null)
-            {
-                startPage = new DocumentWindow(mainForm.DockManager, StartPageKey, "Start Page");
-                StartPageControl control = new StartPageControl();
-                control.Dock = DockStyle.Fill;
-                startPage.Controls.Add(control);
-            }
-            startPage.Activate();
+            ShowDocument(StartPageKey, "Start Page", delegate { return new StartPageControl(); });
         }
 
         #region Project jobs
@@ -267,19 +259,6 @@ namespace Studio.Forms
             mainForm.ToolWindowProperties.Controls.OfType<PropertyViewControl>().Single().ItemClicked(anEvent);
         }
 
-        private void ShowDocument(string key, string title, Func<Control> createControl)
-        {
-            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
-            if (document == null)
-            {
-                document = new DocumentWindow(mainForm.DockManager, key, title);
-                Control control = createControl();
-                control.Dock = DockStyle.Fill;
-                document.Controls.Add(control);
-            }
-            document.Activate();
-        }
-
         #endregion
 
         #region Build, view code and test jobs
@@ -298,16 +277,8 @@ namespace Studio.Forms
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
             }
-            DocumentWindow document = mainForm.DockManager.DocumentWindows[classSettings.FullName];
-            if (document == null)
-            {
-                document = new DocumentWindow(mainForm.DockManager, classSettings.FullName, file.Name);
-                CodeFileControl control = new CodeFileControl();
-                control.Dock = DockStyle.Fill;
-                document.Controls.Add(control);
-            }
+            DocumentWindow document = ShowDocument(classSettings.FullName, file.Name, delegate { return new CodeFileControl(); });
             ((CodeFileControl)document.Controls[0]).ShowFile(file);
-            document.Activate();
         }
 
         /// <summary>
@@ -330,23 +301,37 @@ namespace Studio.Forms
         {
             IMethodSettings method = anEvent.GetArgument(Arguments.MethodSetting) as IMethodSettings;
             string key = "TestBed " + method.MappingReference.IdField.Value;
-            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
-            if (document == null)
+            ShowDocument(key, "Test " + method.Name, delegate
             {
-                document = new DocumentWindow(mainForm.DockManager, key, "Test " + method.Name);
                 TestBedControl control = new TestBedControl(method);
-                control.Dock = DockStyle.Fill;
                 control.RowsRead += delegate(DataTable rows)
                 {
                     ((QueryResultsGridControl)mainForm.ToolWindowQueryResults.Controls[0]).ShowResult(rows);
                     mainForm.ToolWindowQueryResults.Activate();
                 };
-                document.Controls.Add(control);
-            }
-            document.Activate();
+                return control;
+            });
         }
 
         #endregion
+
+        /// <summary>
+        /// Brings the document with the key to the front, first opening it with a new control when
+        /// it is not open.
+        /// </summary>
+        private DocumentWindow ShowDocument(string key, string title, Func<Control> createControl)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
+            if (document == null)
+            {
+                document = new DocumentWindow(mainForm.DockManager, key, title);
+                Control control = createControl();
+                control.Dock = DockStyle.Fill;
+                document.Controls.Add(control);
+            }
+            document.Activate();
+            return document;
+        }
 
         private void Subscribe(string subject, EnterpriseEventDelegate.ProcessEnterpriseEvent callBack)
         {
@@ -450,15 +435,7 @@ namespace Studio.Forms
                 return;
             }
             string key = "Query." + query.MappingId;
-            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
-            if (document == null)
-            {
-                document = new DocumentWindow(mainForm.DockManager, key, query.MappingName + " [Query]");
-                QueryEditorControl editor = new QueryEditorControl(query);
-                editor.Dock = DockStyle.Fill;
-                document.Controls.Add(editor);
-            }
-            document.Activate();
+            ShowDocument(key, query.MappingName + " [Query]", delegate { return new QueryEditorControl(query); });
         }
 
         private void CheckQuery(SystemEvent anEvent)
