@@ -522,7 +522,6 @@ namespace Services.CrossDomainService {
 
         /// <summary>
         /// clumsy method to correct an error in msvs assembly.codebase that returns a uri with "file:///" prepended
-
         /// </summary>
         /// <param name="path"></param>
         /// <returns></returns>
