@@ -17,6 +17,7 @@ using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using IxvaTro.SystemMappings.Settings.Runtime;
 using Services;
+using Services.CodeGenerationService.CodeGenerator;
 using Services.TypeSelectorServices.ReflectedMembers.Interfaces;
 using Studio.Controls.Base;
 
@@ -60,7 +61,8 @@ namespace Studio.Controls
             {
                 foreach (IFieldMapping field in method.MappingReference.GetAllFieldMappings())
                 {
-                    values.Columns.Add(FieldName(field.Source), FieldName(field.Source));
+                    string name = DatabaseToTypeCodeGenerator.FieldMemberName(field.Source);
+                    values.Columns.Add(name, name);
                 }
             }
             else
@@ -260,20 +262,6 @@ namespace Studio.Controls
                 }
             }
             throw new InvalidOperationException("No class of the project holds the method " + method.Name + ".");
-        }
-
-        /// <summary>
-        /// The property or field of the type that a field mapping reads.
-        /// </summary>
-        private static string FieldName(ISimpleTypeField field)
-        {
-            ISimplePropertyField property = field as ISimplePropertyField;
-            if (property != null)
-            {
-                return string.IsNullOrEmpty(property.AliasName) ? StringUtil.ReplaceChars(property.PropertyName) : property.AliasName;
-            }
-            IMemberField member = field as IMemberField;
-            return member != null ? member.MemberName : field.FieldName;
         }
     }
 }

@@ -277,7 +277,7 @@ namespace Services.CodeGenerationService.CodeGenerator
         /// The member of the type that holds the field: a property under its alias when it has one,
         /// as the managed types name them.
         /// </summary>
-        private static string FieldMemberName(ISimpleTypeField field)
+        public static string FieldMemberName(ISimpleTypeField field)
         {
             ISimplePropertyField property = field as ISimplePropertyField;
             if (property != null)
