@@ -9,11 +9,10 @@ using DbCommon.Interfaces;
 using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
-using IxvaTro.DomainViewModel;
 using IxvaTro.SystemMappings.Settings;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services;
-using Services.Interfaces;
+using Studio.Controls;
 
 namespace Studio.Forms
 {
@@ -32,10 +31,7 @@ namespace Studio.Forms
         private readonly Button browseButton = new Button();
         private readonly TextBox namespaceBox = new TextBox();
         private readonly ComboBox languageBox = new ComboBox();
-        private readonly ComboBox engineBox = new ComboBox();
-        private readonly ComboBox providerBox = new ComboBox();
-        private readonly TextBox connectionNameBox = new TextBox();
-        private readonly TextBox connectionStringBox = new TextBox();
+        private readonly DatabaseConnectionControl connection = new DatabaseConnectionControl();
         private readonly Label errorLabel = new Label();
         private readonly Button okButton = new Button();
         private int top = 12;
@@ -63,19 +59,12 @@ namespace Studio.Forms
             Controls.Add(browseButton);
             AddRow("Namespace:", namespaceBox);
             AddRow("Language:", languageBox);
-            AddRow("Database engine:", engineBox);
-            AddRow("Provider:", providerBox);
-            AddRow("Connection name:", connectionNameBox);
-            AddRow("Connection string:", connectionStringBox);
+            connection.Top = top;
+            Controls.Add(connection);
+            top += connection.Height;
 
             languageBox.DropDownStyle = ComboBoxStyle.DropDownList;
             languageBox.Items.AddRange(new object[] { LanguageType.CSharp, LanguageType.VB });
-            engineBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            engineBox.DisplayMember = "DatabaseName";
-            engineBox.Items.AddRange(DatabaseConnectionService.GetSupportedDatabaseEngines().GetAll());
-            engineBox.SelectedIndexChanged += EngineBox_SelectedIndexChanged;
-            providerBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            providerBox.DisplayMember = "ProviderName";
 
             errorLabel.ForeColor = Color.Firebrick;
             errorLabel.SetBounds(12, top + 4, 456, 36);
@@ -138,44 +127,14 @@ namespace Studio.Forms
         /// </summary>
         public DatabaseType? DatabaseType
         {
-            get { return Engine == null ? (DatabaseType?)null : Engine.DatabaseType; }
-            set
-            {
-                engineBox.SelectedItem = null;
-                foreach (DatabaseEngineViewModel engine in engineBox.Items)
-                {
-                    if (engine.DatabaseType == value)
-                        engineBox.SelectedItem = engine;
-                }
-            }
-        }
-
-        /// <summary>
-        /// Selects the provider of the engine with this id; null when none is selected.
-        /// </summary>
-        public string ProviderId
-        {
-            get { return Provider == null ? null : Provider.DBProvider.DbMetadata.ProviderId; }
-            set
-            {
-                foreach (DatabaseProvidersViewModel provider in providerBox.Items)
-                {
-                    if (provider.DBProvider.DbMetadata.ProviderId == value)
-                        providerBox.SelectedItem = provider;
-                }
-            }
-        }
-
-        public string ConnectionName
-        {
-            get { return connectionNameBox.Text.Trim(); }
-            set { connectionNameBox.Text = value; }
+            get { return connection.DatabaseType; }
+            set { connection.DatabaseType = value; }
         }
 
         public string ConnectionString
         {
-            get { return connectionStringBox.Text.Trim(); }
-            set { connectionStringBox.Text = value; }
+            get { return connection.ConnectionString; }
+            set { connection.ConnectionString = value; }
         }
 
         /// <summary>
@@ -186,26 +145,11 @@ namespace Studio.Forms
             get { return errorLabel.Text; }
         }
 
-        private DatabaseEngineViewModel Engine
-        {
-            get { return engineBox.SelectedItem as DatabaseEngineViewModel; }
-        }
-
-        private DatabaseProvidersViewModel Provider
-        {
-            get { return providerBox.SelectedItem as DatabaseProvidersViewModel; }
-        }
-
         #endregion
 
         private static MappingProjectManager ProjectManager
         {
             get { return ServiceManager.GetService<MappingProjectManager>("MappingProjectManager"); }
-        }
-
-        private static IDatabaseConnectionService DatabaseConnectionService
-        {
-            get { return ServiceManager.GetService<IDatabaseConnectionService>("DatabaseConnectionService"); }
         }
 
         private void AddRow(string label, Control field)
@@ -227,20 +171,7 @@ namespace Studio.Forms
             browseButton.Enabled = false;
             Namespace = project.NameSpace;
             Language = project.Language;
-            IDatabaseConnectionInfo database = project.DatabaseProperties;
-            DatabaseType = database.DatabaseType;
-            if (database.ConnectionProvider != null)
-                ProviderId = database.ConnectionProvider.DbMetadata.ProviderId;
-            ConnectionName = database.ConnectionName;
-            ConnectionString = database.ConnectionString;
-        }
-
-        private void EngineBox_SelectedIndexChanged(object sender, EventArgs e)
-        {
-            providerBox.Items.Clear();
-            providerBox.Items.AddRange(DatabaseConnectionService.GetSupportedProvidersForDatabaseEngine(Engine).GetAll());
-            if (providerBox.Items.Count > 0)
-                providerBox.SelectedIndex = 0;
+            connection.ShowConnection(project.DatabaseProperties);
         }
 
         private void BrowseButton_Click(object sender, EventArgs e)
@@ -277,7 +208,7 @@ namespace Studio.Forms
                 return error;
             if (Folder.Length == 0)
                 return "Choose the folder of the project.";
-            if (Engine == null || Provider == null)
+            if (!connection.HasProvider)
                 return "Choose the database engine and its provider.";
             if (ConnectionString.Length == 0)
                 return "Enter the connection string of the database.";
@@ -295,7 +226,9 @@ namespace Studio.Forms
                 return "The project " + projectFile + " exists already.";
             Directory.CreateDirectory(Path.GetDirectoryName(projectFile));
 
-            DatabaseProjectSettings settings = new DatabaseProjectSettings(ProjectName, CreateConnectionInfo());
+            IDatabaseConnectionInfo connectionInfo = new DatabaseConnectionInfo();
+            connection.WriteConnection(connectionInfo, ProjectName);
+            DatabaseProjectSettings settings = new DatabaseProjectSettings(ProjectName, connectionInfo);
             settings.Path = projectFile;
             settings.NameSpace = Namespace;
             settings.Language = Language;
@@ -308,16 +241,6 @@ namespace Studio.Forms
             ProjectManager.SaveProject();
             new AppConfigService().UpdateRecentProjects(settings);
             return string.Empty;
-        }
-
-        private IDatabaseConnectionInfo CreateConnectionInfo()
-        {
-            IDatabaseConnectionInfo info = new DatabaseConnectionInfo();
-            info.ConnectionName = ConnectionName.Length > 0 ? ConnectionName : ProjectName;
-            info.DatabaseType = Engine.DatabaseType;
-            info.ConnectionProvider = Provider.DBProvider;
-            info.ConnectionString = ConnectionString;
-            return info;
         }
 
         /// <summary>
@@ -339,18 +262,8 @@ namespace Studio.Forms
                 project.Language = Language;
                 PublishSubscribeManager.GetService().Publish(new SystemEvent(EventSubjectNames.LanguageChanged));
             }
-            IDatabaseConnectionInfo database = project.DatabaseProperties;
-            string providerId = database.ConnectionProvider == null ? null : database.ConnectionProvider.DbMetadata.ProviderId;
-            if (database.DatabaseType != Engine.DatabaseType || providerId != ProviderId
-                || database.ConnectionName != ConnectionName || database.ConnectionString != ConnectionString)
-            {
-                IDatabaseConnectionInfo changed = CreateConnectionInfo();
-                database.ConnectionName = changed.ConnectionName;
-                database.DatabaseType = changed.DatabaseType;
-                database.ConnectionProvider = changed.ConnectionProvider;
-                database.ConnectionString = changed.ConnectionString;
+            if (connection.WriteConnection(project.DatabaseProperties, ProjectName))
                 ProjectManager.ConnectToDatabase();
-            }
         }
     }
 }
