@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ActiproSoftware.UIStudio.Dock;
 using BusinessServices.StorageService;
+using Common.Utilities;
 using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.InProcessEvents.Interfaces;
@@ -68,10 +69,12 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.LaunchTypeSelector, LaunchTypeSelector);
             Subscribe(EventSubjectNames.LaunchComplexTypePanel, LaunchComplexTypePanel);
             Subscribe(EventSubjectNames.TypesTreeItemClickedSubject + ".*", ShowTypeInProperties);
-            // View code and test jobs: code files open as documents and close by key, a mapping's
-            // method opens in a test bed.
+            // View code and test jobs: code files open as documents and close by key or with their
+            // class, a mapping's method opens in a test bed; a mapping's documents close with it.
             Subscribe(EventSubjectNames.LaunchCodeFileEditor, LaunchCodeFileEditor);
             Subscribe(EventSubjectNames.DocumentDeleted, CloseDocument);
+            Subscribe(EventSubjectNames.ProjectClassRemoved, CloseClassDocument);
+            Subscribe(EventSubjectNames.ProjectMappingDeleted, CloseMappingDocuments);
             Subscribe(EventSubjectNames.RunTesterClicked, RunTester);
             mainForm.Disposed += delegate
             {
@@ -186,6 +189,13 @@ namespace Studio.Forms
                 dialog.InitialDirectory = Path.GetDirectoryName(project.Path);
                 if (dialog.ShowDialog(mainForm) == DialogResult.OK)
                 {
+                    // The references are kept relative to the project file's folder: they are
+                    // pointed from the new folder at the same files, which go into the new Bin.
+                    List<string> references = project.LibrarySettings.References;
+                    for (int i = 0; i < references.Count; i++)
+                    {
+                        references[i] = FileUtils.GetRelativePath(Path.Combine(Path.GetDirectoryName(project.Path), references[i]), Path.GetDirectoryName(dialog.FileName));
+                    }
                     project.Path = dialog.FileName;
                     ProjectManager.InitializeProject();
                     ProjectManager.SaveProject();
@@ -286,7 +296,35 @@ namespace Studio.Forms
         /// </summary>
         private void CloseDocument(SystemEvent anEvent)
         {
-            DocumentWindow document = mainForm.DockManager.DocumentWindows[anEvent.GetArgument(Arguments.DocumentKey) as string];
+            CloseDocument(anEvent.GetArgument(Arguments.DocumentKey) as string);
+        }
+
+        /// <summary>
+        /// Closes the code file of the class the event carries (argument "ClassSettings").
+        /// </summary>
+        private void CloseClassDocument(SystemEvent anEvent)
+        {
+            CloseDocument(((IClassSettings)anEvent.GetArgument(Arguments.ClassSettings)).FullName);
+        }
+
+        /// <summary>
+        /// Closes the query editor, mapping editor, type panel and test bed of the mapping the
+        /// event carries (argument "Mapping").
+        /// </summary>
+        private void CloseMappingDocuments(SystemEvent anEvent)
+        {
+            IEntityMapping mapping = (IEntityMapping)anEvent.GetArgument("Mapping");
+            IComplexTypeField complexType = (mapping.Destination as IComplexTypeField) ?? (mapping.Source as IComplexTypeField);
+            string id = mapping.IdField.Value;
+            foreach (string key in new[] { "Query." + id, "Mapping." + id, "TestBed " + id, complexType.FieldName + " [Type]" })
+            {
+                CloseDocument(key);
+            }
+        }
+
+        private void CloseDocument(string key)
+        {
+            DocumentWindow document = mainForm.DockManager.DocumentWindows[key];
             if (document != null)
             {
                 document.Close();

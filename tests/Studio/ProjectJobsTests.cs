@@ -9,6 +9,7 @@ using EventFramework.IxvaTro;
 using EventFramework.IxvaTro.ArgumentNames;
 using EventFramework.IxvaTro.SubjectNames;
 using EventFramework.IxvaTro.SystemEvents;
+using IxvaTro.Sample.DataAccess.Objects;
 using IxvaTro.SystemMappings.Mapping.Interfaces;
 using IxvaTro.SystemMappings.Settings.Interfaces;
 using Services;
@@ -151,6 +152,41 @@ namespace Studio.Tests.Studio
         }
 
         [Fact]
+        public void SaveAsIntoAnotherFolderKeepsAReferenceOutsideTheProjectThatRefreshCopiesAgain()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "studio-project-jobs", Guid.NewGuid().ToString("N"));
+            string library = Path.Combine(folder, "lib", Path.GetFileName(typeof(Shipper).Assembly.Location));
+            string savedAs = Path.Combine(folder, "moved", "deeper", "Moved.xmp");
+            Directory.CreateDirectory(Path.GetDirectoryName(library));
+            Directory.CreateDirectory(Path.GetDirectoryName(savedAs));
+            File.Copy(typeof(Shipper).Assembly.Location, library);
+            string workingDirectory = Environment.CurrentDirectory;
+            using (MainForm form = ShowMainForm())
+            using (Timer saveAsDialog = AnswerSaveAsDialog(savedAs))
+            {
+                try
+                {
+                    IDatabaseProjectSettings project = TestProject.Create("Referencing");
+                    TestProject.Manager.AddReferenceToProject(library);
+                    Environment.CurrentDirectory = Path.GetTempPath();
+
+                    Publish(new SystemEvent(EventSubjectNames.MainFormSaveAsClicked));
+                    string binCopy = Path.Combine(project.BinPath, Path.GetFileName(library));
+                    Assert.Equal(savedAs, project.Path);
+                    Assert.True(File.Exists(binCopy));
+
+                    File.Delete(binCopy);
+                    TestProject.Manager.RefreshReference(Path.GetFileName(library));
+                    Assert.True(File.Exists(binCopy));
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = workingDirectory;
+                }
+            }
+        }
+
+        [Fact]
         public void DeletingAMappingRemovesItsNodesFromTheExplorer()
         {
             using (MainForm form = ShowMainForm())
@@ -179,6 +215,27 @@ namespace Studio.Tests.Studio
             MainForm form = new MainForm();
             form.Show();
             return form;
+        }
+
+        /// <summary>
+        /// Answers the next Save As dialog with the file name, as a user types it and clicks Save.
+        /// </summary>
+        private static Timer AnswerSaveAsDialog(string fileName)
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Save As");
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    dialog.Controls.OfType<ComboBox>().Single(box => box.Text == "Referencing.xmp").Text = fileName;
+                    dialog.Controls.OfType<Button>().Single(button => button.Text == "Save").PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
         }
 
         private static TreeView Explorer(MainForm form)

@@ -324,8 +324,10 @@ namespace Services
 
         private void CopyReferencesToBin()
         {
-            foreach (string fileReferenceInfo in CurrentProject.LibrarySettings.References)
+            foreach (string reference in CurrentProject.LibrarySettings.References)
             {
+                // A reference is kept relative to the project file's folder.
+                string fileReferenceInfo = Path.Combine(new FileInfo(CurrentProject.Path).DirectoryName, reference);
                 if (File.Exists(fileReferenceInfo))
                 {
                     // Missing reference files are skipped without notice; existing bin copies are
@@ -495,7 +497,7 @@ namespace Services
             string[] references = CurrentProject.LibrarySettings.References.ToArray();
             foreach (string r in references)
             {
-                FileInfo refFileb = new FileInfo(r);
+                FileInfo refFileb = new FileInfo(Path.Combine(new FileInfo(CurrentProject.Path).DirectoryName, r));
                 if (refFileb.Name.Equals(newR.Name,StringComparison.InvariantCultureIgnoreCase))
                 {
                     // The stale bin copy is deleted and the reference is added again from its

@@ -12,12 +12,12 @@ namespace Studio.Controls
 {
     /// <summary>
     /// The Properties window: the properties of the item clicked last in any tree, edited
-    /// through its view model. It empties when the project is closed.
+    /// through its view model. It empties when the project is closed or another is set.
     /// </summary>
     public class PropertyViewControl : BaseControl
     {
         private readonly PropertyGrid grid = new PropertyGrid();
-        private readonly SystemEvent projectClosed = new SystemEvent(EventSubjectNames.ProjectClosed);
+        private readonly SystemEvent projectSet = new SystemEvent(EventSubjectNames.ProjectSet);
         private SystemEvent itemClicked;
         private string viewModelClickedSubject;
 
@@ -25,7 +25,7 @@ namespace Studio.Controls
         {
             grid.Dock = DockStyle.Fill;
             Controls.Add(grid);
-            PublishSubscribeManager.GetService().Subscribe(projectClosed, delegate { ClearControl(); });
+            PublishSubscribeManager.GetService().Subscribe(projectSet, delegate { ClearControl(); });
         }
 
         /// <summary>
@@ -95,7 +95,7 @@ namespace Studio.Controls
         {
             if (disposing)
             {
-                PublishSubscribeManager.GetService().UnSubscribe(projectClosed);
+                PublishSubscribeManager.GetService().UnSubscribe(projectSet);
                 if (itemClicked != null)
                 {
                     PublishSubscribeManager.GetService().UnSubscribe(itemClicked);

@@ -231,7 +231,12 @@ namespace Studio.Controls
         /// </summary>
         private void Tree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            tree.Focus();
+            // A left click on the selected node may have begun a rename, whose edit box inside the
+            // tree keeps the focus; a right-click ends such an edit, as it opens the menu.
+            if (e.Button != MouseButtons.Left || !tree.ContainsFocus)
+            {
+                tree.Focus();
+            }
             if (tree.SelectedNode == e.Node)
             {
                 ModelOf(e.Node).OnClicked();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Reflection;
 using ActiveDatabaseSoftware.ActiveQueryBuilder;
 using Common.Types;
 using Common.Utilities;
@@ -102,7 +103,8 @@ namespace Services.QueryParserService
             }
             catch (Exception ex)
             {
-                errorMessages += string.Format("\nParsing exception: {0}. \n", ex.Message);
+                // The command builder is called by reflection, which wraps what it throws.
+                errorMessages += string.Format("\nParsing exception: {0}. \n", (ex is TargetInvocationException ? ex.InnerException : ex).Message);
             }
             return entity;
         }

@@ -26,9 +26,11 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
             this.IconIndex = 8;
             this.SelectedIconIndex = 9;
+            MappingProjectManager projectService = ServiceManager.GetService("MappingProjectManager") as MappingProjectManager;
             foreach (string file in dllSettings.References)
             {
-                ReferenceViewModel aFile = new ReferenceViewModel(file);
+                // A reference is kept relative to the project file's folder.
+                ReferenceViewModel aFile = new ReferenceViewModel(Path.Combine(Path.GetDirectoryName(projectService.CurrentProject.Path), file));
                 this.Children.Add(aFile);
             }
             // The event instances are kept so DetachSubscriptions can unsubscribe exactly these
