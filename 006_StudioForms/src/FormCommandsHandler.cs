@@ -194,7 +194,7 @@ namespace Studio.Forms
                     List<string> references = project.LibrarySettings.References;
                     for (int i = 0; i < references.Count; i++)
                     {
-                        references[i] = FileUtils.GetRelativePath(Path.Combine(Path.GetDirectoryName(project.Path), references[i]), Path.GetDirectoryName(dialog.FileName));
+                        references[i] = FileUtils.GetRelativePath(ProjectManager.GetReferencePath(references[i]), Path.GetDirectoryName(dialog.FileName));
                     }
                     project.Path = dialog.FileName;
                     ProjectManager.InitializeProject();

@@ -326,8 +326,7 @@ namespace Services
         {
             foreach (string reference in CurrentProject.LibrarySettings.References)
             {
-                // A reference is kept relative to the project file's folder.
-                string fileReferenceInfo = Path.Combine(new FileInfo(CurrentProject.Path).DirectoryName, reference);
+                string fileReferenceInfo = GetReferencePath(reference);
                 if (File.Exists(fileReferenceInfo))
                 {
                     // Missing reference files are skipped without notice; existing bin copies are
@@ -497,7 +496,7 @@ namespace Services
             string[] references = CurrentProject.LibrarySettings.References.ToArray();
             foreach (string r in references)
             {
-                FileInfo refFileb = new FileInfo(Path.Combine(new FileInfo(CurrentProject.Path).DirectoryName, r));
+                FileInfo refFileb = new FileInfo(GetReferencePath(r));
                 if (refFileb.Name.Equals(newR.Name,StringComparison.InvariantCultureIgnoreCase))
                 {
                     // The stale bin copy is deleted and the reference is added again from its
@@ -1496,6 +1495,15 @@ namespace Services
             SystemEvent evt = new SystemEvent("Project.Renamed");
             evt.AddArgument("ProjectSettings", CurrentProject);
             PublishSubscribeManager.GetService().Publish(evt);
+        }
+
+        /// <summary>
+        /// The file a stored reference names: references are kept relative to the project file's
+        /// folder; a rooted one stays as it is.
+        /// </summary>
+        public string GetReferencePath(string reference)
+        {
+            return Path.Combine(new FileInfo(CurrentProject.Path).DirectoryName, reference);
         }
 
         public FileInfo GetResolvedPath(string reference)

@@ -29,8 +29,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
             MappingProjectManager projectService = ServiceManager.GetService("MappingProjectManager") as MappingProjectManager;
             foreach (string file in dllSettings.References)
             {
-                // A reference is kept relative to the project file's folder.
-                ReferenceViewModel aFile = new ReferenceViewModel(Path.Combine(Path.GetDirectoryName(projectService.CurrentProject.Path), file));
+                ReferenceViewModel aFile = new ReferenceViewModel(projectService.GetReferencePath(file));
                 this.Children.Add(aFile);
             }
             // The event instances are kept so DetachSubscriptions can unsubscribe exactly these
