@@ -463,6 +463,17 @@ namespace Services.CrossDomainService {
         }
 
         public void ParseMethod(MethodInfo info, out IReflectedMethod method) {
+            IList<IReflectedParameter> parameters = ParseParameters(info);
+            // all parameters are now created
+            string cfname = formatter.FormatMethodName(info);
+            method = new ReflectedMethod(cfname, info.Name, parameters, info.ReturnType.FullName,
+                ReflectedMemberType.Method, VisibilityOf(info));
+        }
+
+        /// <summary>
+        /// The parameters of a method or constructor, in their order.
+        /// </summary>
+        private IList<IReflectedParameter> ParseParameters(MethodBase info) {
             // Create a container for all the params of a mehtod
             IList<IReflectedParameter> parameters = new List<IReflectedParameter>();
             // iterate current method and extract all parameters
@@ -471,15 +482,18 @@ namespace Services.CrossDomainService {
                 ParseParameter(parameterInfo, out curParameter);
                 parameters.Add(curParameter);
             }
-            // all parameters are now created
-            string cfname = formatter.FormatMethodName(info);
-            // get the method visibility
+            return parameters;
+        }
+
+        /// <summary>
+        /// The method visibility: public, private or protected (family); None for any other access.
+        /// </summary>
+        private static Visibility VisibilityOf(MethodBase info) {
             Visibility mvis = Visibility.None;
             if(info.IsPublic) mvis = Visibility.Public;
             else if(info.IsPrivate) mvis = Visibility.Private;
             else if(info.IsFamily) mvis = Visibility.Protected;
-            method = new ReflectedMethod(cfname, info.Name, parameters, info.ReturnType.FullName,
-                ReflectedMemberType.Method, mvis);
+            return mvis;
         }
 
         public void ParseParameter(ParameterInfo info, out IReflectedParameter param) {
@@ -506,18 +520,8 @@ namespace Services.CrossDomainService {
         }
 
         public void ParseConstructor(ConstructorInfo info, out IReflectedMethod constructor) {
-            IList<IReflectedParameter> parameters = new List<IReflectedParameter>();
-            foreach(ParameterInfo parameterInfo in info.GetParameters()) {
-                IReflectedParameter curParameter;
-                ParseParameter(parameterInfo, out curParameter);
-                parameters.Add(curParameter);
-            }
-            Visibility mvis = Visibility.None;
-            if(info.IsPublic) mvis = Visibility.Public;
-            else if(info.IsPrivate) mvis = Visibility.Private;
-            else if(info.IsFamily) mvis = Visibility.Protected;
-            constructor = new ReflectedMethod(formatter.FormatConstructorName(info), info.Name, parameters,
-                ReflectedMemberType.Method, mvis);
+            constructor = new ReflectedMethod(formatter.FormatConstructorName(info), info.Name, ParseParameters(info),
+                ReflectedMemberType.Method, VisibilityOf(info));
         }
 
         /// <summary>
