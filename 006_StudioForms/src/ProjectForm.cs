@@ -50,15 +50,15 @@ namespace Studio.Forms
             ShowInTaskbar = false;
             ClientSize = new Size(480, 330);
 
-            AddRow("Project name:", nameBox);
-            AddRow(project == null ? "Location:" : "Folder:", folderBox);
+            DatabaseConnectionControl.AddRow(this, ref top, "Project name:", nameBox);
+            DatabaseConnectionControl.AddRow(this, ref top, project == null ? "Location:" : "Folder:", folderBox);
             folderBox.Width -= 85;
             browseButton.Text = "Browse...";
             browseButton.SetBounds(395, folderBox.Top - 1, 75, 23);
             browseButton.Click += BrowseButton_Click;
             Controls.Add(browseButton);
-            AddRow("Namespace:", namespaceBox);
-            AddRow("Language:", languageBox);
+            DatabaseConnectionControl.AddRow(this, ref top, "Namespace:", namespaceBox);
+            DatabaseConnectionControl.AddRow(this, ref top, "Language:", languageBox);
             connection.Top = top;
             Controls.Add(connection);
             top += connection.Height;
@@ -150,17 +150,6 @@ namespace Studio.Forms
         private static MappingProjectManager ProjectManager
         {
             get { return ServiceManager.GetService<MappingProjectManager>("MappingProjectManager"); }
-        }
-
-        private void AddRow(string label, Control field)
-        {
-            Label caption = new Label();
-            caption.Text = label;
-            caption.SetBounds(12, top + 3, 115, 20);
-            field.SetBounds(130, top, 340, 23);
-            Controls.Add(caption);
-            Controls.Add(field);
-            top += 30;
         }
 
         private void ShowProject()

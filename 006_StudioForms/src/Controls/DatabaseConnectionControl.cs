@@ -27,10 +27,10 @@ namespace Studio.Controls
         public DatabaseConnectionControl()
         {
             IDatabaseConnectionService service = ServiceManager.GetService<IDatabaseConnectionService>("DatabaseConnectionService");
-            AddRow("Database engine:", engineBox);
-            AddRow("Provider:", providerBox);
-            AddRow("Connection name:", connectionNameBox);
-            AddRow("Connection string:", connectionStringBox);
+            AddRow(this, ref top, "Database engine:", engineBox);
+            AddRow(this, ref top, "Provider:", providerBox);
+            AddRow(this, ref top, "Connection name:", connectionNameBox);
+            AddRow(this, ref top, "Connection string:", connectionStringBox);
             Size = new Size(480, top);
 
             engineBox.DropDownStyle = ComboBoxStyle.DropDownList;
@@ -127,14 +127,18 @@ namespace Studio.Controls
             return provider == null ? null : provider.DbMetadata.ProviderId;
         }
 
-        private void AddRow(string label, Control field)
+        /// <summary>
+        /// Adds a labelled field to the parent at top and moves top below it; the project form
+        /// lays out its own rows with it, so that they line up with these.
+        /// </summary>
+        internal static void AddRow(Control parent, ref int top, string label, Control field)
         {
             Label caption = new Label();
             caption.Text = label;
             caption.SetBounds(12, top + 3, 115, 20);
             field.SetBounds(130, top, 340, 23);
-            Controls.Add(caption);
-            Controls.Add(field);
+            parent.Controls.Add(caption);
+            parent.Controls.Add(field);
             top += 30;
         }
     }
