@@ -62,7 +62,7 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.ExecuteQueryClicked, ExecuteQuery);
             Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
-            Subscribe(EventSubjectNames.ProjectSet, CloseQueryEditors);
+            Subscribe(EventSubjectNames.ProjectSet, CloseProjectDocuments);
             // Mapping and type jobs: the mapping editor, the type selector, the complex type panel, and
             // the Types Explorer's clicks shown in Properties.
             Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
@@ -578,13 +578,17 @@ namespace Studio.Forms
         }
 
         /// <summary>
-        /// The query documents belong to the project that was open: they close when another is set.
+        /// The documents but the Start Page belong to the project that was open: they close when
+        /// another is set or the project is closed.
         /// </summary>
-        private void CloseQueryEditors(SystemEvent anEvent)
+        private void CloseProjectDocuments(SystemEvent anEvent)
         {
-            foreach (QueryEditorControl editor in new List<QueryEditorControl>(QueryEditors))
+            foreach (DocumentWindow document in new List<DocumentWindow>(mainForm.DockManager.DocumentWindows))
             {
-                ((DocumentWindow)editor.Parent).Close();
+                if (document.Key != StartPageKey)
+                {
+                    document.Close();
+                }
             }
         }
 

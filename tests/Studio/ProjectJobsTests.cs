@@ -210,6 +210,23 @@ namespace Studio.Tests.Studio
             }
         }
 
+        [Fact]
+        public void ClosingTheProjectClosesItsDocumentsButTheStartPage()
+        {
+            using (MainForm form = ShowMainForm())
+            {
+                TestProject.Create("Closed");
+                TestProject.AddQueryMapping("Customers", "GetCustomer", "Customer", "SELECT id, name FROM customers WHERE id = @id");
+                ClickMenu(form, Find(Explorer(form).Nodes, "GetCustomer"), "Edit");
+                ClickMenu(form, Find(Explorer(form).Nodes, "GetCustomer"), "Test");
+                Assert.Equal(3, form.DockManager.DocumentWindows.Count);
+
+                Publish(new SystemEvent(EventSubjectNames.MainFormCloseProjectClicked));
+
+                Assert.Equal(new[] { "Start Page" }, form.DockManager.DocumentWindows.Select(window => window.Text));
+            }
+        }
+
         private static MainForm ShowMainForm()
         {
             MainForm form = new MainForm();

@@ -31,6 +31,8 @@ namespace Studio.Controls
         private readonly SystemEvent projectLoaded = new SystemEvent(EventSubjectNames.ProjectLoaded);
         private readonly SystemEvent projectCreated = new SystemEvent(EventSubjectNames.ProjectCreated);
         private readonly SystemEvent projectClosed = new SystemEvent(EventSubjectNames.ProjectClosed);
+        private readonly Timer renameTimer = new Timer();
+        private TreeNode nodeToRename;
 
         public SolutionExplorerControl(string explorerName)
         {
@@ -43,14 +45,16 @@ namespace Studio.Controls
             tree.AllowDrop = true;
             tree.AfterSelect += delegate(object sender, TreeViewEventArgs e) { if (e.Node != null) ModelOf(e.Node).OnClicked(); };
             tree.NodeMouseClick += Tree_NodeMouseClick;
-            tree.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { ModelOf(e.Node).OnDoubleClick(); };
-            tree.BeforeLabelEdit += delegate(object sender, NodeLabelEditEventArgs e) { e.CancelEdit = !ModelOf(e.Node).AllowEdit(); };
+            tree.NodeMouseDoubleClick += delegate(object sender, TreeNodeMouseClickEventArgs e) { renameTimer.Stop(); ModelOf(e.Node).OnDoubleClick(); };
+            tree.BeforeLabelEdit += Tree_BeforeLabelEdit;
             tree.AfterLabelEdit += Tree_AfterLabelEdit;
             tree.KeyDown += Tree_KeyDown;
             tree.ItemDrag += Tree_ItemDrag;
             tree.DragOver += Tree_DragOver;
             tree.DragDrop += Tree_DragDrop;
             Controls.Add(tree);
+            renameTimer.Interval = SystemInformation.DoubleClickTime;
+            renameTimer.Tick += RenameTimer_Tick;
 
             EnterpriseEventDelegate.ProcessEnterpriseEvent showProject = ShowProject;
             PublishSubscribeManager.GetService().Subscribe(projectLoaded, showProject);
@@ -231,12 +235,7 @@ namespace Studio.Controls
         /// </summary>
         private void Tree_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            // A left click on the selected node may have begun a rename, whose edit box inside the
-            // tree keeps the focus; a right-click ends such an edit, as it opens the menu.
-            if (e.Button != MouseButtons.Left || !tree.ContainsFocus)
-            {
-                tree.Focus();
-            }
+            tree.Focus();
             if (tree.SelectedNode == e.Node)
             {
                 ModelOf(e.Node).OnClicked();
@@ -248,6 +247,34 @@ namespace Studio.Controls
             if (e.Button == MouseButtons.Right)
             {
                 CreateContextMenu(e.Node).Show(tree, e.Location);
+            }
+        }
+
+        /// <summary>
+        /// A click on the selected node begins its rename at once under Mono, and the edit box
+        /// would take the second click of a double-click; that rename waits for the double-click
+        /// time instead, and a double-click stops it. F2 renames at once.
+        /// </summary>
+        private void Tree_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            if (Control.MouseButtons == MouseButtons.Left)
+            {
+                e.CancelEdit = true;
+                nodeToRename = e.Node;
+                renameTimer.Start();
+            }
+            else
+            {
+                e.CancelEdit = !ModelOf(e.Node).AllowEdit();
+            }
+        }
+
+        private void RenameTimer_Tick(object sender, EventArgs e)
+        {
+            renameTimer.Stop();
+            if (tree.SelectedNode == nodeToRename)
+            {
+                nodeToRename.BeginEdit();
             }
         }
 
