@@ -46,7 +46,8 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormShowQueryResultsWindowClicked, delegate { mainForm.ToolWindowQueryResults.Activate(); });
             Subscribe(EventSubjectNames.ViewMenuEventsWindowClicked, delegate { mainForm.ToolWindowOuptut.Activate(); });
             Subscribe(EventSubjectNames.ApplicationExitSubject, delegate { mainForm.Close(); });
-            // Project jobs: new, properties, open (by dialog or by file), save, save as, close.
+            // Project jobs: new, properties, open (by dialog or by file), save, save as, close; the
+            // documents of a project close with it.
             Subscribe(EventSubjectNames.LaunchNewProjectWizard, LaunchNewProjectWizard);
             Subscribe(EventSubjectNames.LaunchEditProjectWizard, LaunchEditProjectWizard);
             Subscribe(EventSubjectNames.LaunchProjectOpenSubject, LaunchProjectOpen);
@@ -54,6 +55,7 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveProject);
             Subscribe(EventSubjectNames.MainFormSaveAsClicked, SaveProjectAs);
             Subscribe(EventSubjectNames.MainFormCloseProjectClicked, CloseProject);
+            Subscribe(EventSubjectNames.ProjectSet, CloseProjectDocuments);
             // Database and query jobs: connection form, new mapping, query editor and its commands.
             Subscribe(EventSubjectNames.LaunchDbConnectionStringForm, LaunchDbConnectionStringForm);
             Subscribe(EventSubjectNames.CreateNewMapping, CreateNewMapping);
@@ -62,7 +64,6 @@ namespace Studio.Forms
             Subscribe(EventSubjectNames.ExecuteQueryClicked, ExecuteQuery);
             Subscribe(EventSubjectNames.CancelQueryClicked, CancelQuery);
             Subscribe(EventSubjectNames.MainFormSaveClicked, SaveQuery);
-            Subscribe(EventSubjectNames.ProjectSet, CloseProjectDocuments);
             // Mapping and type jobs: the mapping editor, the type selector, the complex type panel, and
             // the Types Explorer's clicks shown in Properties.
             Subscribe(EventSubjectNames.LaunchMappingEditor, LaunchMappingEditor);
@@ -210,6 +211,21 @@ namespace Studio.Forms
             if (ProjectManager.CurrentProject != null)
             {
                 ProjectManager.CloseProject();
+            }
+        }
+
+        /// <summary>
+        /// The documents but the Start Page belong to the project that was open: they close when
+        /// another is set or the project is closed.
+        /// </summary>
+        private void CloseProjectDocuments(SystemEvent anEvent)
+        {
+            foreach (DocumentWindow document in new List<DocumentWindow>(mainForm.DockManager.DocumentWindows))
+            {
+                if (document.Key != StartPageKey)
+                {
+                    document.Close();
+                }
             }
         }
 
@@ -574,21 +590,6 @@ namespace Studio.Forms
             else
             {
                 mainForm.ToolWindowErrors.Activate();
-            }
-        }
-
-        /// <summary>
-        /// The documents but the Start Page belong to the project that was open: they close when
-        /// another is set or the project is closed.
-        /// </summary>
-        private void CloseProjectDocuments(SystemEvent anEvent)
-        {
-            foreach (DocumentWindow document in new List<DocumentWindow>(mainForm.DockManager.DocumentWindows))
-            {
-                if (document.Key != StartPageKey)
-                {
-                    document.Close();
-                }
             }
         }
 
