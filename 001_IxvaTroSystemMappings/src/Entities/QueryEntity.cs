@@ -239,8 +239,12 @@ namespace IxvaTro.SystemMappings.Entities
            if (other == null)
                return false;
 
-           // Equality rests only on hash codes, so two queries with the same text and collections
-           // count as equal, and unequal objects whose sums collide also compare equal.
+           // Another QueryEntity must match in query type, text and both collections, and for any
+           // query the hash codes must also match.
+           QueryEntity qe = other as QueryEntity;
+           if (qe != null && (qe.QueryType != this.QueryType || !string.Equals(qe.QueryText, this.QueryText)
+               || !object.Equals(qe.ColumnsCollection, this.ColumnsCollection) || !object.Equals(qe.ParametersCollection, this.ParametersCollection)))
+               return false;
            return this.GetHashCode() == other.GetHashCode();
         }
         #endregion
