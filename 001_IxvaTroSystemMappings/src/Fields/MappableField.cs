@@ -128,6 +128,12 @@ namespace IxvaTro.SystemMappings.Fields
 
 		public bool Equals(IMappableField other)
 		{
+			MappableField otherField = other as MappableField;
+			if ((object)otherField != null
+				&& (this.MappableFieldType != otherField.MappableFieldType
+					|| this.IsNullable != otherField.IsNullable
+					|| !string.Equals(this.RelativePathName, otherField.RelativePathName)))
+				return false;
 			return (this.GetHashCode().Equals(other.GetHashCode()));
 		}
 		#endregion
