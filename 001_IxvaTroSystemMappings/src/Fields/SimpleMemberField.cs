@@ -147,6 +147,9 @@ namespace IxvaTro.SystemMappings.Fields
 
 		public bool Equals(ISimpleMemberField other)
 		{
+			SimpleMemberField otherField = other as SimpleMemberField;
+			if (otherField != null && otherField.FieldType != this.FieldType)
+				return false;
 			return (this.GetHashCode().Equals(other.GetHashCode()));
 		}
 		#endregion
