@@ -58,7 +58,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
                     // If ReplaceChars returns "2ndName", the field is "_2ndName" and the property
                     // "Property2ndName". The underscore already makes the field name valid.
                     aField.Name = "_" + fieldName;
-                    aField.Type = new CodeTypeReference(EnumConversionUtils.ConvertBasicTypeToType(field.FieldType));
+                    aField.Type = new CodeTypeReference(EnumConversionUtils.ConvertBasicTypeToType(field.FieldType, field.IsNullable));
                     aField.Attributes = MemberAttributes.Private;
 
                     theClass.Members.Add(aField);
@@ -75,7 +75,7 @@ namespace IxvaTro.SystemMappings.ManagedTypes
 
                     // The property uses the same converted type as its backing field, so get and
                     // set need no casts.
-                    CodeMemberProperty aProperty = this.CreateMemberProperty(propertyName, EnumConversionUtils.ConvertBasicTypeToType(field.FieldType), true, true, aField.Name);
+                    CodeMemberProperty aProperty = this.CreateMemberProperty(propertyName, EnumConversionUtils.ConvertBasicTypeToType(field.FieldType, field.IsNullable), true, true, aField.Name);
                     theClass.Members.Add(aProperty);
 
 
@@ -111,8 +111,8 @@ namespace IxvaTro.SystemMappings.ManagedTypes
                         CodeMemberField aField = new CodeMemberField();
                         aField.Name = "_" + StringUtil.ReplaceChars(field.PropertyName);
 
-                        // Nullability is passed on here, unlike the source build, which converts
-                        // the column type without it.
+                        // Nullability is passed on here, as in the source build, which converts
+                        // the column type with it.
                         Type tempType = EnumConversionUtils.ConvertBasicTypeToType(field.FieldType,field.IsNullable);
 
                         aField.Type = new CodeTypeReference(tempType);
