@@ -32,12 +32,16 @@ namespace IxvaTro.SystemMappings.Mapping
 		{}
 
 		/// <summary>
-		/// Both fields are cloned, and the keys are rebuilt from the clones' mapping names.
+		/// Both fields are cloned, and the keys are rebuilt from the fields' mapping names; a null
+		/// field keeps its key.
 		/// </summary>
 		protected ColumnToSimpleMember(ColumnToSimpleMember aColumnToSimpleMember)
-			: this(aColumnToSimpleMember.SourceColumnField != null ? aColumnToSimpleMember.SourceColumnField.Clone() as IColumnField : null,
-			aColumnToSimpleMember.DestinationMemberField != null ? aColumnToSimpleMember.DestinationMemberField.Clone() as ISimpleMemberField : null)
-		{}
+			: this(aColumnToSimpleMember.SourceColumnField != null ? aColumnToSimpleMember.SourceColumnField.MappingName : aColumnToSimpleMember.SourceFieldKey,
+			aColumnToSimpleMember.DestinationMemberField != null ? aColumnToSimpleMember.DestinationMemberField.MappingName : aColumnToSimpleMember.DestinationFieldKey)
+		{
+			CopyMembers(aColumnToSimpleMember.SourceColumnField != null ? aColumnToSimpleMember.SourceColumnField.Clone() as IColumnField : null,
+				aColumnToSimpleMember.DestinationMemberField != null ? aColumnToSimpleMember.DestinationMemberField.Clone() as ISimpleMemberField : null);
+		}
 
 
 		protected void CopyMembers(IColumnField aColumnField, ISimpleMemberField aSimpleMemberField)
@@ -94,8 +98,10 @@ namespace IxvaTro.SystemMappings.Mapping
 		#region IEquatable<IColumnToSimpleMember> Members
 		public bool Equals(IColumnToSimpleMember other)
 		{
-			// other must not be null. Equality means equal hash codes.
-			return (this.GetHashCode() == other.GetHashCode());
+			// other must not be null. Equality means equal hash codes and equal fields.
+			return (this.GetHashCode() == other.GetHashCode())
+				&& object.Equals(SourceColumnField, other.SourceColumnField)
+				&& object.Equals(DestinationMemberField, other.DestinationMemberField);
 		}
 		#endregion
 
