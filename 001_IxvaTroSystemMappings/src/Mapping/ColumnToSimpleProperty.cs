@@ -37,9 +37,12 @@ namespace IxvaTro.SystemMappings.Mapping
 		/// </summary>
 		protected ColumnToSimpleProperty( ColumnToSimpleProperty aColumnToSimpleTypeFieldMapping) 
 			: this( 
-				aColumnToSimpleTypeFieldMapping.SourceColumnField != null ? aColumnToSimpleTypeFieldMapping.SourceColumnField.Clone() as IColumnField : null,
-				aColumnToSimpleTypeFieldMapping.DestinationPropertyField != null ? aColumnToSimpleTypeFieldMapping.DestinationPropertyField.Clone() as ISimplePropertyField : null)
+				aColumnToSimpleTypeFieldMapping.SourceColumnField != null ? aColumnToSimpleTypeFieldMapping.SourceColumnField.MappingName : aColumnToSimpleTypeFieldMapping.SourceFieldKey,
+				aColumnToSimpleTypeFieldMapping.DestinationPropertyField != null ? aColumnToSimpleTypeFieldMapping.DestinationPropertyField.MappingName : aColumnToSimpleTypeFieldMapping.DestinationFieldKey)
 		{
+			CopyMembers(
+				aColumnToSimpleTypeFieldMapping.SourceColumnField != null ? aColumnToSimpleTypeFieldMapping.SourceColumnField.Clone() as IColumnField : null,
+				aColumnToSimpleTypeFieldMapping.DestinationPropertyField != null ? aColumnToSimpleTypeFieldMapping.DestinationPropertyField.Clone() as ISimplePropertyField : null);
 		}
 
 		#endregion
@@ -75,9 +78,10 @@ namespace IxvaTro.SystemMappings.Mapping
 		public bool Equals(IColumnToSimpleProperty other)
 		{
 			if(other == null) return false;
-			// Equality rests only on hash codes, so any mapping whose hash sum matches counts as
-			// equal.
-			return GetHashCode() == other.GetHashCode();
+			// Equality needs matching hash codes and equal source and destination fields.
+			return GetHashCode() == other.GetHashCode()
+				&& object.Equals(SourceColumnField, other.SourceColumnField)
+				&& object.Equals(DestinationPropertyField, other.DestinationPropertyField);
 		}
 
 		#endregion
