@@ -149,10 +149,15 @@ namespace IxvaTro.SystemMappings.Mapping
 			if (aFieldMapping == null)
 				return false;
 
-			// Two mappings are equal when their hash codes are equal.
-			if (this.GetHashCode() == aFieldMapping.GetHashCode())
-				return true;
-			return false;
+			FieldMapping other = aFieldMapping as FieldMapping;
+			if ((object)other == null)
+				return false;
+
+			// Two mappings are equal when their hash codes, their type and both keys are equal.
+			return this.GetHashCode() == other.GetHashCode()
+				&& this.FieldMappingType == other.FieldMappingType
+				&& string.Equals(this.SourceFieldKey, other.SourceFieldKey)
+				&& string.Equals(this.DestinationFieldKey, other.DestinationFieldKey);
 		}
 		#endregion
 
