@@ -362,12 +362,20 @@ namespace IxvaTro.SystemMappings.Mapping
         #region IEquatable<IQueryToComplexType> Methods
 
         /// <summary>
-        /// Equality means equal hash codes. Two different mappings whose sums happen to collide
-        /// count as equal. A null other throws NullReferenceException.
+        /// Equal hash codes are required. For another QueryToComplexType the query, the type and
+        /// both lists are compared as well. A null other throws NullReferenceException.
         /// </summary>
         public bool Equals(IQueryToComplexType other)
         {
-            return GetHashCode() == other.GetHashCode();
+            if (GetHashCode() != other.GetHashCode())
+                return false;
+            QueryToComplexType otherMapping = other as QueryToComplexType;
+            if (otherMapping == null)
+                return true;
+            return object.Equals(SourceQuery, otherMapping.SourceQuery)
+                && object.Equals(DestinationComplexType, otherMapping.DestinationComplexType)
+                && GetAllColumnToSimpleMemberFieldMappings().SequenceEqual(otherMapping.GetAllColumnToSimpleMemberFieldMappings())
+                && GetAllColumnToSimplePropertyFieldMappings().SequenceEqual(otherMapping.GetAllColumnToSimplePropertyFieldMappings());
         }
 
         #endregion IEquatable<IQueryToComplexType> Methods
