@@ -50,7 +50,10 @@ namespace IxvaTro.SystemMappings.Mapping
         /// Copy constructor.
         /// </summary>
         /// <param name="aSimpleMemberToDatabaseParameter">Instance to be copied from.</param>
-        protected SimpleMemberToDatabaseParameter(SimpleMemberToDatabaseParameter aSimpleMemberToDatabaseParameter) : this((aSimpleMemberToDatabaseParameter.SourceMember != null ? aSimpleMemberToDatabaseParameter.SourceMember.Clone() as ISimpleMemberField : null), aSimpleMemberToDatabaseParameter.DestinationParameter != null ? aSimpleMemberToDatabaseParameter.DestinationParameter.Clone() as IDatabaseParameterField : null) { }
+        protected SimpleMemberToDatabaseParameter(SimpleMemberToDatabaseParameter aSimpleMemberToDatabaseParameter) : this(aSimpleMemberToDatabaseParameter.SourceMember != null ? aSimpleMemberToDatabaseParameter.SourceMember.MappingName : aSimpleMemberToDatabaseParameter.SourceFieldKey, aSimpleMemberToDatabaseParameter.DestinationParameter != null ? aSimpleMemberToDatabaseParameter.DestinationParameter.MappingName : aSimpleMemberToDatabaseParameter.DestinationFieldKey)
+        {
+            CopyMembers(aSimpleMemberToDatabaseParameter.SourceMember != null ? aSimpleMemberToDatabaseParameter.SourceMember.Clone() as ISimpleMemberField : null, aSimpleMemberToDatabaseParameter.DestinationParameter != null ? aSimpleMemberToDatabaseParameter.DestinationParameter.Clone() as IDatabaseParameterField : null);
+        }
         #endregion
 
         #region CopyMembers methods
@@ -95,16 +98,17 @@ namespace IxvaTro.SystemMappings.Mapping
         #region IEquatable<ISimpleMemberToDatabaseParameter> Members
 
         /// <summary>
-        /// Returns true if this instance of SimpleMemberToDatabaseParameter field has the same hash code as the passed in instance of ISimpleMemebrToDatbaseParameter instance.
+        /// Returns true if this instance of SimpleMemberToDatabaseParameter field has the same hash code, source and destination as the passed in instance of ISimpleMemebrToDatbaseParameter instance.
         /// </summary>
         /// <param name="other">Instance of the ISimpleMemberToDatabaseParameter to be compared with.</param>
-        /// <returns>Returns true if the hash codes match and false if they don't.</returns>
+        /// <returns>Returns true if the hash codes, sources and destinations match and false if they don't.</returns>
         public bool Equals(ISimpleMemberToDatabaseParameter other)
         {
-            // Equality is decided by hash codes alone, so any two mappings whose sums in
-            // GetHashCode collide compare equal. other must not be null; Equals(object) filters
-            // null before calling here.
-            return GetHashCode() == other.GetHashCode();
+            // Equality needs matching hash codes and equal source and destination fields. other
+            // must not be null; Equals(object) filters null before calling here.
+            return GetHashCode() == other.GetHashCode()
+                && object.Equals(SourceMember, other.SourceMember)
+                && object.Equals(DestinationParameter, other.DestinationParameter);
         }
         #endregion
 
