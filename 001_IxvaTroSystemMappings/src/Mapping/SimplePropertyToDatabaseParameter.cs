@@ -54,10 +54,13 @@ namespace IxvaTro.SystemMappings.Mapping
         /// </summary>
         protected SimplePropertyToDatabaseParameter(SimplePropertyToDatabaseParameter aSimplePropertyToDatabaseParameter)
             : this(
-                aSimplePropertyToDatabaseParameter.SourceProperty != null ? aSimplePropertyToDatabaseParameter.SourceProperty.Clone() as ISimplePropertyField : null,
-                aSimplePropertyToDatabaseParameter.DestinationParameter != null ? aSimplePropertyToDatabaseParameter.DestinationParameter.Clone() as IDatabaseParameterField : null
+                aSimplePropertyToDatabaseParameter.SourceProperty != null ? aSimplePropertyToDatabaseParameter.SourceProperty.MappingName : aSimplePropertyToDatabaseParameter.SourceFieldKey,
+                aSimplePropertyToDatabaseParameter.DestinationParameter != null ? aSimplePropertyToDatabaseParameter.DestinationParameter.MappingName : aSimplePropertyToDatabaseParameter.DestinationFieldKey
             )
         {
+            CopyMembers(
+                aSimplePropertyToDatabaseParameter.SourceProperty != null ? aSimplePropertyToDatabaseParameter.SourceProperty.Clone() as ISimplePropertyField : null,
+                aSimplePropertyToDatabaseParameter.DestinationParameter != null ? aSimplePropertyToDatabaseParameter.DestinationParameter.Clone() as IDatabaseParameterField : null);
         }
         
         /// <summary>
@@ -90,11 +93,14 @@ namespace IxvaTro.SystemMappings.Mapping
         #region IEquatable<ISimplePropertyToDatabaseParameter> Members
 
         /// <summary>
-        /// Two mappings count as equal when their hash codes match. other must not be null.
+        /// Two mappings count as equal when their hash codes, sources and destinations match. other
+        /// must not be null.
         /// </summary>
         public bool Equals(ISimplePropertyToDatabaseParameter other)
         {
-            return this.GetHashCode() == other.GetHashCode();
+            return this.GetHashCode() == other.GetHashCode()
+                && object.Equals(SourceProperty, other.SourceProperty)
+                && object.Equals(DestinationParameter, other.DestinationParameter);
         }
 
         #endregion
