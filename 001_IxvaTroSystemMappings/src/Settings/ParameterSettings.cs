@@ -163,7 +163,7 @@ namespace IxvaTro.SystemMappings.Settings
 			}
 			else
 			{
-				return (this.GetHashCode() == other.GetHashCode());
+				return (this.Position == other.Position) && (this.GetHashCode() == other.GetHashCode());
 			}
 		}
 		#endregion
