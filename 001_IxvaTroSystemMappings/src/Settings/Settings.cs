@@ -149,8 +149,12 @@ namespace IxvaTro.SystemMappings.Settings
 
 		public bool Equals(ISettings other)
 		{
-			// Equality means equal hash codes. other must not be null.
-			return (this.GetHashCode() == other.GetHashCode());
+			// Equality means equal hash codes, equal Name and equal Comment. A null other is not
+			// equal.
+			if (other == null)
+				return false;
+			return (this.GetHashCode() == other.GetHashCode())
+				&& string.Equals(this.Name, other.Name) && string.Equals(this.Comment, other.Comment);
 		}
 		#endregion
 
