@@ -346,8 +346,9 @@ namespace EventFramework.IxvaTro.SystemEvents
             {
                 throw new FailedToSubscribeException(re.Reason);
             }
-            catch (CallBackException)
+            catch (CallBackException cbe)
             {
+                throw new FailedToSubscribeException(cbe.Reason);
             }
             catch (ArgumentNullException ane)
             {
@@ -588,6 +589,8 @@ namespace EventFramework.IxvaTro.InProcessEvents
         /// <returns></returns>
         public static bool operator ==(ValueNamePairCollection<T> op1, IValueNamePairCollection<T> op2)
         {
+            if (object.ReferenceEquals(op1, null) || object.ReferenceEquals(op2, null))
+                return object.ReferenceEquals(op1, op2);
             return op1.CompareTo(op2) == 0;
         }
 
@@ -599,7 +602,7 @@ namespace EventFramework.IxvaTro.InProcessEvents
         /// <returns></returns>
         public static bool operator !=(ValueNamePairCollection<T> op1, IValueNamePairCollection<T> op2)
         {
-            return !(op1.CompareTo(op2) == 0);
+            return !(op1 == op2);
         }
 
         /// <summary>
@@ -727,6 +730,8 @@ namespace EventFramework.IxvaTro.InProcessEvents
                         if (nResult != 0)
                             return nResult;
                     }
+                    else
+                        return 1;
                 }
 
                 return 0;
@@ -746,6 +751,8 @@ namespace EventFramework.IxvaTro.InProcessEvents
         {
             // obj is cast without a type check, so the argument is expected to be a
             // ValueNamePairCollection<T>.
+            if (obj == null)
+                return false;
             return this.CompareTo((ValueNamePairCollection<T>)obj) == 0;
         }
 
@@ -774,8 +781,9 @@ namespace EventFramework.IxvaTro.InProcessEvents
         /// <returns></returns>
         public IEnumerator<T> GetEnumerator()
         {
-            // The cast assumes the sequence's enumerator also implements IEnumerator<T>.
-            return (IEnumerator<T>)ValueNamePairs.GetEnumerator();
+            // The sequence enumerates names, so each pair is looked up by its name.
+            foreach (string aName in ValueNamePairs)
+                yield return ValueNamePairs[aName];
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
