@@ -44,9 +44,9 @@ namespace EventFramework.IxvaTro.InProcessEvents
 
         public bool Equals(ISubject other)
         {
-            // Two subjects count as equal when their Values' hash codes match.
+            // Two subjects count as equal when their Values are equal.
             if (other != null)
-                return GetHashCode() == other.GetHashCode();
+                return object.Equals(Value, other.Value);
             return false;
         }
 
@@ -126,7 +126,7 @@ namespace EventFramework.IxvaTro.InProcessEvents
         {
             if (other == null) return false;
 
-            return GetHashCode() == other.GetHashCode();
+            return string.Equals(StringValue, other.StringValue);
         }
 
         public override object Clone()
