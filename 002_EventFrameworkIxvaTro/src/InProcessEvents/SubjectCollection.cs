@@ -255,7 +255,7 @@ namespace EventFramework.IxvaTro.InProcessEvents
 		/// looked at for equality.  The default IEqualityComparer is used for that comparison.  
 		///
 		/// <remarks>
-		/// The method uses the hashcode comparison to determine equality. 
+		/// The method compares the subjects one by one, in order, to determine equality. 
 		/// </remarks>
 		/// </summary>
 		/// <remarks>
@@ -269,9 +269,17 @@ namespace EventFramework.IxvaTro.InProcessEvents
 		{
 			if(other != null)
 			{
-				// Equality is decided by hash code alone, so two collections are equal whenever
-				// their subject hash sums match.
-				return GetHashCode() == other.GetHashCode();
+				// Equality is decided subject by subject, in order, so both collections must hold
+				// equal subjects at every position.
+				IList<ISubject> otherStream = other.SubjectStream;
+				if(otherStream == null || otherStream.Count != SubjectStream.Count)
+					return false;
+				for(int i = 0; i < SubjectStream.Count; i++)
+				{
+					if(!EqualityComparer<ISubject>.Default.Equals(SubjectStream[i], otherStream[i]))
+						return false;
+				}
+				return true;
 			}
 			return false;
 		}
