@@ -255,17 +255,20 @@ namespace EventFramework.IxvaTro.InProcessEvents
         
        
         /// <summary>
-        /// Builds a snapshot list for NotifyCallBacks, which consumes it. Reading happens outside
+        /// Builds a snapshot list for NotifyCallBacks, which consumes it. Reading happens inside
         /// lockObject.
         /// </summary>
         public IList<CallBackInfo> GetSynchronousCallbacks(SystemEvent theEvent)
         {
             IList<CallBackInfo> result = new List<CallBackInfo>();
-            ICollection<string> keys = SynchroCallBacks.Keys;
-            foreach (string str in keys)
+            lock (lockObject)
             {
-                ProcessEnterpriseEvent callBack = SynchroCallBacks[str];
-                result.Add(new CallBackInfo(str, callBack));
+                ICollection<string> keys = SynchroCallBacks.Keys;
+                foreach (string str in keys)
+                {
+                    ProcessEnterpriseEvent callBack = SynchroCallBacks[str];
+                    result.Add(new CallBackInfo(str, callBack));
+                }
             }
             return result;
         }
