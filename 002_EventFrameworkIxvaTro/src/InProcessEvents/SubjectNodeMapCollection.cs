@@ -48,8 +48,8 @@ namespace EventFramework.IxvaTro.InProcessEvents
         }
 
         /// <summary>
-        /// Walks the children depth-first, appending each child's subject to the running path. The
-        /// same path object keeps growing across siblings unless a subscriber node forces a clone.
+        /// Walks the children depth-first, appending each child's subject to the running path. Each
+        /// child works on its own copy of the path, so siblings do not see each other's subjects.
         /// </summary>
         private void RecurseNode(ISubjectNode<W, X> node, ISubjectCollection<IDotDelimeter> aSubjectCollection, List<ISubjectCollection<IDotDelimeter>> allSubjectCollections)
         {
@@ -60,15 +60,16 @@ namespace EventFramework.IxvaTro.InProcessEvents
                 foreach (ISubject aSubject in keys)
                 {
                     ISubjectNode<W, X> childNode = node.SubjectNodes[aSubject];
-                    aSubjectCollection.SubjectStream.Add(childNode.Subject);
+                    ISubjectCollection<IDotDelimeter> childCollection = aSubjectCollection.Clone() as ISubjectCollection<IDotDelimeter>;
+                    childCollection.SubjectStream.Add(childNode.Subject);
                     if (childNode.HasSubscribers())
                     {
                         // The path is stored by reference, so it is cloned straight after storing;
                         // later appends then go to the copy and leave the stored entry unchanged.
-                        BuildList(aSubjectCollection, allSubjectCollections);
-                        aSubjectCollection = aSubjectCollection.Clone() as ISubjectCollection<IDotDelimeter>;
+                        BuildList(childCollection, allSubjectCollections);
+                        childCollection = childCollection.Clone() as ISubjectCollection<IDotDelimeter>;
                     }
-                    RecurseNode(childNode, aSubjectCollection, allSubjectCollections);
+                    RecurseNode(childNode, childCollection, allSubjectCollections);
 
 
                 }
@@ -217,18 +218,21 @@ namespace EventFramework.IxvaTro.InProcessEvents
         }
 
         /// <summary>
-        /// Unlike the other lookups this takes no lock, so it reads the map without synchronising
+        /// Like the other lookups this takes the lock, so it reads the map synchronised
         /// against concurrent adds.
         /// </summary>
         public EventFramework.IxvaTro.InProcessEvents.Interfaces.ISubjectNode<W, X> FindSubjectNode(EventFramework.IxvaTro.Interfaces.ISubject aSubject)
         {
-            if (aSubject == null)
+            lock (lockObject)
+            {
+                if (aSubject == null)
+                    return null;
+
+                if (Map.ContainsKey(aSubject))
+                    return Map[aSubject];
+
                 return null;
-
-            if (Map.ContainsKey(aSubject))
-                return Map[aSubject];
-
-            return null;
+            }
         }
 
         /// <summary>
