@@ -137,7 +137,7 @@ namespace EventFramework.IxvaTro.InProcessEvents
         /// <returns>Clone</returns>
         public virtual object Clone()
         {
-            var myClone = new ValueNamePair(Name, Value);
+            var myClone = new ValueNamePair(Name, Value, RawValue);
 
             return myClone;
         }
@@ -163,7 +163,7 @@ namespace EventFramework.IxvaTro.InProcessEvents
                 same = Value.Equals(other.Value);
                 if (same)
                 {
-                    var sameName = other.Name.Equals(Name);
+                    var sameName = string.Equals(other.Name, Name);
                     if (sameName)
                     {
                         if (RawValue != null && other.RawValue != null)
@@ -178,13 +178,13 @@ namespace EventFramework.IxvaTro.InProcessEvents
 
                     // The names are compared as other.Name against this Name. Names "A" here and
                     // "B" there give a positive result.
-                    return other.Name.CompareTo(Name);
+                    return string.Compare(other.Name, Name);
                 }
                 // Differing values are compared as text, so 10 against 9 compares "10" with "9"
                 // and comes out negative.
                 return Value.ToString().CompareTo(other.Value.ToString());
             }
-            return other.Name.CompareTo(Name);
+            return string.Compare(other.Name, Name);
         }
 
 
