@@ -233,8 +233,10 @@ namespace EventFramework.IxvaTro.InProcessEvents
 							// Do not add the wild character
 							if(subject.Equals(wildCardSubject))
 								return callBackInfo; // Done with the subject
-							// The search expression grows with each subject and wildcard added,
-							// and is looked up in WildCards after every step.
+							// The search expression grows by one subject each step, keeps a single
+							// trailing wildcard, and is looked up in WildCards after every step.
+							if(searchExpression.Length > 0)
+								searchExpression.Remove(wildCardSubject);
 							searchExpression.Add(subject);
 
 							// Add the Wildcard
