@@ -46,6 +46,7 @@ namespace Studio.Tests.Common
             Assert.True(path.FindPathSegment(new Segment("Address")));
             Assert.True(path.Equals(Path("Order", "Customer", "Address")));
             Assert.False(path.Equals(Path("Order", "Customer")));
+            Assert.False(path.Equals(Path("Address", "Customer", "Order")));
             Assert.True(path.RemovePathSegment(path[2]));
             Assert.Equal("Order.Customer", path.FullPath);
         }

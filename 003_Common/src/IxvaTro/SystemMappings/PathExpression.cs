@@ -309,13 +309,17 @@ namespace IxvaTro.SystemMappings
         #region IEquatable<IPathExpression<T,U>> Members
 
         /// <summary>
-        /// Equality here means equal hash codes. Paths with the same segments in any order, or with
-        /// colliding sums, compare equal.
+        /// Equality here means the same segments in the same order.
         /// </summary>
         public bool Equals(IPathExpression<T, U> other)
         {
             if (other == null) return false;
-            return GetHashCode() == other.GetHashCode();
+            IEnumerator<T> mine = GetEnumerator();
+            foreach (T segment in other)
+            {
+                if (!mine.MoveNext() || !mine.Current.Equals(segment)) return false;
+            }
+            return !mine.MoveNext();
         }
         #endregion
 
