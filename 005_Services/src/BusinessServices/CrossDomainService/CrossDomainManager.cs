@@ -427,6 +427,7 @@ namespace BusinessServices.CrossDomainService
             {
                 object rValue = null;
                 CrossDomainTransport dt = new CrossDomainTransport(delg, args, delg.GetHashCode());
+                targetDomain.SetData(CrossDomainKeys.EXCEPTION + delg.GetHashCode(), null);
                 targetDomain.DoCallBack(new CrossAppDomainDelegate(dt.Invoke));
                 Exception e = (Exception)targetDomain.GetData(CrossDomainKeys.EXCEPTION + delg.GetHashCode());
                 if (e == null)
