@@ -821,8 +821,9 @@ namespace BusinessServices.CrossDomainService
             DisplayFormatter formatter = new DisplayFormatter();
 
             // Type.GetType finds a type by its plain name only in the calling assembly or
-            // mscorlib. Any other type needs an assembly-qualified ClassName.
+            // mscorlib. Any other type is looked up in the runtime's assembly.
             Type type = Type.GetType(runtime.ClassName);
+            if (type == null) type = this.manager.Load(runtime.AssemblyName).GetType(runtime.ClassName, true);
             return formatter.FormatTypeName(type.Name, type);
         }
         public string FormatMethodName(IDotNetRuntime runtime, string methodName)
@@ -842,9 +843,10 @@ namespace BusinessServices.CrossDomainService
             DisplayFormatter formatter = new DisplayFormatter();
 
             Type type = Type.GetType(runtime.ClassName);
-            // GetMethod by name alone throws AmbiguousMatchException when the type has overloads
-            // of that name.
-            MethodInfo method = type.GetMethod(methodName);
+            if (type == null) type = this.manager.Load(runtime.AssemblyName).GetType(runtime.ClassName, true);
+            // The first public method of that name is taken, so overloads of that name do not
+            // cause an ambiguous match.
+            MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == methodName);
             return formatter.FormatMethodName(methodName, method);
         }
         #endregion 
@@ -1062,7 +1064,7 @@ namespace BusinessServices.CrossDomainService
                     if (c.Name.Equals(path.Peek()))
                     {
                         nextObj = this.GetObjectMember(o, path.Peek(), out mi);
-                        child = this.BuildChild(ref c, path, nextObj, parser);
+                        if (nextObj != null) child = this.BuildChild(ref c, path, nextObj, parser);
                         if (child != null)
                         {
                             c.Children.Add(child);
@@ -1100,7 +1102,7 @@ namespace BusinessServices.CrossDomainService
             }
             // Recursion continues while more than one segment remains. At that point the top of
             // the stack names the member of the node just built.
-            if (path.Count > 1)
+            if (path.Count > 1 && nextObj != null)
             {
                 IReflectedMappingResult tmp = BuildChild(ref child, path, nextObj, parser);
                 if (child != null) child.Children.Add(tmp);
