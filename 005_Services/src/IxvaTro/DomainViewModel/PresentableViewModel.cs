@@ -114,8 +114,19 @@ namespace IxvaTro.DomainViewModel
 			if (other == null)
 				return false;
 
-			// Equality is hash equality, so any two models with the same hash sum compare equal.
-			return GetHashCode() == other.GetHashCode();
+			// Hash codes must match; models of this class also compare every presentation value.
+			if (GetHashCode() != other.GetHashCode())
+				return false;
+			var otherModel = other as PresentableViewModel;
+			if (otherModel == null)
+				return true;
+			return IconIndex == otherModel.IconIndex
+				&& SelectedIconIndex == otherModel.SelectedIconIndex
+				&& string.Equals(Text, otherModel.Text)
+				&& Bold == otherModel.Bold
+				&& Italic == otherModel.Italic
+				&& FontColor == otherModel.FontColor
+				&& string.Equals(TooltipText, otherModel.TooltipText);
 		}
 
 		[Browsable(false)]
