@@ -74,9 +74,9 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
             if (method == null) { return; }
 
-            // Every class node receives this event. Only a method whose name is found in this
-            // class gets a child node, so nodes for other classes ignore it.
-            if (classSettingsModel.Methods.FindSettingByName(method.Name) != null)
+            // Every class node receives this event. Only a method whose own settings object is
+            // held by this class gets a child node, so nodes for other classes ignore it.
+            if (Object.ReferenceEquals(classSettingsModel.Methods.FindSettingByName(method.Name), method))
             {
                 AddChild(new MethodViewModel(method));
             }
