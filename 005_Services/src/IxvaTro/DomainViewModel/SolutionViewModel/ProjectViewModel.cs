@@ -62,9 +62,9 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
         [System.ComponentModel.Browsable(false)]
         public IProjectSettings ModelProjectSettings
         {
-            // The getter reads the service's CurrentProject, not the field that the setter writes.
+            // The getter reads the field that the setter writes.
             // The setter changes only the field and Data.
-            get { return MappingProjectService.CurrentProject; }
+            get { return modelProjectSettings; }
             internal set 
             { 
                 modelProjectSettings = value;
@@ -105,9 +105,11 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
 
         public void ProjectRenamed(EventFramework.IxvaTro.SystemEvents.SystemEvent aProjectRenamedEvent)
         {
-            // A missing or wrongly typed argument leaves prSettings null, and the Text assignment
-            // then throws.
+            // Only this node's own project is relabelled; a missing or wrongly typed argument is
+            // ignored.
             IProjectSettings prSettings = aProjectRenamedEvent.GetArgument("ProjectSettings") as IProjectSettings;
+            if (prSettings != modelProjectSettings)
+                return;
             base.Data = prSettings;
             Text = prSettings.Name;
         }
