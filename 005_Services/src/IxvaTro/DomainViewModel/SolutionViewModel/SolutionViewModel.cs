@@ -107,8 +107,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
                 }
             }
            
-            // Storage failures are logged and swallowed, so the user gets no message when a save
-            // fails.
+            // Storage failures are logged and reported to the user in a message box.
             try
             {
                 IStorageService iss = new StorageService();
@@ -117,6 +116,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
             catch (StorageException ex)
             {
                 Log.Error(ex);
+                MessageBox.Show("The solution could not be saved: " + ex.Message, "Save Solution", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
