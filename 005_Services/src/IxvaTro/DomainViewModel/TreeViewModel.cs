@@ -412,13 +412,13 @@ namespace IxvaTro.DomainViewModel
             // Both lists are cleared and refilled in one loop so the TreeNode order always matches
             // the model's child order.
             node.Children.Clear();
-            TreeNodeContainer.Nodes.Clear();
+            node.TreeNodeContainer.Nodes.Clear();
             foreach (var tmp in childList)
             {
                 var treeNode = tmp;
 
                 node.Children.Add(treeNode);
-                TreeNodeContainer.Nodes.Add(treeNode.TreeNodeContainer);
+                node.TreeNodeContainer.Nodes.Add(treeNode.TreeNodeContainer);
             }
 
             TreeNodeContainer.TreeView.EndUpdate();
@@ -448,13 +448,13 @@ namespace IxvaTro.DomainViewModel
             childList.Sort(comparer);
 
             node.Children.Clear();
-            TreeNodeContainer.Nodes.Clear();
+            node.TreeNodeContainer.Nodes.Clear();
             foreach (var tmp in childList)
             {
                 var treeNode = tmp;
 
                 node.Children.Add(treeNode);
-                TreeNodeContainer.Nodes.Add(treeNode.TreeNodeContainer);
+                node.TreeNodeContainer.Nodes.Add(treeNode.TreeNodeContainer);
             }
 
             TreeNodeContainer.TreeView.EndUpdate();
