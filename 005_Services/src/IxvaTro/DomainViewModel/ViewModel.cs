@@ -84,7 +84,7 @@ namespace IxvaTro.DomainViewModel
 
 		    var objAsViewModel = obj as IViewModel;
 		    if (objAsViewModel != null)
-				return base.Equals((IPresentableViewModel)objAsViewModel);
+				return Equals(objAsViewModel);
 			else
 				return false;
 		}
@@ -151,7 +151,16 @@ namespace IxvaTro.DomainViewModel
 			if (other == null)
 				return false;
 
-			return GetHashCode() == other.GetHashCode();
+			if (GetHashCode() != other.GetHashCode())
+				return false;
+
+			ViewModel otherViewModel = other as ViewModel;
+			if (otherViewModel != null)
+				return ModelType == otherViewModel.ModelType
+					&& object.Equals(Data, otherViewModel.Data)
+					&& base.Equals((IPresentableViewModel)otherViewModel);
+
+			return base.Equals((IPresentableViewModel)other);
 		}
 
 		#endregion
