@@ -78,7 +78,7 @@ namespace Services.CodeGenerationService.CodeGenerator
             else if (type == typeof(byte))
                 return typeof(byte?);
             else if (type == typeof(byte[]))
-                return typeof(byte?[]);
+                return typeof(byte[]);
             else if (type == typeof(decimal))
                 return typeof(decimal?);
             else if (type == typeof(DateTime))
