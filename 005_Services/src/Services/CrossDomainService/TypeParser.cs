@@ -942,9 +942,9 @@ namespace Services.CrossDomainService {
                         if(!referencesList.Contains(reflectedReference)) referencesList.Add(reflectedReference);
                     }
                     // we can't recurse framework references
-                    if(location.ToLower().IndexOf("framework") == -1 && location.ToLower().IndexOf("system.") == -1)
+                    if(allLevels && location.ToLower().IndexOf("framework") == -1 && location.ToLower().IndexOf("system.") == -1)
                         if(location != string.Empty)
-                            this.AddReferences(Assembly.LoadFrom(location), location, ref referencesList, false);
+                            this.AddReferences(Assembly.LoadFrom(location), location, ref referencesList, allLevels);
                 }
             }
         }
@@ -985,7 +985,7 @@ namespace Services.CrossDomainService {
                 if(ass != null) {
                     // The GAC check and the check in AssemblyIsMSCore are exact opposites.
                     // Together they split every assembly that Assembly.Load resolves by identity
-                    // into GAC and non-GAC, and only a FileNotFoundException leaves both false.
+                    // into GAC and non-GAC, and only a load failure leaves both false.
                     if(RuntimeEnvironment.FromGlobalAccessCache(ass)) {
                         if(ass.FullName == inFullName.FullName) {
                             found = true;
@@ -995,6 +995,8 @@ namespace Services.CrossDomainService {
                 }
             }
             catch(FileNotFoundException) {
+            }
+            catch(FileLoadException) {
             }
             return found;
         }
@@ -1015,6 +1017,8 @@ namespace Services.CrossDomainService {
                 }
             }
             catch(FileNotFoundException) {
+            }
+            catch(FileLoadException) {
             }
             return found;
         }
