@@ -452,7 +452,7 @@ namespace Services.DomainViewModel.SolutionViewModel
             {
                 // Types are matched by runtime info, not by name, since the name is what changed.
                 IComplexTypeField ctf = aClassRenamedEvent.GetArgument("ComplexTypeField") as IComplexTypeField;
-                if (ctf != null && ctf.FieldRuntimeInfo.Equals(ComplexType.FieldRuntimeInfo))
+                if (ctf != null && ctf.FieldRuntimeInfo != null && ctf.FieldRuntimeInfo.Equals(ComplexType.FieldRuntimeInfo))
                 {
                     Text = ctf.FieldName;
                     ComplexType.FieldName = ctf.FieldName;
