@@ -784,9 +784,11 @@ namespace Services
                 DialogResult response = MessageBox.Show(string.Format("Broken mapping{0}! {1}.\n\nRemap from {2} now?",plural ? "" : "s",mappingsList.ToString(), plural ? "query" : "queries"), string.Empty, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (response == DialogResult.Yes)
                 {
+                    validationResult = true;
                     foreach(IEntityMapping mapping in brokenMappings)
                     {
                         mapping.RemapFields();
+                        if (!ValidateFieldMapping(mapping)) validationResult = false;
                     }
                     MessageBox.Show("Remapping complete");
                 }
