@@ -103,6 +103,7 @@ namespace Services.QueryParserService
             // Clears the state left by an earlier parse so one instance can be reused.
             SelectedFields.Clear();
             Table = null;
+            persistStatement = null;
 
             queryEntity.QueryText = sqlQuery;
             try
