@@ -65,8 +65,7 @@ namespace Services.QueryParserService
             IDatabaseParameterField existingParam;
             foreach (IDatabaseParameterField param in SqlStatement.Parameters)
             {
-                existingParam = existingQuery.FindDatabaseParameterFieldByName(param.FieldName);
-                if (param.FieldType != existingParam.FieldType) return true;
+                if (IsCustomParam(existingQuery, param, out existingParam)) return true;
             }
             return false;
         }
