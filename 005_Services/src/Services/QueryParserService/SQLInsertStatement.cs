@@ -215,9 +215,9 @@ namespace Services.QueryParserService
             {
                 TLzField field = this.SqlStatement.Fields.get_Fields(i);
 
-                // Matches by prefix, so a name that starts another column's name can match it too;
-                // only the last match is removed, together with the value at the same position.
-                if (field.AsText.StartsWith(fieldName))
+                // Matches the whole column name; the match is removed together with the value at
+                // the same position.
+                if (field.AsText == fieldName)
                 {
                     index = i;
                     field.AsText = "";
