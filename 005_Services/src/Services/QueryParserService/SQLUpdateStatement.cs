@@ -214,8 +214,8 @@ namespace Services.QueryParserService
 
         /// <summary>
         /// Builds "name = &lt;prefix&gt;name". For example, a prefix ":" and the field Price give
-        /// "Price = :Price". The field is added only if the statement text does not already contain
-        /// the name, compared case-insensitively.
+        /// "Price = :Price". The field is added only if no SET field already assigns a column of
+        /// that name, compared case-insensitively.
         /// </summary>
         public override void SelectField(string fieldName)
         {
@@ -224,12 +224,17 @@ namespace Services.QueryParserService
             selectField.FieldExpr = new TLzCustomExpression(SqlStatement);
             selectField.AsText = fieldName + " = " + DbConnectionService.DbConnectionInfo.ConnectionProvider.DbMetadata.ParameterNamePrefix + fieldName;
             
-            if(!UpdateStatement.AsText.ToLowerInvariant().Contains(fieldName.ToLowerInvariant()))
+            bool alreadySet = false;
+            for (int i = 0; i < UpdateStatement.Fields.Count(); i++)
+                if (string.Equals(GetSetFieldName(UpdateStatement.Fields.get_Fields(i)), fieldName, StringComparison.OrdinalIgnoreCase))
+                    alreadySet = true;
+
+            if(!alreadySet)
                 UpdateStatement.Fields.Add(selectField);
         }
         /// <summary>
-        /// Every field whose text contains the name, compared case-insensitively, has its text
-        /// cleared. Only the last such field is removed from the list.
+        /// The first field whose column name matches, compared case-insensitively, has its text
+        /// cleared and is removed from the list.
         /// </summary>
         public override void UnSelectField(string fieldName)
         {
@@ -240,16 +245,31 @@ namespace Services.QueryParserService
 
                 TLzField selectField = SqlStatement.Fields.get_Fields(i);
                 
-                if(selectField.AsText.ToLowerInvariant().Contains(fieldName.ToLowerInvariant()))
+                if(string.Equals(GetSetFieldName(selectField), fieldName, StringComparison.OrdinalIgnoreCase))
                 {
                     index = i;
                     selectField.AsText = "";
+                    break;
                 }
             }
 
             if(index >-1)
                 SqlStatement.Fields.Remove(index);
 
+        }
+
+        /// <summary>
+        /// Returns the column name on the left of a SET assignment, without qualifier or quotes.
+        /// </summary>
+        private static string GetSetFieldName(TLzField field)
+        {
+            string text = field.AsText ?? string.Empty;
+            int equalsIndex = text.IndexOf('=');
+            string name = (equalsIndex >= 0 ? text.Substring(0, equalsIndex) : text).Trim();
+            int dotIndex = name.LastIndexOf('.');
+            if (dotIndex >= 0)
+                name = name.Substring(dotIndex + 1);
+            return name.Trim('[', ']', '"', '`', ' ');
         }
 
         /// <summary>
