@@ -86,12 +86,13 @@ namespace Services.TypeSelectorServices
         }
 
         /// <summary>
-        /// A type only reports whether it is public, so any non-public type passes when either
-        /// private or protected is shown.
+        /// A type is only classed as public (top-level or nested) or not, so any non-public type
+        /// passes when either private or protected is shown.
         /// </summary>
         public bool IsValid( Type info )
         {
-            if( (!info.IsPublic && showPrivate) || (info.IsPublic && showPublic) || (!info.IsPublic && showProtected) )
+            bool isPublic = info.IsPublic || info.IsNestedPublic;
+            if( (!isPublic && showPrivate) || (isPublic && showPublic) || (!isPublic && showProtected) )
                 return true;
             return false;
         }
