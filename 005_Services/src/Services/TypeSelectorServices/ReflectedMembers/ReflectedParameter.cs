@@ -80,7 +80,7 @@ namespace Services.TypeSelectorServices.ReflectedMembers
                 try
                 {
                     Type baseT = Nullable.GetUnderlyingType(t);
-                    if (value == DBNull.Value) this.value = null; else
+                    if (value == DBNull.Value || (value == null && baseT != null)) this.value = null; else
                         this.value = Convert.ChangeType(value, baseT);
                 }
                 catch (Exception e)
