@@ -28,12 +28,11 @@ namespace Services.TypeSelectorServices.ReflectedMembers
 			return this.assemblyName.Name;
 		}
         /// <summary>
-        /// The hash mixes base state and the full AssemblyName, while Equals compares only name
-        /// containment. Equal objects may therefore hash differently in hashed collections.
+        /// The hash uses only the simple assembly name, matching Equals.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode() + this.assemblyName.GetHashCode();
+            return this.assemblyName.Name.GetHashCode();
         }
         public override bool Equals(object obj)
         {
@@ -41,9 +40,8 @@ namespace Services.TypeSelectorServices.ReflectedMembers
             ReflectedReference refObj = obj as ReflectedReference;
             if ((object)refObj == null) return false;
 
-            // This is a substring test: a reference whose name contains the other's name counts as
-            // equal, but the reverse may not hold, so this is not symmetric.
-            return this.assemblyName.Name.Contains(refObj.AssemblyName.Name);
+            // References are equal when their simple assembly names are equal.
+            return String.Equals(this.assemblyName.Name, refObj.AssemblyName.Name);
         }
         /// <summary>
         /// The casts to object avoid recursing into this operator during the null checks.
