@@ -31,6 +31,7 @@ namespace Studio.Tests.Services
             Assert.True(File.Exists(Path.Combine(project.OutputPath, "CustomerData.cs")));
             Assert.True(File.Exists(Path.Combine(project.OutputPath, "Objects", "Customer.cs")));
             Assert.Contains("<Compile Include=\"CustomerData.cs\"", File.ReadAllText(Path.Combine(project.OutputPath, "ReadBuild.csproj")));
+            Assert.Contains("Project(\"{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}\") = \"ReadBuild\"", File.ReadAllText(Path.Combine(project.OutputPath, "ReadBuild.sln")));
             IList rows = (IList)Invoke(project, "CustomerData", "GetCustomersFrom", 1);
 
             Assert.Equal(new[] { "1 Ada London", "2 Grace " },

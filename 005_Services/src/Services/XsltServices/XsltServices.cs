@@ -85,13 +85,13 @@ namespace Services.XsltServices
         public void CreateSln(IProjectSettings projectSettings, out string xmlOut)
         {
             ManagedTypeService.ManagedTypeService managedTypeService = ServiceManager.GetService<ManagedTypeService.ManagedTypeService>("ManagedTypeService");
-            // A new GUID on each call, wrapped in braces; it fills the Project("{0}") slot of
+            // The project-type GUID for the language, wrapped in braces; it fills the Project("{0}") slot of
             // every project entry.
-            string projectID = "{" + Guid.NewGuid() + "}"; 
+            string projectID = (projectSettings.Language == LanguageType.CSharp) ? "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}" : "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}"; 
             // Any language other than C# gets "vbproj".
             string ext = (projectSettings.Language == LanguageType.CSharp)? "csproj": "vbproj";
             string sln = GetSlnString(projectSettings.LibrarySettings.VsOutputVersion, managedTypeService.HasManagedTypes());
-            // Placeholders: {0} is the new GUID, {1} the project ID, {2} the managed-type project
+            // Placeholders: {0} is the project-type GUID, {1} the project ID, {2} the managed-type project
             // ID, {3} the project name, {4} the types library name up to its first dot
             // ("Shop.Types" gives "Shop"), and {5} the extension. All arguments are evaluated even
             // when there are no managed types, so ManagedTypeManagement and its TypesLibrary must
