@@ -23,7 +23,7 @@ public  class ProductsService
 	}
 	
 	/// <summary>
-	/// Returns rows for categories at or above categoryID, one record per order line, in the order
+	/// Returns rows for the category categoryID, one record per order line, in the order
 	/// the reader yields them.
 	/// </summary>
 	public System.Collections.Generic.IList<ProductCategoryInfo> GetProductsAndSuppliersByCategoryID( Int32? categoryID )
@@ -50,7 +50,7 @@ public  class ProductsService
 				"    Inner Join\n" +
 				"    Categories On Categories.CategoryID = Products.CategoryID) Inner Join\n" +
 				"  Suppliers On Suppliers.SupplierID = Products.SupplierID\n" +  
-				"Where Categories.CategoryID >= @categoryID";
+				"Where Categories.CategoryID = @categoryID";
 
 			Console.WriteLine( "Executing Query: {0}", cmd.CommandText );
 
