@@ -102,8 +102,10 @@ namespace IxvaTro.SystemMappings.Fields
         {
             if (other == null)
                 return false;
-            // Two fields count as equal whenever their hash codes match, whatever IColumnField
-            // implementation the other one is.
+            // Two fields count as equal when their types and hash codes match, whatever
+            // IColumnField implementation the other one is.
+            if (other.FieldType != this.FieldType)
+                return false;
             return GetHashCode().Equals(other.GetHashCode());
         }
         #endregion

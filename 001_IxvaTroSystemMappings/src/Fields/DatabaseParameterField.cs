@@ -235,6 +235,8 @@ namespace IxvaTro.SystemMappings.Fields
         /// </summary>
         public bool Equals(IxvaTro.SystemMappings.Fields.Interfaces.IDatabaseParameterField other)
         {
+            if (other != null && other.FieldType != this.FieldType)
+                return false;
             return this.GetHashCode().Equals(other.GetHashCode());
         }
 

@@ -139,6 +139,9 @@ namespace IxvaTro.SystemMappings.Fields
 		/// </summary>
 		public bool Equals(IPropertyField other)
 		{
+			SimplePropertyField otherField = other as SimplePropertyField;
+			if (otherField != null && otherField.FieldType != this.FieldType)
+				return false;
 			return GetHashCode().Equals(other.GetHashCode());
 		}
 
