@@ -4,6 +4,7 @@ namespace IxvaTro.SystemMappings.Mapping
 
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using global::Common.Types;
     using SystemMappings.Collections.Interfaces;
     using SystemMappings.Entities;
@@ -273,12 +274,20 @@ namespace IxvaTro.SystemMappings.Mapping
         }
 
         /// <summary>
-        /// Two mappings count as equal when their hash codes match, and those come from GetHashCode
-        /// below.
+        /// Equal hash codes, from GetHashCode below, are required. For another ComplexTypeToQuery
+        /// the type, the query and both lists are compared as well.
         /// </summary>
         public bool Equals(IComplexTypeToQuery other)
         {
-            return GetHashCode() == other.GetHashCode();
+            if (GetHashCode() != other.GetHashCode())
+                return false;
+            ComplexTypeToQuery otherMapping = other as ComplexTypeToQuery;
+            if (otherMapping == null)
+                return true;
+            return object.Equals(SourceComplexType, otherMapping.SourceComplexType)
+                && object.Equals(DestinationQuery, otherMapping.DestinationQuery)
+                && GetAllSimpleMemberToDatabaseParameterFieldMappings().SequenceEqual(otherMapping.GetAllSimpleMemberToDatabaseParameterFieldMappings())
+                && GetAllSimplePropertyToDatabaseParameterFieldMapping().SequenceEqual(otherMapping.GetAllSimplePropertyToDatabaseParameterFieldMapping());
         }
 
         /// <summary>
