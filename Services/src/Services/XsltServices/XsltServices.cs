@@ -87,7 +87,7 @@ namespace Services.XsltServices
             ManagedTypeService.ManagedTypeService managedTypeService = ServiceManager.GetService<ManagedTypeService.ManagedTypeService>("ManagedTypeService");
             // The project-type GUID for the language, wrapped in braces; it fills the Project("{0}") slot of
             // every project entry.
-            string projectID = (projectSettings.Language == LanguageType.CSharp) ? "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}" : "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}"; 
+            string projectTypeID = (projectSettings.Language == LanguageType.CSharp) ? "{FAE04EC0-301F-11D3-BF4B-00C04F79EFBC}" : "{F184B08F-C81C-45F6-A57F-5ABD9991F28F}"; 
             // Any language other than C# gets "vbproj".
             string ext = (projectSettings.Language == LanguageType.CSharp)? "csproj": "vbproj";
             string sln = GetSlnString(projectSettings.LibrarySettings.VsOutputVersion, managedTypeService.HasManagedTypes());
@@ -97,7 +97,7 @@ namespace Services.XsltServices
             // when there are no managed types, so ManagedTypeManagement and its TypesLibrary must
             // be set.
             xmlOut = String.Format(sln,
-                                    projectID,
+                                    projectTypeID,
                                     "{" + projectSettings.ID + "}",
                                     "{" + projectSettings.ManagedTypeManagement.ID + "}",
                                     projectSettings.Name,
