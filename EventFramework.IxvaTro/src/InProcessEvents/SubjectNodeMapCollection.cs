@@ -64,10 +64,9 @@ namespace EventFramework.IxvaTro.InProcessEvents
                     childCollection.SubjectStream.Add(childNode.Subject);
                     if (childNode.HasSubscribers())
                     {
-                        // The path is stored by reference, so it is cloned straight after storing;
-                        // later appends then go to the copy and leave the stored entry unchanged.
+                        // The path is stored by reference; it stays unchanged, because the children
+                        // below append to copies of it.
                         BuildList(childCollection, allSubjectCollections);
-                        childCollection = childCollection.Clone() as ISubjectCollection<IDotDelimeter>;
                     }
                     RecurseNode(childNode, childCollection, allSubjectCollections);
 
