@@ -151,14 +151,12 @@ namespace IxvaTro.DomainViewModel
 			if (other == null)
 				return false;
 
-			if (GetHashCode() != other.GetHashCode())
-				return false;
-
+			// The presentation comparison in the base requires equal hash codes first.
 			ViewModel otherViewModel = other as ViewModel;
 			if (otherViewModel != null)
-				return ModelType == otherViewModel.ModelType
-					&& object.Equals(Data, otherViewModel.Data)
-					&& base.Equals((IPresentableViewModel)otherViewModel);
+				return base.Equals((IPresentableViewModel)otherViewModel)
+					&& ModelType == otherViewModel.ModelType
+					&& object.Equals(Data, otherViewModel.Data);
 
 			return base.Equals((IPresentableViewModel)other);
 		}
