@@ -51,7 +51,8 @@ namespace IxvaTro.SystemMappings.Entities {
         /// Copy constructor.
         /// </summary>
         public MappableEntity(MappableEntity aMappableEntity) : this(aMappableEntity.EntityType) {
-
+            CopyMembers(aMappableEntity.IdField, aMappableEntity.FieldName);
+            Path = aMappableEntity.Path;
         }
 
         /// <summary>
@@ -59,7 +60,6 @@ namespace IxvaTro.SystemMappings.Entities {
         /// the type of this entitiy
         /// </summary>
         protected MappableEntity(MappableEntityType aMappedEntityType) {
-            // The copy constructor passes only the entity type through here.
             this.EntityType = aMappedEntityType;
         }
 
@@ -101,8 +101,12 @@ namespace IxvaTro.SystemMappings.Entities {
         /// </summary>
         public bool Equals(IMappableEntity other) {
             if (other != null) {
-                // Equality rests only on the two hash codes, so any two entities with equal hash
-                // codes count as equal.
+                // The entity type, and for another field its name and path, must match as well as
+                // the hash codes, as sums of hash codes can collide.
+                MappableEntity entity = other as MappableEntity;
+                if (other.EntityType != this.EntityType || (entity != null
+                    && (!string.Equals(entity.FieldName, this.FieldName) || !object.Equals(entity.Path, this.Path))))
+                    return false;
                 return (this.GetHashCode() == other.GetHashCode());
             }
             return false;
@@ -216,18 +220,18 @@ namespace IxvaTro.SystemMappings.Entities {
         public event EventHandler<MappableEntityEventArgs> MappableFieldRemoved;
 
         /// <summary>
-        /// Raises the event for adding a MappableField.
+        /// Raises the event for adding a MappableField; derived entities call it after an add.
         /// </summary>
-        private void RaiseAddedMappableFieldEvent(IMappableField aMappableField) {
+        protected void RaiseAddedMappableFieldEvent(IMappableField aMappableField) {
             // With no subscribers the event field is null, and invoking it directly would throw.
             if (this.MappableFieldAdded != null)
                 this.MappableFieldAdded(this, new MappableEntityEventArgs(aMappableField));
         }
 
         /// <summary>
-        /// Raises the event for removing a MappableField.
+        /// Raises the event for removing a MappableField; derived entities call it after a remove.
         /// </summary>
-        private void RaiseRemovedMappableFieldEvent(IMappableField aMappableField) {
+        protected void RaiseRemovedMappableFieldEvent(IMappableField aMappableField) {
             if (this.MappableFieldRemoved != null)
                 this.MappableFieldRemoved(this, new MappableEntityEventArgs(aMappableField));
         }

@@ -284,6 +284,7 @@ namespace IxvaTro.SystemMappings.Entities
             //raise event
             if (this.ColumnFieldAdded != null)
                 this.ColumnFieldAdded(this, new FieldCollectionEventArgs<IColumnField>(aColumnField));
+            RaiseAddedMappableFieldEvent(aColumnField);
            
         }
 
@@ -299,6 +300,7 @@ namespace IxvaTro.SystemMappings.Entities
             //raise event
             if (this.ColumnFieldRemoved != null)
                 this.ColumnFieldRemoved(this, new FieldCollectionEventArgs<IColumnField>(aColumnField));
+            RaiseRemovedMappableFieldEvent(aColumnField);
         }
 
         /// <summary>
@@ -333,6 +335,7 @@ namespace IxvaTro.SystemMappings.Entities
             //raise event
             if (this.DatabaseParameterFieldAdded != null)
                 this.DatabaseParameterFieldAdded(this, new FieldCollectionEventArgs<IDatabaseParameterField>(aDatabaseParameterField));
+            RaiseAddedMappableFieldEvent(aDatabaseParameterField);
         }
 
 
@@ -348,6 +351,7 @@ namespace IxvaTro.SystemMappings.Entities
             //raise event
             if (this.DatabaseParameterFieldRemoved != null)
                 this.DatabaseParameterFieldRemoved(this, new FieldCollectionEventArgs<IDatabaseParameterField>(aDatabaseParameterField));
+            RaiseRemovedMappableFieldEvent(aDatabaseParameterField);
         }
 
         /// <summary>

@@ -14,14 +14,10 @@ namespace IxvaTro.SystemMappings.Fields
     {
         /// <summary>
         /// Builds new collection objects from the source's fields and clones the runtime info when
-        /// present. The copy has no parent and is created with isNotConcrete false.
+        /// present; id, path, flags and settings are copied by the base copy constructor.
         /// </summary>
         protected ComplexMemberField(ComplexMemberField aComplexMemberField)
-            : this(
-                aComplexMemberField.FieldName,
-                new FieldCollection<IPropertyField>(aComplexMemberField.GetAllPropertyFields()),
-                new FieldCollection<IMemberField>(aComplexMemberField.GetAllMemberFields()),
-                aComplexMemberField.FieldRuntimeInfo != null ? aComplexMemberField.FieldRuntimeInfo.Clone() as IDotNetRuntime : null)
+            : base(aComplexMemberField)
         {
         }
 

@@ -143,6 +143,8 @@ namespace IxvaTro.SystemMappings.Fields
             {
                 this.PropertyFieldAdded(this, new FieldCollectionEventArgs<IPropertyField>(aPropertyField));
             }
+            if (aPropertyField is IMappableField)
+                RaiseAddedMappableFieldEvent((IMappableField)aPropertyField);
         }
         public void RemovePropertyField(IPropertyField aPropertyField)
         {
@@ -154,6 +156,8 @@ namespace IxvaTro.SystemMappings.Fields
             {
                 this.PropertyFieldRemoved(this, new FieldCollectionEventArgs<IPropertyField>(aPropertyField));
             }
+            if (aPropertyField is IMappableField)
+                RaiseRemovedMappableFieldEvent((IMappableField)aPropertyField);
         }
 
         public void AddMemberField(IMemberField aMemberField)
@@ -168,6 +172,8 @@ namespace IxvaTro.SystemMappings.Fields
             {
                 this.MemberFieldAdded(this, new FieldCollectionEventArgs<IMemberField>(aMemberField));
             }
+            if (aMemberField is IMappableField)
+                RaiseAddedMappableFieldEvent((IMappableField)aMemberField);
         }
         public void RemoveMemberField(IMemberField aMemberField)
         {
@@ -178,6 +184,8 @@ namespace IxvaTro.SystemMappings.Fields
             {
                 this.MemberFieldRemoved(this, new FieldCollectionEventArgs<IMemberField>(aMemberField));
             }
+            if (aMemberField is IMappableField)
+                RaiseRemovedMappableFieldEvent((IMappableField)aMemberField);
         }
 
 

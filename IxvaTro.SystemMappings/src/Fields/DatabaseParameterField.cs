@@ -144,12 +144,14 @@ namespace IxvaTro.SystemMappings.Fields
         }
         /// <summary>
         /// Copy constructor. A null name or relative path is replaced with an empty string; the
-        /// rest is copied as it stands.
+        /// rest, direction and metadata type included, is copied as it stands.
         /// </summary>
         protected DatabaseParameterField(DatabaseParameterField aDbParameterField)
             : this(aDbParameterField.FieldName != null ? aDbParameterField.FieldName : String.Empty, aDbParameterField.FieldType, aDbParameterField.IsNullable, (aDbParameterField.RelativePathName != null ? aDbParameterField.RelativePathName : ""), aDbParameterField.OrderIndex, aDbParameterField.Delimiter, aDbParameterField.CompareOperator, aDbParameterField.ComparedField, aDbParameterField.ComparedObject)
         {
             Path = aDbParameterField.Path;
+            Direction = aDbParameterField.Direction;
+            DbMetadataType = aDbParameterField.DbMetadataType;
         }
 
  
@@ -231,11 +233,13 @@ namespace IxvaTro.SystemMappings.Fields
         #region IEquatable<DbTableParameterField> Members
 
         /// <summary>
-        /// Equality is decided by GetHashCode, so only the members summed there take part.
+        /// The members summed in GetHashCode must match one by one as well as in the sum, as sums
+        /// can collide.
         /// </summary>
         public bool Equals(IxvaTro.SystemMappings.Fields.Interfaces.IDatabaseParameterField other)
         {
-            if (other != null && other.FieldType != this.FieldType)
+            if (other != null && (other.FieldType != this.FieldType || other.OrderIndex != this.OrderIndex
+                || !string.Equals(other.Delimiter, this.Delimiter) || !base.Equals((IMappableField)other)))
                 return false;
             return this.GetHashCode().Equals(other.GetHashCode());
         }

@@ -229,8 +229,11 @@ namespace IxvaTro.SystemMappings.ManagedTypes
             p.HasGet = hasGet;
             p.HasSet = hasSet;
 
-            p.GetStatements.Add(new CodeMethodReturnStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName)));
-            p.SetStatements.Add(new CodeAssignStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName), new CodePropertySetValueReferenceExpression()));
+            // A statement would turn its accessor on again, so only the accessors asked for get one.
+            if (hasGet)
+                p.GetStatements.Add(new CodeMethodReturnStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName)));
+            if (hasSet)
+                p.SetStatements.Add(new CodeAssignStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName), new CodePropertySetValueReferenceExpression()));
 
             return p;
 
