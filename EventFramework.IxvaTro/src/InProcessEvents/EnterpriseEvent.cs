@@ -109,8 +109,11 @@ namespace EventFramework.IxvaTro.InProcessEvents
         {
             if (other == null) return false;
 
-            // Two events count as equal exactly when their hash codes match. Every field feeding
-            // GetHashCode therefore decides equality.
+            // Sender, subject, time and data must match as well as the hash codes, as sums of hash
+            // codes can collide.
+            if (ApplicationSenderID != other.ApplicationSenderID || EventDateTime != other.EventDateTime
+                || !Equals(EventSubject, other.EventSubject) || !Equals(Data, other.Data))
+                return false;
             return GetHashCode() == other.GetHashCode();
         }
 
