@@ -96,6 +96,14 @@ namespace Studio.Tests.Studio
                     "        GetCustomer",
                     "    Managed Type Classes",
                     "      Customer", ""), Render(Explorer(form).Nodes[0], ""));
+
+                // A file of an older schema is backed up beside it, and the project stays at its
+                // own path.
+                TestProject.Manager.CloseProject();
+                File.WriteAllText(project.Path, File.ReadAllText(project.Path).Replace("<SchemaVersion>1.0.4<", "<SchemaVersion>1.0.2<"));
+                OpenProjectFile(project.Path);
+                Assert.Equal(project.Path, TestProject.Manager.CurrentProject.Path);
+                Assert.True(File.Exists(project.Path + ".back"));
             }
         }
 

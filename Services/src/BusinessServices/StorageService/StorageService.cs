@@ -95,14 +95,13 @@ namespace BusinessServices.StorageService
         }
 
         /// <summary>
-        /// Changes settings.Path in place, so the project keeps pointing at the backup file
-        /// afterwards. A second backup then writes to "a.xml.back.back".
+        /// Writes a copy of the project beside its file, so "a.xml" is backed up as "a.xml.back";
+        /// settings.Path still points at the project's own file afterwards.
         /// </summary>
         public void BackupProject(IProjectSettings settings)
         {
             // Specific to Xml formatting
-            settings.Path += BackupPostFix;
-            StoreProject(settings);
+            StoreProject(settings.Path + BackupPostFix, settings, StorageFormat.XML);
         }
 
         /// <summary>
@@ -206,9 +205,8 @@ namespace BusinessServices.StorageService
                     // from and not anything stored inside it.
                     solnsettings.SolutionPath = new FileInfo(path);
                     SystemEvent pubsubevent = new SystemEvent("StorageService.Solution.Loaded");
-                    // The event is built but never handed to Publish, so no "Solution.Loaded"
-                    // event reaches subscribers.
                     pubsubevent.AddArgument("SolutionSettings", solnsettings);
+                    PublishSubscribeManager.GetService().Publish(pubsubevent);
                 }
                 else
                 {
