@@ -31,8 +31,8 @@ namespace Services.SolutionServices
     {
         
         /// <summary>
-        /// Asks the service framework to keep one shared instance, so the databaseProjectsViewModel
-        /// field below is shared across every build.
+        /// Asks the service framework to keep one shared instance, so BuildSolutionChildren gives
+        /// each build a databaseProjectsViewModel of its own.
         /// </summary>
         public override bool IsSingleton
         {
@@ -252,26 +252,23 @@ namespace Services.SolutionServices
                     }
 
                 }
-                // Runs once for every class and each time walks the whole collection. With three
-                // classes, the classes node therefore gets up to three identical source-files
-                // groups.
-                BuildCodeFileSettings(classVM, classSettingCollection);
             }
+            // Runs once, after the classes, and walks the whole collection for their code files.
+            BuildCodeFileSettings(classVM, classSettingCollection);
         }
 
         /// <summary>
-        /// Fails with a NullReferenceException for any project that is not DatabaseProject, because
-        /// BuildProjectViewModel then returns null.
+        /// A project that is not DatabaseProject has no view model, so it is left out of the tree.
         /// </summary>
         internal void BuildProjectChildren(IxvaTro.DomainViewModel.SolutionViewModel.SolutionViewModel solutionViewModel, IProjectSettings prSet)
         {
             IxvaTro.DomainViewModel.SolutionViewModel.ProjectViewModel prViewModel = BuildProjectViewModel(prSet);
-            // The shared databaseProjectsViewModel is added to a solution only once, and each
-            // database project is then appended to it.
+            if (prViewModel == null)
+                return;
+            // The databaseProjectsViewModel of this build is added to the solution only once, and
+            // each database project is then appended to it.
             if (prViewModel.ModelType == ViewModelType.DATABASE)
             {
-                // This holder is a field of a singleton, so projects from earlier builds stay in
-                // it and appear again in later solutions.
                 if (solutionViewModel.Children.Contains(databaseProjectsViewModel))
                     databaseProjectsViewModel.Children.Add(prViewModel);
                 else
@@ -297,6 +294,8 @@ namespace Services.SolutionServices
             string sTemp = aSolutionSetting.Name;
             IxvaTro.DomainViewModel.SolutionViewModel.SolutionViewModel solutionViewModel = new IxvaTro.DomainViewModel.SolutionViewModel.SolutionViewModel(aSolutionSetting);
             solutionViewModel.UserTrackingInfo = this.UserTrackingInfo;
+            // Each solution gets its own holder, as this service is shared by every build.
+            databaseProjectsViewModel = new Services.DomainViewModel.SolutionViewModel.DatabaseProjectsViewModel();
             ISettingsCollection<IProjectSettings> projectsCollection = aSolutionSetting.Projects;
             if (projectsCollection != null)
             {

@@ -79,7 +79,7 @@ namespace IxvaTro.DomainViewModel.SolutionViewModel
             newProjectCreated = new SystemEvent("NewProjectCreated");
             PublishSubscribeManager.GetService().Subscribe(newProjectCreated, ProcessProjectCreationEvent);
 
-            processSaveClickEvent = new SystemEvent("NewProjectCreated");
+            processSaveClickEvent = new SystemEvent("MainForm.Save.Clicked");
             PublishSubscribeManager.GetService().Subscribe(processSaveClickEvent, ProcessSaveClickEvent);
         }
 

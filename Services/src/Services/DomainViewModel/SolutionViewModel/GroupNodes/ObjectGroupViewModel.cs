@@ -20,8 +20,9 @@ namespace Services.DomainViewModel.SolutionViewModel.GroupNodes
         public ObjectGroupViewModel(IEntityMapping mapping) : base(mapping)
         {
             IComplexTypeField destinationType;
-            // Child mappings take their name from the destination, all others from the source; a
-            // field that is not an IComplexTypeField throws a null reference on the next line.
+            // QueryToType mappings take their name from the destination, all others from the
+            // source, the ends the base tracks; a field that is not an IComplexTypeField throws a
+            // null reference on the next line.
             if (mapping.EntityMappingType == Common.Types.EntityMappingType.QueryToType)
             {
                 destinationType = mapping.Destination as IComplexTypeField;
