@@ -298,7 +298,7 @@ namespace BusinessServices.CrossDomainService
         /// <summary>
         /// Looks first in the calling domain's PrivateBinPathProbe folder, adding ".dll" unless the
         /// name already contains it, so "Foo" is looked up as "Foo.dll" there. Otherwise it loads
-        /// from PrivateBinPath using the assembly's simple name.
+        /// the assembly's simple name plus ".dll" from PrivateBinPath.
         /// </summary>
         protected Assembly ResolveAssembly(object sender, ResolveEventArgs e)
         {
@@ -310,7 +310,7 @@ namespace BusinessServices.CrossDomainService
             {
                 AssemblyName assemblyName = new AssemblyName(e.Name);
                 assemblyName.CodeBase = AppDomain.CurrentDomain.SetupInformation.PrivateBinPath;
-                return Assembly.LoadFrom(assemblyName.CodeBase + "\\" + assemblyName.Name);
+                return Assembly.LoadFrom(assemblyName.CodeBase + "\\" + assemblyName.Name + ".dll");
             }
         }
 

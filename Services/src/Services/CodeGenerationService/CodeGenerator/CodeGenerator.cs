@@ -211,10 +211,12 @@ namespace Services.CodeGenerationService.CodeGenerator
             memberProp.HasGet = hasGet;
             memberProp.HasSet = hasSet;
 
-            // Get and set bodies are both always built. HasGet and HasSet decide which accessors
-            // are emitted.
-            memberProp.GetStatements.Add(new CodeMethodReturnStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName)));
-            memberProp.SetStatements.Add(new CodeAssignStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName), new CodePropertySetValueReferenceExpression()));
+            // A statement would turn its accessor on again, so only the accessors asked for get a
+            // body.
+            if (hasGet)
+                memberProp.GetStatements.Add(new CodeMethodReturnStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName)));
+            if (hasSet)
+                memberProp.SetStatements.Add(new CodeAssignStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), aFieldName), new CodePropertySetValueReferenceExpression()));
 
             return memberProp;
         }
