@@ -234,14 +234,14 @@ namespace IxvaTro.SystemMappings.Fields
 
         /// <summary>
         /// The members summed in GetHashCode must match one by one as well as in the sum, as sums
-        /// can collide.
+        /// can collide. MappableField's Equals checks its own members and then the hash codes.
         /// </summary>
         public bool Equals(IxvaTro.SystemMappings.Fields.Interfaces.IDatabaseParameterField other)
         {
             if (other != null && (other.FieldType != this.FieldType || other.OrderIndex != this.OrderIndex
-                || !string.Equals(other.Delimiter, this.Delimiter) || !base.Equals((IMappableField)other)))
+                || !string.Equals(other.Delimiter, this.Delimiter)))
                 return false;
-            return this.GetHashCode().Equals(other.GetHashCode());
+            return base.Equals((IMappableField)other);
         }
 
 
